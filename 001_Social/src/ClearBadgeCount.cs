@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// No behaviour; this is an empty component.
+/// </summary>
+public class ClearBadgeCount : MonoBehaviour
+{
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class CutSceneController : MonoBehaviour
+{
+	// Use this for initialization
+	private void Start ()
+	{
+	
+	}
+	
+	// Update is called once per frame
+	private void Update ()
+	{
+	
+	}
+}

@@ -1,0 +1,26 @@
+using UnityEngine;
+
+[ExecuteInEditMode]
+public class FPLUITapPanel : FPLUICheckBoxGroup
+{
+
+	[SerializeField]
+	protected FPLAnimatedSprite _panelsAnimatedSprite;
+
+
+	protected override void Start()
+	{
+		base.Start();
+
+		if( this._panelsAnimatedSprite == null ) this._panelsAnimatedSprite = this.GetComponent<FPLAnimatedSprite>();
+	}
+	
+	protected override void SetSelectedCheckBox( FPLUICheckBox checkBox )
+	{
+		base.SetSelectedCheckBox( checkBox );
+
+		// The panel sprite label must match the selected box's GameObject name; this runs even
+		// when the base rejected the box.
+		this._panelsAnimatedSprite.GotoAndStop( checkBox.name );
+	}
+}

@@ -1,0 +1,39 @@
+using UnityEngine;
+
+public class FPLVOQuestion : FPLQuestion
+{
+	FPLSoundChannel	_waitingForSoundAsset;		//Stores the sound asset if the VOQuestion is waiting,
+	
+	public FPLVOQuestion(FPLTag tag, FPLCurriculum curricullum) : base (tag, curricullum)
+	{
+		
+	}
+	
+		
+	protected void PlayVOScript(string voScript)
+	{
+		_waitingForSoundAsset = FPLSoundManager.Instance.PlaySoundScript(voScript);
+	}
+	
+	public override bool IsAskComplete()
+	{
+		// Null means no prompt was started, so asking counts as done.
+		if(_waitingForSoundAsset != null)
+		{
+			if(!_waitingForSoundAsset.IsPlaying)
+			{
+				// Forget the finished channel so later calls report complete without polling it.
+				_waitingForSoundAsset = null;
+				return true;
+			}
+			else
+			{
+				return false;
+			}
+		}
+		else
+		{
+			return true;
+		}
+	}
+}

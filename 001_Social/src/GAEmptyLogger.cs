@@ -1,0 +1,22 @@
+public class GAEmptyLogger : IGALogger
+{
+	public GAEmptyLogger()
+	{
+	}
+	
+	public void log(string data)
+	{
+	}
+
+	public void logStartRequest(string url)
+	{
+	}
+
+	public void logSuccessfulRequest(string url)
+	{
+	}
+
+	public void logFailedRequest(string url, string error)
+	{
+	}
+}

@@ -1,0 +1,20 @@
+/// <summary>
+/// Values 0 to 13; the trailing comma is legal in C#.
+/// </summary>
+public enum InGameEvents
+{
+    APP_START,
+    PLAY_BUTTON,
+    CANCEL_COIN_PURCHASE,
+    CANCEL_TUBE_PURCHASE,
+    LEVEL_LOCKED,
+    STORE_ENTER,
+    STORE_EXIT,
+    NEW_WEEKLY_LEVEL,
+    DAILY_CRATE_UNCLAIMED,
+    PARAM1_FINISHED_ZERO_STARS,
+    PARAM1_FINISHED_ONE_STAR,
+    PARAM1_FINISHED_TWO_STARS,
+    PARAM1_FINISHED_THREE_STARS,
+    PARAM1_RETRY,
+}

@@ -1,0 +1,7 @@
+public class IphoneInAppPurchasesManager : PurchasesManager
+{
+	public override string StoreName()
+	{
+		return "AppStore";
+	}
+}

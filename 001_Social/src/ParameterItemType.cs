@@ -1,0 +1,11 @@
+/// <summary>
+/// Kinds of parameter item; Unknown comes last.
+/// </summary>
+public enum ParameterItemType
+{
+	TextFieldItem,
+	CheckBoxItem,
+	MultiOptionItem,
+    CheckBoxItemPlusValue,
+    Unknown
+}

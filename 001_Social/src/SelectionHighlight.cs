@@ -1,0 +1,19 @@
+using UnityEngine;
+
+/// <summary>
+/// Switches a sprite between its selected and unselected frames.
+/// </summary>
+public class SelectionHighlight : MonoBehaviour 
+{
+	public FPLAnimatedSprite highlight;
+	
+	public void Select() 
+	{
+		highlight.GotoAndStop("selected");
+	}
+	
+	public void Unselect()
+	{
+		highlight.GotoAndStop("unselected");
+	}
+}

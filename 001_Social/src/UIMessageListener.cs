@@ -1,0 +1,7 @@
+/// <summary>
+/// Has a single parameterless method, OnMessageReady.
+/// </summary>
+public interface UIMessageListener
+{
+    void OnMessageReady ();
+}
