@@ -3,8 +3,8 @@ using UnityEngine;
 
 public class AchievementBanner : MonoBehaviour
 {
-	public FPLText bannerTitle;
-	public FPLAnimatedSprite bannerAnimation;
+	public BELVONIAText bannerTitle;
+	public BELVONIAAnimatedSprite bannerAnimation;
 	
 	void Update()
 	{
@@ -21,9 +21,9 @@ public class AchievementBanner : MonoBehaviour
 	
 	public void SetAchievementIcon(string label)
 	{
-		// Needs a child named "bar" with an FPLAnimatedSprite; the label is passed to GotoAndStop.
+		// Needs a child named "bar" with an BELVONIAAnimatedSprite; the label is passed to GotoAndStop.
 		GameObject icon = bannerAnimation.transform.FindChild("bar").gameObject;
-		FPLAnimatedSprite bar = icon.GetComponent<FPLAnimatedSprite>();
+		BELVONIAAnimatedSprite bar = icon.GetComponent<BELVONIAAnimatedSprite>();
 		bar.GotoAndStop(label);
 	}
 	

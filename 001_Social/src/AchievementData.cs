@@ -161,9 +161,9 @@ public class AchievementData
         
     }
 
-    public FPLTag ConvertToTag()
+    public BELVONIATag ConvertToTag()
     {
-        FPLTag tag = new FPLTag("Achievement");
+        BELVONIATag tag = new BELVONIATag("Achievement");
         tag.Attributes["id"] = id;
         tag.Attributes["name"] = name;
         // An empty description is left out of the tag; loading turns a missing one back into an
@@ -180,7 +180,7 @@ public class AchievementData
         return tag;
     }
 
-    public static AchievementData CreateWithTag(FPLTag tag)
+    public static AchievementData CreateWithTag(BELVONIATag tag)
     {
         // A null tag gives null.
         AchievementData achievementData = null;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using AlsaViaLibrary;
 
 /// <summary>
 /// Lazily created singleton. Achievement definitions come from a resource XML; player progress is
@@ -61,8 +60,8 @@ public class AchievementManager {
 	private Dictionary<string, AchievementData> LoadDataFromXML(FPLXML xmlData) {
 		Dictionary<string, AchievementData> resultDictionary = new Dictionary<string, AchievementData>();
 		// Duplicate ids in the XML make Add throw; tags yielding null are skipped.
-		List<FPLTag> xmlChildren = xmlData.Children["AchievementData"].ChildrenList["Achievement"];
-		foreach (FPLTag achievementTag in xmlChildren) {
+		List<BELVONIATag> xmlChildren = xmlData.Children["AchievementData"].ChildrenList["Achievement"];
+		foreach (BELVONIATag achievementTag in xmlChildren) {
 			AchievementData achievementData = AchievementData.CreateWithTag(achievementTag);
 			if (achievementData != null) {
 				resultDictionary.Add(achievementData.Id, achievementData);
@@ -84,10 +83,10 @@ public class AchievementManager {
 	
 	private void CreateAchievementData() {
 		FPLXML preferencesFile = new FPLXML();
-		FPLTag playerDataTag = new FPLTag("AchievementData");
-		List<FPLTag> achievementDataList = new List<FPLTag>();
+		BELVONIATag playerDataTag = new BELVONIATag("AchievementData");
+		List<BELVONIATag> achievementDataList = new List<BELVONIATag>();
 		foreach(KeyValuePair<string, AchievementData> rawAchievement in _achievementsTable) {
-			FPLTag convertedTag =  rawAchievement.Value.ConvertToTag();
+			BELVONIATag convertedTag =  rawAchievement.Value.ConvertToTag();
 			achievementDataList.Add(convertedTag);
 		}
 		playerDataTag.ChildrenList["Achievement"] = achievementDataList;
@@ -168,10 +167,10 @@ public class AchievementManager {
 	
 	public void SavePlayerData() {
 		FPLXML preferencesFile = new FPLXML();
-		FPLTag playerDataTag = new FPLTag("AchievementData");
-		List<FPLTag> achievementDataList = new List<FPLTag>();
+		BELVONIATag playerDataTag = new BELVONIATag("AchievementData");
+		List<BELVONIATag> achievementDataList = new List<BELVONIATag>();
 		foreach(KeyValuePair<string, AchievementData> rawAchievement in _playerAchievements) {
-			FPLTag convertedTag =  rawAchievement.Value.ConvertToTag();
+			BELVONIATag convertedTag =  rawAchievement.Value.ConvertToTag();
 			achievementDataList.Add(convertedTag);
 		}
 		playerDataTag.ChildrenList["Achievement"] = achievementDataList;

@@ -35,17 +35,17 @@ public class AchievementOverlayController
 				newBannerGameObject.tag				= "AchievmentBanner";
 				// Stopping at "start" before playing "init" restarts the animation when a reused
 				// banner is mid-animation.
-				newBannerGameObject.GetComponent<FPLAnimatedSprite>().GotoAndStop("start");
-				newBannerGameObject.GetComponent<FPLAnimatedSprite>().GotoAndPlay("init");
-				FPLSoundManager.Instance.PlaySound("sounds/arcade/sfx/sound_arcade_achievement_earned");
+				newBannerGameObject.GetComponent<BELVONIAAnimatedSprite>().GotoAndStop("start");
+				newBannerGameObject.GetComponent<BELVONIAAnimatedSprite>().GotoAndPlay("init");
+				BELVONIASoundManager.Instance.PlaySound("sounds/arcade/sfx/sound_arcade_achievement_earned");
 			}
 			else
 			{
 				// Reuse the old banner
 				newBannerGameObject					= banner;
-				newBannerGameObject.GetComponent<FPLAnimatedSprite>().GotoAndStop("start");
-				newBannerGameObject.GetComponent<FPLAnimatedSprite>().GotoAndPlay("init");
-				FPLSoundManager.Instance.PlaySound("sounds/arcade/sfx/sound_arcade_achievement_earned");
+				newBannerGameObject.GetComponent<BELVONIAAnimatedSprite>().GotoAndStop("start");
+				newBannerGameObject.GetComponent<BELVONIAAnimatedSprite>().GotoAndPlay("init");
+				BELVONIASoundManager.Instance.PlaySound("sounds/arcade/sfx/sound_arcade_achievement_earned");
 			}
 			
 			AchievementBanner bannerScript		= newBannerGameObject.GetComponent<AchievementBanner>();

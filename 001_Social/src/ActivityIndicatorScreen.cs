@@ -26,13 +26,13 @@ public class ActivityIndicatorScreen : MonoBehaviour
 	/// <summary>
 	/// Loads the animation lazily, so it can be used before Start has run.
 	/// </summary>
-	public FPLAnimatedSprite ScreenAnimation {
+	public BELVONIAAnimatedSprite ScreenAnimation {
 		get {
 			if(_loadingAnimation == null)
 			{
 				LoadAnimation();
 			}
-			return _loadingAnimation.GetComponent<FPLAnimatedSprite>();
+			return _loadingAnimation.GetComponent<BELVONIAAnimatedSprite>();
 		}
 	}
 	

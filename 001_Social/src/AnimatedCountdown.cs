@@ -11,8 +11,8 @@ public class AnimatedCountdown : MonoBehaviour {
 	
 	private bool _countdownStarted;
 	
-	public FPLAnimatedSprite countdownAnimation;
-	public FPLText countdownText;
+	public BELVONIAAnimatedSprite countdownAnimation;
+	public BELVONIAText countdownText;
 	private bool _showText;
 	
 	private const int COUNTDOWN_DURATION = 5;

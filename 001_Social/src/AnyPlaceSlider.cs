@@ -80,7 +80,7 @@ public class AnyPlaceSlider : ControlScheme
             this.LogicButtonResetPosition = fingerPos;
             this._lastPositionBeforeChangeOfOrientation = fingerPos;
         }
-        if (MenuManager.currentIngame == MenuManager.MENU_STATE.INGAME)
+        if (MenuManager.currentIngame == MenuManager.Ingames.ARCADE)
         {
             // A touch while the tutorial is paused at the stop-steer step resumes sound and time
             // and ends the tutorial.
@@ -99,7 +99,7 @@ public class AnyPlaceSlider : ControlScheme
     {
         // Any finger-up other than the one holding the boost button stops steering, even a finger
         // that never dragged.
-        if (MenuManager.currentIngame == MenuManager.MENU_STATE.INGAME || ControlScheme.tapTriggerMechanic)
+        if (MenuManager.currentIngame == MenuManager.Ingames.ARCADE || ControlScheme.tapTriggerMechanic)
         {
             if (this._powerButtonPressed && fingerIndex == this._powerButtonFingerIndex)
             {
@@ -296,7 +296,7 @@ public class AnyPlaceSlider : ControlScheme
         // The stored sensitivity is only read in game; elsewhere, or when no value is stored, the
         // default power is used unscaled, with no factor of 2.
         if (PlayerPrefs.HasKey(string.Empty + DebugPanel.PREF_KEY.SLIDE_SENSIBILITY)
-            && MenuManager.currentIngame == MenuManager.MENU_STATE.INGAME)
+            && MenuManager.currentIngame == MenuManager.Ingames.ARCADE)
         {
             try
             {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ValdeFen.ArcadeService;
 
 public class ArcadeAnalyticsTracking : MonoBehaviour
 {

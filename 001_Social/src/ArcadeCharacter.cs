@@ -1859,7 +1859,7 @@ public class ArcadeCharacter : Character
         RestartCamera();
         IngameCameraController.UpdateStartCameraPosition();
 
-        if (MenuManager.currentIngame == MenuManager.CurrentIngameType.NORMAL)
+        if (MenuManager.currentIngame == MenuManager.Ingames.NORMAL)
         {
             dragTransformation = activeDragArea;
         }

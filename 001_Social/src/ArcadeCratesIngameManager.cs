@@ -124,7 +124,7 @@ public class ArcadeCratesIngameManager
 		{
 			pCrate.gameObject.GetComponent<Collectable>().OnCollisionWithCharacter();
 		}	
-		FPLSoundManager.Instance.PlaySFX("sounds/tenPin/sfx/sound_special_hitbox");
+		BELVONIASoundManager.Instance.PlaySFX("sounds/tenPin/sfx/sound_special_hitbox");
 	}
 
 	private void ResetState()

@@ -633,16 +633,16 @@ public class ArcadePin : MonoBehaviour, ActionEvent
         {
             bool playSound = true;
             FPLSoundGroup group = null;
-            if (FPLSoundManager.Instance)
+            if (BELVONIASoundManager.Instance)
             {
-                group = FPLSoundManager.Instance.GetSoundGroupByName("SFXsGroup");
+                group = BELVONIASoundManager.Instance.GetSoundGroupByName("SFXsGroup");
             }
 
             if (group != null)
             {
-                foreach (FPLSoundChannel channel in group.Channels)
+                foreach (BELVONIASoundChannel channel in group.Channels)
                 {
-                    if (channel.Priority == FPLSoundChannel.Priorities.Highest)
+                    if (channel.Priority == BELVONIASoundChannel.Priorities.Highest)
                     {
                         playSound = false;
                         break;
@@ -657,7 +657,7 @@ public class ArcadePin : MonoBehaviour, ActionEvent
             if (playSound)
             {
                 if(characterCollition)
-                    FPLSoundManager.Instance.PlaySound("sounds/arcade/sfx/sound_pins_single_hit_1");
+                    BELVONIASoundManager.Instance.PlaySound("sounds/arcade/sfx/sound_pins_single_hit_1");
                 else
                 {
                     switch (_currentPower)
@@ -665,10 +665,10 @@ public class ArcadePin : MonoBehaviour, ActionEvent
                         case Character.POWERUPS_TYPE.TESLA:
                             break;
                         case Character.POWERUPS_TYPE.HORSE_SHOE:
-                            FPLSoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_horseshoe_ringing_pin");
+                            BELVONIASoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_horseshoe_ringing_pin");
                             break;
                         case Character.POWERUPS_TYPE.SNOWBALL_GUN:
-                            FPLSoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_snowball_gun_snowball_hitting_pins");
+                            BELVONIASoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_snowball_gun_snowball_hitting_pins");
                             break;
                         case Character.POWERUPS_TYPE.MAGNET:
                             break;
@@ -700,7 +700,7 @@ public class ArcadePin : MonoBehaviour, ActionEvent
             EffectsManager.AddSpecialEffect(EffectsManager.EffectType.SUPERSUIT_METAL_CUT, pinHalfRigidBody.gameObject.transform.position);
             _isCountingDownTimeBeforeDestroy = true;
                 
-            FPLSoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_supersuit_cutting_through_pins");
+            BELVONIASoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_supersuit_cutting_through_pins");
 
             CheckForPinsCuttedWithLaser();        
         }
@@ -708,7 +708,7 @@ public class ArcadePin : MonoBehaviour, ActionEvent
         public void ApplyMagnetPower()
         {
             CheckForPinsGrabbedWithMagnet();
-            FPLSoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_magnet_getting_one_pin");
+            BELVONIASoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_magnet_getting_one_pin");
         }
 
         public void ApplyLabVialsPower(bool pWasDown)
@@ -843,7 +843,7 @@ public class ArcadePin : MonoBehaviour, ActionEvent
         {
             EffectsManager.AddSpecialEffect(EffectsManager.EffectType.TESLA_DESTROY_EFFECT, _transform.position);
             HidePin();
-            FPLSoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_tesla_pins_disintegrating");
+            BELVONIASoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_tesla_pins_disintegrating");
         }
     }
     

@@ -238,7 +238,7 @@ public class ArcadePinManager {
 		if (pEventId == GameEventObservable.GAME_EVENTS.GAME_DID_END || pEventId == GameEventObservable.GAME_EVENTS.PLAYER_QUIT_GAME) {
 			ResetState();
 			
-		} else if (pEventId == GameEventObservable.GAME_EVENTS.LEVEL_WILL_START || pEventId == GameEventObservable.GAME_EVENTS.GAME_WILL_START) {
+		} else if (pEventId == GameEventObservable.GAME_EVENTS.LEVEL_LOAD_WILL_START || pEventId == GameEventObservable.GAME_EVENTS.GAME_WILL_START) {
 			// Total pins is captured when a level or game starts, after the pins have registered
 			// through AddPin.
 			_totalPins = _pins.Count;

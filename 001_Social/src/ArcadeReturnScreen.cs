@@ -5,15 +5,15 @@ public class ArcadeReturnScreen : PolarBowlerMenuScreen
 {
     protected PlayerStats _currentPlayerStats;
     public FPLUIButton skipButton;
-    public FPLText levelNameText;
-    public FPLText scoreText;
-    public FPLText shotsText;
-    public FPLText pinsDropedText;
-    public FPLText CratesCollectedText;
+    public BELVONIAText levelNameText;
+    public BELVONIAText scoreText;
+    public BELVONIAText shotsText;
+    public BELVONIAText pinsDropedText;
+    public BELVONIAText CratesCollectedText;
     private GameObject _arcadeBear;
     private GameObject _penguin;
     private bool _needRestore = false;
-    private FPLSoundChannel _snowMobileAudioChannel;
+    private BELVONIASoundChannel _snowMobileAudioChannel;
     private ArcadeCharacter _arcadeCharacter;
 
     private ReturnBear _returnBear;
@@ -41,8 +41,8 @@ public class ArcadeReturnScreen : PolarBowlerMenuScreen
         destroyCurrentPenguin();
         SetScoreInfo();
         // Other groups are stopped and loops cleared first, so only the tow loop is heard.
-        FPLSoundManager.Instance.StopAllGroups();
-        FPLSoundManager.Instance.unLoopAllChannels();
+        BELVONIASoundManager.Instance.StopAllGroups();
+        BELVONIASoundManager.Instance.unLoopAllChannels();
         PlaySnowMobileSFX();
         // A bear set from outside is kept; the tag lookup runs only when none was given.
         if (_returnBear == null && GameObject.FindGameObjectWithTag("BearReturn"))
@@ -52,7 +52,7 @@ public class ArcadeReturnScreen : PolarBowlerMenuScreen
     }
     private void PlaySnowMobileSFX()
     {
-        _snowMobileAudioChannel = FPLSoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_snowmobile_tow_tube_loop", FPLSoundChannel.Priorities.Normal);
+        _snowMobileAudioChannel = BELVONIASoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_snowmobile_tow_tube_loop", BELVONIASoundChannel.Priorities.Normal);
         // The tow clip loops until RestoreLevel turns looping off and stops it.
         _snowMobileAudioChannel.Channel.loop = true;
     }
@@ -131,9 +131,9 @@ public class ArcadeReturnScreen : PolarBowlerMenuScreen
             _snowMobileAudioChannel.Channel.loop = false;
             _snowMobileAudioChannel.Stop();
         }
-        FPLSoundManager.Instance.PlaySFX("sounds/tenPin/sfx/sound_UI_button_click");
-        FPLSoundManager.Instance.StopAllGroups();
-        FPLSoundManager.Instance.StopAllCoroutines();
+        BELVONIASoundManager.Instance.PlaySFX("sounds/tenPin/sfx/sound_UI_button_click");
+        BELVONIASoundManager.Instance.StopAllGroups();
+        BELVONIASoundManager.Instance.StopAllCoroutines();
         if (_arcadeBear != null)
         {
             _arcadeBear.SetActive(true);

@@ -17,18 +17,18 @@ public class ArcadeScoreCardMenuScreen : PolarBowlerMenuScreen
 	public FPLUIAnimatedButton homeButton;
 	public FPLUIAnimatedButton restartButton;
 	public FPLUIAnimatedButton nextButton;
-	public FPLAnimatedSprite goldBars;
-	public FPLAnimatedSprite pin;
-	public FPLAnimatedSprite scoreCardAnimation;
-	public FPLAnimatedSprite buttonsAnimation;
-	public FPLAnimatedSprite goldPin;
+	public BELVONIAAnimatedSprite goldBars;
+	public BELVONIAAnimatedSprite pin;
+	public BELVONIAAnimatedSprite scoreCardAnimation;
+	public BELVONIAAnimatedSprite buttonsAnimation;
+	public BELVONIAAnimatedSprite goldPin;
 	public GameObject overlayPrefab;
-	public FPLSprite[] barSprites;
-	public FPLText nextChallengeText;
-	public FPLText nextChallengeText2;
-	public FPLText levelNameText;
-	public FPLText droppedPinsText;
-	public FPLText totalScoreText;
+	public BELVONIASprite[] barSprites;
+	public BELVONIAText nextChallengeText;
+	public BELVONIAText nextChallengeText2;
+	public BELVONIAText levelNameText;
+	public BELVONIAText droppedPinsText;
+	public BELVONIAText totalScoreText;
 	public ScoreCardPinProgressBar pinProgressBar;	
 	private bool _canShowStars;
 	private bool _shouldLoadNextLevel;
@@ -49,8 +49,8 @@ public class ArcadeScoreCardMenuScreen : PolarBowlerMenuScreen
 	/// </summary>
 	void Awake()
 	{
-		FPLSoundManager.Instance.StopAllGroups();
-		FPLSoundManager.Instance.unLoopAllChannels();
+		BELVONIASoundManager.Instance.StopAllGroups();
+		BELVONIASoundManager.Instance.unLoopAllChannels();
 	}
 
 	/// <summary>
@@ -100,8 +100,8 @@ public class ArcadeScoreCardMenuScreen : PolarBowlerMenuScreen
 		// whether any goal was met: zero accomplished goals gets its own text pair.
 		if (CurrentPlayerStats.DroppedPins == CurrentPlayerStats.TotalPins)
 		{
-			nextChallengeText.Text = FPLLocalizer.LocalizeText("Txt_129") + " " + CurrentPlayerStats.TotalPins + " " + FPLLocalizer.LocalizeText("Txt_130");
-			nextChallengeText2.Text = FPLLocalizer.LocalizeText("Txt_131");
+			nextChallengeText.Text = BELVONIALocalizer.LocalizeText("Txt_129") + " " + CurrentPlayerStats.TotalPins + " " + BELVONIALocalizer.LocalizeText("Txt_130");
+			nextChallengeText2.Text = BELVONIALocalizer.LocalizeText("Txt_131");
 		}
 		else 
 		{
@@ -109,13 +109,13 @@ public class ArcadeScoreCardMenuScreen : PolarBowlerMenuScreen
 			int minimumPinsForNextStar = CurrentPlayerStats.AccomplishedGoals.Count;
 			if (minimumPinsForNextStar < 1)
 			{
-				nextChallengeText.Text = FPLLocalizer.LocalizeText("Txt_207");
-				nextChallengeText2.Text = FPLLocalizer.LocalizeText("Txt_208");
+				nextChallengeText.Text = BELVONIALocalizer.LocalizeText("Txt_207");
+				nextChallengeText2.Text = BELVONIALocalizer.LocalizeText("Txt_208");
 			}
 			else 
 			{
-				nextChallengeText.Text = FPLLocalizer.LocalizeText("Txt_107") + " " + CurrentPlayerStats.TotalPins;
-				nextChallengeText2.Text = FPLLocalizer.LocalizeText("Txt_139");
+				nextChallengeText.Text = BELVONIALocalizer.LocalizeText("Txt_107") + " " + CurrentPlayerStats.TotalPins;
+				nextChallengeText2.Text = BELVONIALocalizer.LocalizeText("Txt_139");
 			}
 		}
 		
@@ -163,7 +163,7 @@ public class ArcadeScoreCardMenuScreen : PolarBowlerMenuScreen
 		{
 			ArcadeAnalyticsTracking.Singleton.TrackNextLevel();
 			
-			FPLSoundManager.Instance.PlaySFX("sounds/tenPin/sfx/sound_UI_button_click");
+			BELVONIASoundManager.Instance.PlaySFX("sounds/tenPin/sfx/sound_UI_button_click");
 			NextLevelPopUpHelper helper = new NextLevelPopUpHelper(NextLevelPopUpClosed);
 			helper.ShowNextLevelErrorPopUpIfNecessary();
 		}
@@ -208,7 +208,7 @@ public class ArcadeScoreCardMenuScreen : PolarBowlerMenuScreen
 		
 		if (scoreCardStars.AnimationEnded && pinProgressBar.Finished)
 		{
-			FPLSoundManager.Instance.PlaySFX("sounds/tenPin/sfx/sound_UI_button_click");
+			BELVONIASoundManager.Instance.PlaySFX("sounds/tenPin/sfx/sound_UI_button_click");
 			// Loading type is only chosen outside the editor. Downloaded packages need the
 			// download load path.
 			if (!MenuManager.comeFromEditor)
@@ -250,7 +250,7 @@ public class ArcadeScoreCardMenuScreen : PolarBowlerMenuScreen
 		if (scoreCardStars.AnimationEnded && pinProgressBar.Finished)
 		{
 			_wantsToQuitGame = true;
-			FPLSoundManager.Instance.PlaySFX("sounds/tenPin/sfx/sound_UI_button_click");
+			BELVONIASoundManager.Instance.PlaySFX("sounds/tenPin/sfx/sound_UI_button_click");
 			
 			// From the editor this goes straight back to the editor scene. The normal path goes
 			// through the loading screen to level select.
@@ -367,7 +367,7 @@ public class ArcadeScoreCardMenuScreen : PolarBowlerMenuScreen
 		
 		if (totalScoreText)
 		{
-			totalScoreText.Text = FPLLocalizer.LocalizeText("Txt_196") + ": " + ArcadeScoreManager.Instance.TotalArcadeScore();
+			totalScoreText.Text = BELVONIALocalizer.LocalizeText("Txt_196") + ": " + ArcadeScoreManager.Instance.TotalArcadeScore();
 			if (LogManager.AllowsLog()) Debug.Log("TotalScore: " + ArcadeScoreManager.Instance.TotalArcadeScore());
 			if (LogManager.AllowsLog()) Debug.Log("CurrentScore: " + ArcadeScoreManager.Instance.CurrentArcadeScore());
 		}
@@ -496,7 +496,7 @@ public class ArcadeScoreCardMenuScreen : PolarBowlerMenuScreen
 					PlayerPrefs.SetString("UNLOCK_BANNER_LEVEL6_UNLOCKED", "true");
 					ArcadeTutorialManager.Singleton.CurrentStep = ArcadeTutorialManager.TUTORIAL_STEPS.UNLOCKED_BOOST_LEVEL6;
 					ArcadeTutorialManager.Singleton.StartGestureAnimation();
-					FPLSoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_level_unlocking");
+					BELVONIASoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_level_unlocking");
 					FPLUIComponent.AreAllComponentsDisabled = true;
 					Time.timeScale = 0;
 					UnsubcribeButtons();
@@ -509,7 +509,7 @@ public class ArcadeScoreCardMenuScreen : PolarBowlerMenuScreen
 					PlayerPrefs.SetString("UNLOCK_BANNER_LEVEL7_UNLOCKED", "true");
 					ArcadeTutorialManager.Singleton.CurrentStep = ArcadeTutorialManager.TUTORIAL_STEPS.UNLOCKED_BOOST_LEVEL7;
 					ArcadeTutorialManager.Singleton.StartGestureAnimation();
-					FPLSoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_level_unlocking");
+					BELVONIASoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_level_unlocking");
 					FPLUIComponent.AreAllComponentsDisabled = true;
 					Time.timeScale = 0;
 					UnsubcribeButtons();
@@ -522,7 +522,7 @@ public class ArcadeScoreCardMenuScreen : PolarBowlerMenuScreen
 					PlayerPrefs.SetString("UNLOCK_BANNER_LEVEL8_UNLOCKED", "true");
 					ArcadeTutorialManager.Singleton.CurrentStep = ArcadeTutorialManager.TUTORIAL_STEPS.UNLOCKED_BOOST_LEVEL8;
 					ArcadeTutorialManager.Singleton.StartGestureAnimation();
-					FPLSoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_level_unlocking");
+					BELVONIASoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_level_unlocking");
 					FPLUIComponent.AreAllComponentsDisabled = true;
 					Time.timeScale = 0;
 					UnsubcribeButtons();
@@ -571,15 +571,15 @@ public class ArcadeScoreCardMenuScreen : PolarBowlerMenuScreen
 		}
 		else if (stars == 1)
 		{					
-			FPLSoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_star_awarded");
+			BELVONIASoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_star_awarded");
 		}
 		else if (stars == 2)
 		{
-			FPLSoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_star_awarded");
+			BELVONIASoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_star_awarded");
 		}
 		else if (stars == 3)
 		{
-			FPLSoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_star_all3");
+			BELVONIASoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_star_all3");
 		}
 	}
 	

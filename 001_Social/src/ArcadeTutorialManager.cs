@@ -21,15 +21,15 @@ public class ArcadeTutorialManager : MonoBehaviour {
 	/// Hints are localized once, when the component is created, so a language change afterwards is
 	/// not picked up by this instance.
 	/// </summary>
-	private string TUTORIAL_1_HINT	= FPLLocalizer.LocalizeText("Txt_206") + "\n" + FPLLocalizer.LocalizeText("Txt_175");
-	private string TUTORIAL_2_HINT	= FPLLocalizer.LocalizeText("Txt_176") + "\n" + FPLLocalizer.LocalizeText("Txt_177") + "\n" + FPLLocalizer.LocalizeText("Txt_178");
-	private string TUTORIAL_3_HINT	= FPLLocalizer.LocalizeText("Txt_179") + "\n" + FPLLocalizer.LocalizeText("Txt_180");
-	private string TUTORIAL_4_HINT	= FPLLocalizer.LocalizeText("Txt_181") + "\n" + FPLLocalizer.LocalizeText("Txt_182");
-	private string TUTORIAL_5_HINT	= FPLLocalizer.LocalizeText("Txt_183") + "\n" + FPLLocalizer.LocalizeText("Txt_184") + "\n" + FPLLocalizer.LocalizeText("Txt_185");
-	private string TUTORIAL_6_HINT	= FPLLocalizer.LocalizeText("Txt_186") + "\n" + FPLLocalizer.LocalizeText("Txt_187");
-	private string TUTORIAL_7_HINT	= FPLLocalizer.LocalizeText("Txt_188") + "\n" + FPLLocalizer.LocalizeText("Txt_189");
-	private string TUTORIAL_8_HINT	= FPLLocalizer.LocalizeText("Txt_190") + "\n" + FPLLocalizer.LocalizeText("Txt_191");
-	private string AFTER_TUTORIAL_HINT	= FPLLocalizer.LocalizeText("Txt_192") + "\n" + FPLLocalizer.LocalizeText("Txt_193");
+	private string TUTORIAL_1_HINT	= BELVONIALocalizer.LocalizeText("Txt_206") + "\n" + BELVONIALocalizer.LocalizeText("Txt_175");
+	private string TUTORIAL_2_HINT	= BELVONIALocalizer.LocalizeText("Txt_176") + "\n" + BELVONIALocalizer.LocalizeText("Txt_177") + "\n" + BELVONIALocalizer.LocalizeText("Txt_178");
+	private string TUTORIAL_3_HINT	= BELVONIALocalizer.LocalizeText("Txt_179") + "\n" + BELVONIALocalizer.LocalizeText("Txt_180");
+	private string TUTORIAL_4_HINT	= BELVONIALocalizer.LocalizeText("Txt_181") + "\n" + BELVONIALocalizer.LocalizeText("Txt_182");
+	private string TUTORIAL_5_HINT	= BELVONIALocalizer.LocalizeText("Txt_183") + "\n" + BELVONIALocalizer.LocalizeText("Txt_184") + "\n" + BELVONIALocalizer.LocalizeText("Txt_185");
+	private string TUTORIAL_6_HINT	= BELVONIALocalizer.LocalizeText("Txt_186") + "\n" + BELVONIALocalizer.LocalizeText("Txt_187");
+	private string TUTORIAL_7_HINT	= BELVONIALocalizer.LocalizeText("Txt_188") + "\n" + BELVONIALocalizer.LocalizeText("Txt_189");
+	private string TUTORIAL_8_HINT	= BELVONIALocalizer.LocalizeText("Txt_190") + "\n" + BELVONIALocalizer.LocalizeText("Txt_191");
+	private string AFTER_TUTORIAL_HINT	= BELVONIALocalizer.LocalizeText("Txt_192") + "\n" + BELVONIALocalizer.LocalizeText("Txt_193");
 	
 	private const string GESTURE_ANIMATION		= "gesture";
 	
@@ -528,7 +528,7 @@ public class ArcadeTutorialManager : MonoBehaviour {
 		
 		StartGestureAnimation();
 		
-		FPLSoundManager.Instance.PauseAllPlayingChannels();
+		BELVONIASoundManager.Instance.PauseAllPlayingChannels();
 	}
 	
 }

@@ -669,7 +669,7 @@ public class ArcadeVisualBear : MonoBehaviour
 	/// </summary>
 	public void PlayCollectAnimation()
     {
-        if (GraphicsManager.currentQuality == GraphicsQualitySetting.High)
+        if (GraphicsManager.currentQuality == GraphicsManager.CURRENT_QUALITY.HIGH)
         {
 	        //If there is a high def collect animatio set, activate it
 	        if (crateCollectHighDefAnimation)	crateCollectHighDefAnimation.SetActiveRecursively(true);//activates the collect animation
@@ -689,7 +689,7 @@ public class ArcadeVisualBear : MonoBehaviour
 	void StopCollectAnimation(IdCallbackWithTime pSender)
     {
         // Quality is read again at stop time rather than remembered from PlayCollectAnimation.
-        if (GraphicsManager.currentQuality == GraphicsQualitySetting.High)
+        if (GraphicsManager.currentQuality == GraphicsManager.CURRENT_QUALITY.HIGH)
         {
 	        //If there is a high def animation
 	        if (crateCollectHighDefAnimation)	crateCollectHighDefAnimation.SetActiveRecursively(false);//deactivates the collect animation

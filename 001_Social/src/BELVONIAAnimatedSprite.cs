@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 
 [ExecuteInEditMode]
-public sealed class BELVONIAAnimatedSprite : BELVONIAAnimatedObject
+public sealed class BELVONIAAnimatedSprite : FPLAnimatedObject
 {  
     public TextAsset animatedSpriteBinary;
     public string soundGroupName = "DefaultSoundGroup";
@@ -30,7 +30,7 @@ public sealed class BELVONIAAnimatedSprite : BELVONIAAnimatedObject
     private Dictionary<string, int> _labels = new Dictionary<string, int>();
     private Dictionary<int, BELVONIAKeyFrameAction> _actions = new Dictionary<int, BELVONIAKeyFrameAction>();
     private Dictionary<int, string> _sounds = new Dictionary<int, string>();
-    private Dictionary<string, BELVONIAAnimatedObjectTimeline> _timelines = new Dictionary<string, BELVONIAAnimatedObjectTimeline>();
+    private Dictionary<string, FPLAnimatedObjectTimeline> _timelines = new Dictionary<string, FPLAnimatedObjectTimeline>();
 
     private Color _color = BELVONIASprite.DEFAULT_SPRITE_COLOR; 
 
@@ -74,7 +74,7 @@ public sealed class BELVONIAAnimatedSprite : BELVONIAAnimatedObject
         get {return _isPlaying && (!_areAllAnimationsPaused || _ignoreAllAnimationsPaused);}
     }
 
-    public Dictionary<string, BELVONIAAnimatedObjectTimeline> Timelines
+    public Dictionary<string, FPLAnimatedObjectTimeline> Timelines
     {
         set {_timelines = value;}
         get {return _timelines;}
@@ -157,7 +157,7 @@ public sealed class BELVONIAAnimatedSprite : BELVONIAAnimatedObject
     /// Timelines are keyed by the child object's name; a second layer with the same name is logged
     /// and dropped, and that child is not reparented.
     /// </summary>
-    public void AddTimeline(BELVONIAAnimatedObjectTimeline timeline)
+    public void AddTimeline(FPLAnimatedObjectTimeline timeline)
     {
         if (!_timelines.ContainsKey(timeline.AnimatedObject.name))
         {
@@ -248,7 +248,7 @@ public sealed class BELVONIAAnimatedSprite : BELVONIAAnimatedObject
     public void GotoFrame(int frame, bool force)
     {
         _currentFrame = frame;
-        foreach(KeyValuePair<string, BELVONIAAnimatedObjectTimeline> pair in _timelines)
+        foreach(KeyValuePair<string, FPLAnimatedObjectTimeline> pair in _timelines)
         {
             pair.Value.GotoFrame(frame, force);
         }
@@ -320,7 +320,7 @@ public sealed class BELVONIAAnimatedSprite : BELVONIAAnimatedObject
         }
     }
 
-    public BELVONIAAnimatedObject GetChildByName(string name)
+    public FPLAnimatedObject GetChildByName(string name)
     {
         if(_timelines.ContainsKey(name))
         {
@@ -329,7 +329,7 @@ public sealed class BELVONIAAnimatedSprite : BELVONIAAnimatedObject
         else
         {        
             Transform child = FPLUIUtils.FindChild(name, transform);
-            return child.GetComponent<BELVONIAAnimatedObject>();
+            return child.GetComponent<FPLAnimatedObject>();
         }
     }
 
@@ -418,12 +418,12 @@ public sealed class BELVONIAAnimatedSprite : BELVONIAAnimatedObject
     {
         if (isChildrenColorUpdateEnabled) 
 		{
-			foreach (KeyValuePair<string, BELVONIAAnimatedObjectTimeline> pair in _timelines)
+			foreach (KeyValuePair<string, FPLAnimatedObjectTimeline> pair in _timelines)
 			{
 				pair.Value.GotoFrame(_currentFrame, true);
 			}
 
-			foreach (KeyValuePair<string, BELVONIAAnimatedObjectTimeline> pair in _timelines) 
+			foreach (KeyValuePair<string, FPLAnimatedObjectTimeline> pair in _timelines) 
 			{
 				if( pair.Value.Sprite )
 				{

@@ -73,7 +73,7 @@ public sealed class BELVONIAAnimatedSpriteReader
     /// </summary>
     private static float UpdateLayersZs(BELVONIAAnimatedSprite animatedSprite, float z)
     {
-        foreach (KeyValuePair<string, BELVONIAAnimatedObjectTimeline> pair in animatedSprite.Timelines)
+        foreach (KeyValuePair<string, FPLAnimatedObjectTimeline> pair in animatedSprite.Timelines)
         {
             if (pair.Value.AnimatedObject.transform.position.z == -1.1234567f)
             {
@@ -202,9 +202,9 @@ public sealed class BELVONIAAnimatedSpriteReader
         int type = binaryReader.ReadInt32();
         LayerTypes layerType = (LayerTypes)type;
 
-        BELVONIAAnimatedObject animatedObject = GetChildAnimatedObject(layerType, layerName, itemName, animatedSprite);
+        FPLAnimatedObject animatedObject = GetChildAnimatedObject(layerType, layerName, itemName, animatedSprite);
         
-        BELVONIAAnimatedObjectTimeline spriteTimeline = new BELVONIAAnimatedObjectTimeline(animatedObject);
+        FPLAnimatedObjectTimeline spriteTimeline = new FPLAnimatedObjectTimeline(animatedObject);
         int totalRows = binaryReader.ReadInt32();
         for(int i = 0; i < totalRows; i++)
         {
@@ -213,12 +213,12 @@ public sealed class BELVONIAAnimatedSpriteReader
         animatedSprite.AddTimeline(spriteTimeline);
     }
 
-    private static BELVONIAAnimatedObject FindChildAnimatedObject(string name, BELVONIAAnimatedSprite parentAnimatedSprite)
+    private static FPLAnimatedObject FindChildAnimatedObject(string name, BELVONIAAnimatedSprite parentAnimatedSprite)
     {
         Transform child = parentAnimatedSprite.transform.Find(name);
         if (child)
         {
-            return child.GetComponent<BELVONIAAnimatedObject>();
+            return child.GetComponent<FPLAnimatedObject>();
         }
         return null;
     }
@@ -227,9 +227,9 @@ public sealed class BELVONIAAnimatedSpriteReader
     /// An existing child with the layer name is reused; Sprite layers create a textured sprite only
     /// when none exists, and Animation layers always load the nested binary from Resources.
     /// </summary>
-    private static BELVONIAAnimatedObject GetChildAnimatedObject(LayerTypes type, string name, string itemName, BELVONIAAnimatedSprite parentAnimatedSprite)
+    private static FPLAnimatedObject GetChildAnimatedObject(LayerTypes type, string name, string itemName, BELVONIAAnimatedSprite parentAnimatedSprite)
     {
-        BELVONIAAnimatedObject animatedObject = FindChildAnimatedObject(name, parentAnimatedSprite);
+        FPLAnimatedObject animatedObject = FindChildAnimatedObject(name, parentAnimatedSprite);
 
         switch(type)
         {
@@ -238,7 +238,7 @@ public sealed class BELVONIAAnimatedSpriteReader
                 {
                     BELVONIASprite sprite = FPLUIUtils.NewBELVONIASprite();
                     sprite.name = name;
-                    sprite.Texture = BELVONIATextureManager.Instance.GetTextureFromPath(itemName);
+                    sprite.Texture = FPLTextureManager.Instance.GetTextureFromPath(itemName);
                     animatedObject = sprite;
                 }
             break;
@@ -265,7 +265,7 @@ public sealed class BELVONIAAnimatedSpriteReader
     /// Each keyframe has a fixed field order; a record holds four Int32s, four Singles, an Int32,
     /// then eleven Singles, and reading any field out of order shifts every later record.
     /// </summary>
-    private static void LoadKeyFrame(BELVONIAAnimatedObjectTimeline spriteTimeline, BinaryReader binaryReader, LayerTypes layerType, string itemName)
+    private static void LoadKeyFrame(FPLAnimatedObjectTimeline spriteTimeline, BinaryReader binaryReader, LayerTypes layerType, string itemName)
     {          
         int frame = binaryReader.ReadInt32();
         int textureIndex = binaryReader.ReadInt32();

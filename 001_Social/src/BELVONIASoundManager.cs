@@ -23,8 +23,8 @@ public class BELVONIASoundManager : MonoBehaviour {
 	public int simmultaneousSoundsInSFXGroup = 5;
 	public int simultaneousSoundsInDefaultGroup = 1;
 	
-	public BELVONIASoundGroup.Criterias sfxSoundGroupCriteria;
-	public BELVONIASoundGroup.Criterias defaultSoundGroupCriteria;
+	public FPLSoundGroup.Criterias sfxSoundGroupCriteria;
+	public FPLSoundGroup.Criterias defaultSoundGroupCriteria;
 
 	public AudioClip backgroundMusicAudioClip;
 
@@ -35,10 +35,10 @@ public class BELVONIASoundManager : MonoBehaviour {
 	private static Dictionary<string, AudioClip> _loadedAudioClips = new Dictionary<string, AudioClip> ();
 
 	
-	private Dictionary<string, BELVONIASoundGroup> _soundGroups = new Dictionary<string, BELVONIASoundGroup>();	
+	private Dictionary<string, FPLSoundGroup> _soundGroups = new Dictionary<string, FPLSoundGroup>();	
 	
 	private bool _isEnabled = true;
-	private BELVONIASoundGroup _sfxGroup;
+	private FPLSoundGroup _sfxGroup;
 	private float _generalVolume = 0.5f;
 	private float _musicVolume = 0.5f;
 	private bool _isPaused;
@@ -137,7 +137,7 @@ public class BELVONIASoundManager : MonoBehaviour {
 			if(_isPaused != value) {
 				_isPaused = value;
 				
-				foreach(KeyValuePair<string, BELVONIASoundGroup> pair in _soundGroups) {
+				foreach(KeyValuePair<string, FPLSoundGroup> pair in _soundGroups) {
 					pair.Value.IsPaused = value;	
 				}
 			}
@@ -266,7 +266,7 @@ public class BELVONIASoundManager : MonoBehaviour {
 		_isMuted = muted;
 		_backgroundMusicSource.mute = muted;
 		
-		foreach(KeyValuePair<string, BELVONIASoundGroup> pair in _soundGroups) {
+		foreach(KeyValuePair<string, FPLSoundGroup> pair in _soundGroups) {
 			pair.Value.IsMuted = muted;	
 		}
 		
@@ -342,7 +342,7 @@ public class BELVONIASoundManager : MonoBehaviour {
 			// none.
 			string[] pSounds = soundScript.Split(new char[]{SOUND_SCRIPT_SEPARATOR}, System.StringSplitOptions.RemoveEmptyEntries);
 			// An unknown group name is created on demand with the default group settings.
-			BELVONIASoundGroup soundGroup = GetSoundGroupByName(pSoundGroup);
+			FPLSoundGroup soundGroup = GetSoundGroupByName(pSoundGroup);
 			return soundGroup.PlaySoundList(pSounds, priority, callback);
 		} else {
 			return null;	
@@ -363,7 +363,7 @@ public class BELVONIASoundManager : MonoBehaviour {
 	
 	public BELVONIASoundChannel PlaySoundList(List<string> pSounds, string pSoundGroup, BELVONIASoundChannel.Priorities priority, BELVONIASoundChannel.OnPlaybackCompleteDelegate callback) {
 		if(_isEnabled) {
-			BELVONIASoundGroup soundGroup = GetSoundGroupByName(pSoundGroup);
+			FPLSoundGroup soundGroup = GetSoundGroupByName(pSoundGroup);
 			return soundGroup.PlaySoundList(pSounds, priority, callback);
 		} else {
 			return null;
@@ -376,12 +376,12 @@ public class BELVONIASoundManager : MonoBehaviour {
 	public void UpdateAllGroupsVolume() {
 		_sfxGroup.AdjustVolumeForAllChannels(_generalVolume);
 		
-		foreach(KeyValuePair< string, BELVONIASoundGroup > pair in _soundGroups) {
+		foreach(KeyValuePair< string, FPLSoundGroup > pair in _soundGroups) {
 			pair.Value.AdjustVolumeForAllChannels(_generalVolume);
 		}
 	}
 	
-	public BELVONIASoundGroup GetSoundGroupByName(string soundGroupName) {	
+	public FPLSoundGroup GetSoundGroupByName(string soundGroupName) {	
 		if(_soundGroups.ContainsKey(soundGroupName)) {
 			return _soundGroups[soundGroupName];	
 		} 
@@ -393,26 +393,26 @@ public class BELVONIASoundManager : MonoBehaviour {
 	/// Dictionary.Add throws on a duplicate name, so calling this for an existing group fails;
 	/// GetSoundGroupByName checks first.
 	/// </summary>
-	public BELVONIASoundGroup AddSoundGroup(string pName, int simultaneousSounds, BELVONIASoundGroup.Criterias priorityType) {
-		BELVONIASoundGroup newGroup = new BELVONIASoundGroup(pName, simultaneousSounds, priorityType);
+	public FPLSoundGroup AddSoundGroup(string pName, int simultaneousSounds, FPLSoundGroup.Criterias priorityType) {
+		FPLSoundGroup newGroup = new FPLSoundGroup(pName, simultaneousSounds, priorityType);
 		_soundGroups.Add(pName, newGroup);
 		
 		return newGroup;
 	}
 	
 	private void Step() {
-		foreach(KeyValuePair< string, BELVONIASoundGroup > pair in _soundGroups) {
+		foreach(KeyValuePair< string, FPLSoundGroup > pair in _soundGroups) {
 			pair.Value.Step();
 		}
 	}
 	
 	public void StopAllGroups() {
-		foreach(KeyValuePair< string, BELVONIASoundGroup > pair in _soundGroups) {
+		foreach(KeyValuePair< string, FPLSoundGroup > pair in _soundGroups) {
 			pair.Value.StopAllChannels();
 		}
 	}
 	public void PauseAllPlayingChannels() {
-		foreach(KeyValuePair< string, BELVONIASoundGroup > pair in _soundGroups) {
+		foreach(KeyValuePair< string, FPLSoundGroup > pair in _soundGroups) {
 			pair.Value.PauseAllPlayingChannels();
 		}
 	}
@@ -428,12 +428,12 @@ public class BELVONIASoundManager : MonoBehaviour {
 		}
 	}
 	public void ResumeAllChannels() {		
-		foreach(KeyValuePair< string, BELVONIASoundGroup > pair in _soundGroups) {
+		foreach(KeyValuePair< string, FPLSoundGroup > pair in _soundGroups) {
 			pair.Value.ResumeAllChannels();
 		}
 	}
 	public void unLoopAllChannels() {		
-		foreach(KeyValuePair< string, BELVONIASoundGroup > pair in _soundGroups) {
+		foreach(KeyValuePair< string, FPLSoundGroup > pair in _soundGroups) {
 			pair.Value.UnLoopAllChannels();
 		}
 	}

@@ -4,7 +4,7 @@ using UnityEngine;
 [RequireComponent (typeof (MeshFilter))]
 [RequireComponent (typeof (MeshRenderer))]
 
-public class BELVONIASprite : BELVONIAAnimatedObject {
+public class BELVONIASprite : FPLAnimatedObject {
     /// <summary>
     /// Mid-grey with alpha 0.5 is the default tint.
     /// </summary>
@@ -114,7 +114,7 @@ public class BELVONIASprite : BELVONIAAnimatedObject {
             // nothing.
             if (_textureAsset && _textureAsset != value) {
                 _textureAsset = value;
-                this.Texture = BELVONIATextureManager.Instance.GetTextureFromTextAsset(value);
+                this.Texture = FPLTextureManager.Instance.GetTextureFromTextAsset(value);
             }
         }
     }
@@ -129,9 +129,9 @@ public class BELVONIASprite : BELVONIAAnimatedObject {
         _meshRenderer.receiveShadows = false;
 
         if (_textureAsset) {
-            this.Texture = BELVONIATextureManager.Instance.GetTextureFromTextAsset(_textureAsset);
+            this.Texture = FPLTextureManager.Instance.GetTextureFromTextAsset(_textureAsset);
         } else if (_textureMaterial) {
-			this.Texture = BELVONIATextureManager.Instance.GetTextureFromMaterial(_textureMaterial, true);
+			this.Texture = FPLTextureManager.Instance.GetTextureFromMaterial(_textureMaterial, true);
         }
     }
 

@@ -38,7 +38,7 @@ public class BELVONIATexture {
         if (_references.Count > 0) {
             _references.Clear();
         }
-        BELVONIATextureManager.Instance.RemoveTexture(this);
+        FPLTextureManager.Instance.RemoveTexture(this);
         if (material != null && material.mainTexture != null) {
             // Resource-loaded textures are unloaded through Resources; others are destroyed,
             // assets included.

@@ -328,7 +328,7 @@ public class Boost : MonoBehaviour, CratePrize
 				GameEventObservable.Instance.NotifyObserversThatPowerupWasUsed();
 			}
             GetArcadeCharacter().PowerUpWillBeActivated(boostID);
-            FPLSoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_boost_button_press");
+            BELVONIASoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_boost_button_press");
 			// Subclasses that clear _shouldActivatePower skip activation here and get only the
 			// press bookkeeping.
 			if (_shouldActivatePower) ActivatePower ();
@@ -520,7 +520,7 @@ public class Boost : MonoBehaviour, CratePrize
 	{
 		string msg = string.Empty;
 		
-		msg = FPLLocalizer.LocalizeText("Txt_5") + " " + FPLLocalizer.LocalizeText(boostUIName) + " " + FPLLocalizer.LocalizeText("Txt_16");
+		msg = BELVONIALocalizer.LocalizeText("Txt_5") + " " + BELVONIALocalizer.LocalizeText(boostUIName) + " " + BELVONIALocalizer.LocalizeText("Txt_16");
 		return msg;
 	}
 	

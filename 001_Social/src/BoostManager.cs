@@ -121,7 +121,7 @@ public class BoostManager : MonoBehaviour
 	
 	public void GameEventOcurred( GameEventObservable.GAME_EVENTS pEventId )
 	{
-		if ( pEventId == GameEventObservable.GAME_EVENTS.LEVEL_ENDED ) {
+		if ( pEventId == GameEventObservable.GAME_EVENTS.GAME_DID_END ) {
 			// Ending a level destroys the selected boost instance and clears the selection.
 			SetSelectedBoost( Character.POWERUPS_TYPE.NONE, true);
 		}		

@@ -7,7 +7,7 @@ public class BoostSelectionScreen : PolarBowlerMenuScreen
 	public SinglePath mainCamera;
 	public FPLUIAnimatedButton[] BoostButtons;
 	public FPLUIAnimatedButton NoBoostButton;
-	public FPLText[] BoostAmount;
+	public BELVONIAText[] BoostAmount;
 	public FPLUIButton controlsButton;
 	
 	private bool _noBoostSelected;
@@ -51,21 +51,21 @@ public class BoostSelectionScreen : PolarBowlerMenuScreen
 	public void OnControlsPressedDelegate(FPLUIButton sender)
 	{		
 		
-		FPLSoundManager.PlaySoundEffect("sounds/tenPin/sfx/sound_UI_button_click");
+		BELVONIASoundManager.PlaySoundEffect("sounds/tenPin/sfx/sound_UI_button_click");
 		
 		_menuController.Goto(MenuManager.Screens.CONTROL_SELECTION, null);
 	}
 	
 	public void OnBackButtonPress(FPLUIButton sender)
 	{		
-		FPLSoundManager.PlaySoundEffect("sounds/tenPin/sfx/sound_UI_button_click");
+		BELVONIASoundManager.PlaySoundEffect("sounds/tenPin/sfx/sound_UI_button_click");
 		
 		_menuController.Goto(MenuManager.Screens.NEW_PACKAGE_SELECT_SCREEN, null);
 	}
 	
 	public void OnPowerButton(FPLUIAnimatedButton sender)
 	{	
-		FPLSoundManager.PlaySoundEffect("sounds/tenPin/sfx/sound_UI_button_click");
+		BELVONIASoundManager.PlaySoundEffect("sounds/tenPin/sfx/sound_UI_button_click");
 		
 		if (sender == NoBoostButton)
 		{
@@ -92,7 +92,7 @@ public class BoostSelectionScreen : PolarBowlerMenuScreen
 					boost = MyBoostManager.GetBoostByIndex(i);
 					// Only selects when the boost is missing or NONE, or when returning in game.
 					// If boost is null here, the next line still looks it up by the same index.
-					if (boost == null || boost.boostID == Character.POWERUPS_TYPE.NONE || MenuManager.currentIngame == MenuManager.Screens.INGAME)
+					if (boost == null || boost.boostID == Character.POWERUPS_TYPE.NONE || MenuManager.PreviousScreenId == MenuManager.Screens.INGAME)
 					{
 						result = i;
 						MyBoostManager.SetSelectedBoost(MyBoostManager.GetBoostByIndex(result).boostID, false);	
@@ -131,7 +131,7 @@ public class BoostSelectionScreen : PolarBowlerMenuScreen
 	{
 		// Only returns when the player came from the in-game screen. Otherwise the screen stays
 		// where it is.
-		if (MenuManager.currentIngame == MenuManager.Screens.INGAME)
+		if (MenuManager.PreviousScreenId == MenuManager.Screens.INGAME)
 		{
 			_menuController.Goto(MenuManager.Screens.INGAME, null);
 		}
@@ -143,6 +143,6 @@ public class BoostSelectionScreen : PolarBowlerMenuScreen
 
     private void SetBoostOnButton(FPLUIAnimatedButton pButton, string pBoostName)
     {
-        pButton.transform.FindChild("sprite").GetComponent<FPLAnimatedSprite>().GotoAndStop(pBoostName);
+        pButton.transform.FindChild("sprite").GetComponent<BELVONIAAnimatedSprite>().GotoAndStop(pBoostName);
     }
 }

@@ -5,12 +5,12 @@ using System.Collections;
 public class BrandBoostBanner : MonoBehaviour {
     
     [SerializeField]
-    private FPLAnimatedSprite _animatedSprite;
+    private BELVONIAAnimatedSprite _animatedSprite;
     
     [SerializeField]
     private FPLUIButton _bannerButton;
 
-    public FPLAnimatedSprite AnimatedSprite {
+    public BELVONIAAnimatedSprite AnimatedSprite {
         
         get {
             return _animatedSprite;

@@ -30,7 +30,7 @@ public class BuildConfigurationReader
 	private const string BUILD_FEATURE_CONFIG_VALUE_ATTRIBUTE = "value";
 #endregion
 
-	private FPLTag _rootTag;
+	private BELVONIATag _rootTag;
 	private BuildDefinitions.BuildType _buildType;
 	private BuildDefinitions.TargetPlatform _targetPlatform;
 
@@ -68,7 +68,7 @@ public class BuildConfigurationReader
 	    }
 	}
 
-	private FPLTag RootTag
+	private BELVONIATag RootTag
 	{
 		get
 		{
@@ -153,7 +153,7 @@ public class BuildConfigurationReader
 		return tag.GetStringAttribute( BUILD_FEATURE_CONFIG_VALUE_ATTRIBUTE, "false" ) == "true";
 	}
 
-	private FPLTag FindTagForConfiguration( string pFeatureId, string pConfigKey )
+	private BELVONIATag FindTagForConfiguration( string pFeatureId, string pConfigKey )
 	{
 		// The lookup walks platform, then build type, then feature, then setting, and repeats this
 		// on every read. If an outer level is missing, each inner level also misses and logs its
@@ -165,22 +165,22 @@ public class BuildConfigurationReader
 		return FindBuildFeatureConfigTag( buildFeatureTag, pConfigKey );
 	}
 
-	private FPLTag FindTargetPlatformTag( string pTargetPlatformId )
+	private BELVONIATag FindTargetPlatformTag( string pTargetPlatformId )
 	{
 		return FindChildWithKeyValuePair( RootTag, TARGET_PLATFORM_NODE, TARGET_PLATFORM_ID_ATTRIBUTE, pTargetPlatformId );
 	}
 
-	private FPLTag FindBuildTypeTag( FPLTag pParentTag, string pBuildTypeId )
+	private BELVONIATag FindBuildTypeTag( BELVONIATag pParentTag, string pBuildTypeId )
 	{
 		return FindChildWithKeyValuePair( pParentTag, BUILD_TYPE_NODE, BUILD_TYPE_ID_ATTRIBUTE, pBuildTypeId );
 	}
 
-	private FPLTag FindBuildFeatureTag( FPLTag pParentTag, string pBuildFeatureId )
+	private BELVONIATag FindBuildFeatureTag( BELVONIATag pParentTag, string pBuildFeatureId )
 	{
 		return FindChildWithKeyValuePair( pParentTag, BUILD_FEATURE_NODE, BUILD_FEATURE_ID_ATTRIBUTE, pBuildFeatureId );
 	}
 
-	private FPLTag FindBuildFeatureConfigTag( FPLTag pParentTag, string pKey )
+	private BELVONIATag FindBuildFeatureConfigTag( BELVONIATag pParentTag, string pKey )
 	{
 		return FindChildWithKeyValuePair( pParentTag, BUILD_FEATURE_CONFIG_NODE, BUILD_FEATURE_CONFIG_KEY_ATTRIBUTE, pKey );
 	}
@@ -188,10 +188,10 @@ public class BuildConfigurationReader
 	/// <summary>
 	/// Matches the first child with this node name whose attribute pKey equals pValue.
 	/// </summary>
-	private FPLTag FindChildWithKeyValuePair( FPLTag pParent, string pChildId, string pKey, string pValue, bool pReturnNullOnMiss = false )
+	private BELVONIATag FindChildWithKeyValuePair( BELVONIATag pParent, string pChildId, string pKey, string pValue, bool pReturnNullOnMiss = false )
 	{
 		var childrenTags = pParent.ChildrenList.ContainsKey( pChildId ) ? pParent.ChildrenList[ pChildId ] : null;
-		FPLTag foundTag = null;
+		BELVONIATag foundTag = null;
 
 		if ( childrenTags != null )
 		{
@@ -207,6 +207,6 @@ public class BuildConfigurationReader
 
 		// By default a miss returns an empty tag instead of null, so chained lookups and attribute
 		// reads go on without null checks. Every caller here keeps that default.
-		return foundTag == null && !pReturnNullOnMiss ? new FPLTag() : foundTag;
+		return foundTag == null && !pReturnNullOnMiss ? new BELVONIATag() : foundTag;
 	}
 }

@@ -37,7 +37,7 @@ public class BundlesScreen : PolarBowlerMenuScreen
         bundleAButton.button.OnClick += BuyBundle;
         bundleBButton.button.OnClick += BuyBundle;
         bundleCButton.button.OnClick += BuyBundle;
-        closeButton.OnClick += ClosePopup;
+        closeButton.OnClick += pButton => ClosePopup(pButton);
 
         GamepadController.Instance.SetDelegate (JoystickButtons.BUTTON_B, GoBack);
     }
@@ -267,7 +267,7 @@ public class BundlesScreen : PolarBowlerMenuScreen
     {
         int cost = pack.IsOnSale() ? pack.SaleCost : pack.Cost;
 
-        if(InventoryManager.Singleton.NewBuyBoost(_selectedBoost.id, pack.Amount, cost))
+        if(InventoryManager.Singleton.NewBuyBoost(_selectedBoost.id, pack.Amount, cost, false))
         {
             completedAPurchase = true;
             ArcadeAnalyticsTracking.Singleton.TrackTubePurchaseCompleted(_selectedBoost.id, pack.IsOnSale(), cost, pack.Amount);

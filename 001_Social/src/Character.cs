@@ -205,7 +205,7 @@ public class Character: MonoBehaviour
 		var gameMode =  MenuManager.currentIngame;
 		// Arcade waits longer before restoring the bear after a wall hit than regular bowling does
 		// (2s against 1.5s).
-		if(gameMode == PBGlobalData.BALL_MODE.Arcade)
+		if(gameMode == MenuManager.Ingames.ARCADE)
 			_restoreWaitTime = _arcadeWaitTime;
 		else
 			_restoreWaitTime = _regularBowlingWaitTime;
@@ -694,6 +694,6 @@ public class Character: MonoBehaviour
 		
 		collectedCrates++;
 		PlayerPrefs.SetInt("CollectedCrates", collectedCrates);
-		FPLSoundManager.Instance.PlaySFX("sounds/tenPin/sfx/sound_special_hitbox");
+		BELVONIASoundManager.Instance.PlaySFX("sounds/tenPin/sfx/sound_special_hitbox");
 	}
 }

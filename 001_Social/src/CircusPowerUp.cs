@@ -161,7 +161,7 @@ public class CircusPowerUp : Boost
 		_waitingForNextBomb = true;
 		_bombStartTime = Time.time;
 		
-		FPLSoundManager.Instance.PlaySound ("sounds/arcade/sfx/sound_arcade_balloon_tube", "DefaultSoundGroup", FPLSoundChannel.Priorities.Highest);
+		BELVONIASoundManager.Instance.PlaySound ("sounds/arcade/sfx/sound_arcade_balloon_tube", "DefaultSoundGroup", BELVONIASoundChannel.Priorities.Highest);
 		
 		GetArcadeCharacter ().visualBear.PlayStatusAnimations (BearProperties.EFFECT_STATUS.LAUNCHED);
 		

@@ -60,8 +60,8 @@ public class CoinCratePrize : MonoBehaviour, CratePrize
 	
 	public string CratePrizeMessage()
 	{
-		return FPLLocalizer.LocalizeText("Txt_195")  + " " + RealAmount + " " + 
-			   FPLLocalizer.LocalizeText("Txt_18");
+		return BELVONIALocalizer.LocalizeText("Txt_195")  + " " + RealAmount + " " + 
+			   BELVONIALocalizer.LocalizeText("Txt_18");
 	}
 	
 	public void AddToArcadePlayerInventory()

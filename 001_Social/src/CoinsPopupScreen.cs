@@ -220,8 +220,8 @@ public class CoinsPopupScreen : PurchasePopup
             // Unused buttons stop their sprite timeline before being hidden, so they are not
             // animated while inactive.
             if (i >= availablePacks.Count) { // Fewer pack options than buy buttons, so unavaible pack.
-                button.gameObject.GetComponent<FPLAnimatedSprite>().ResetWhenBecameVisible = false;
-                button.gameObject.GetComponent<FPLAnimatedSprite>().IsTimelineUpdateDisabled = true;
+                button.gameObject.GetComponent<BELVONIAAnimatedSprite>().ResetWhenBecameVisible = false;
+                button.gameObject.GetComponent<BELVONIAAnimatedSprite>().IsTimelineUpdateDisabled = true;
                 button.gameObject.SetActive(false);
                 continue;
             }
@@ -263,8 +263,8 @@ public class CoinsPopupScreen : PurchasePopup
         // Input stays blocked until the message popup is dismissed and ReenableScreen runs.
         UIUtils.DisableRecursiveNoColor(this.transform);
         UnsubscribeButtons();
-        FPLSoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_coin_purchase_fail");
-        InAppPurchasesManager.Singleton.ShowPopup(this.transform, FPLLocalizer.LocalizeText("Txt_143"), false, ReenableScreen);
+        BELVONIASoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_coin_purchase_fail");
+        InAppPurchasesManager.Singleton.ShowPopup(this.transform, BELVONIALocalizer.LocalizeText("Txt_143"), false, ReenableScreen);
     }
 
     /// <summary>
@@ -277,17 +277,17 @@ public class CoinsPopupScreen : PurchasePopup
     }
 
     private void OnPurchaseCoinsSuccess(CoinPurchaseData info) {
-        FPLSoundManager.Instance.PlaySound("sounds/arcade/sfx/sound_arcade_coin_purchase");
+        BELVONIASoundManager.Instance.PlaySound("sounds/arcade/sfx/sound_arcade_coin_purchase");
         InventoryManager.Singleton.AddCoins(info.amount);
         ArcadeAnalyticsTracking.Singleton.TrackQuickCoinPurchaseCompleted(info.productSKU, info.RealPrice, info.amount, info.onSale);
-        InAppPurchasesManager.Singleton.ShowPopup(this.transform, FPLLocalizer.LocalizeText("Txt_145"), true, () => CloseCoinsPopup(null));
+        InAppPurchasesManager.Singleton.ShowPopup(this.transform, BELVONIALocalizer.LocalizeText("Txt_145"), true, () => CloseCoinsPopup(null));
         // Marks the player as a buyer, so the first-time offer is never shown again.
         PlayerPrefs.SetString("FIRST_PURCHASE", "true");
     }
 
     private void OnPurchaseFailed(CoinPurchaseData info) {
-        FPLSoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_coin_purchase_fail");
-        InAppPurchasesManager.Singleton.ShowPopup(this.transform, FPLLocalizer.LocalizeText("Txt_144"), false, ReenableScreen);
+        BELVONIASoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_coin_purchase_fail");
+        InAppPurchasesManager.Singleton.ShowPopup(this.transform, BELVONIALocalizer.LocalizeText("Txt_144"), false, ReenableScreen);
     }
 
     /// <summary>
@@ -295,7 +295,7 @@ public class CoinsPopupScreen : PurchasePopup
     /// </summary>
     private void OnPurchaseTubeSuccess(CoinPurchaseData info, Character.POWERUPS_TYPE boost) {
         InventoryManager.Singleton.GiveBoost(boost, info.amount, false);
-        InAppPurchasesManager.Singleton.ShowPopup(this.transform, FPLLocalizer.LocalizeText("Txt_145"), true, () => CloseCoinsPopup(null));
+        InAppPurchasesManager.Singleton.ShowPopup(this.transform, BELVONIALocalizer.LocalizeText("Txt_145"), true, () => CloseCoinsPopup(null));
     }
 
     void UnsubscribeButtons() {
@@ -342,7 +342,7 @@ public class CoinsPopupScreen : PurchasePopup
 		// Click handlers are cleared before the object is destroyed, so a second tap cannot
 		// trigger a second close.
 		closeButton.OnClick = null;
-        FPLSoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_tapping_back");
+        BELVONIASoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_tapping_back");
 
         this.packA.button.OnClick = this.packB.button.OnClick = this.packC.button.OnClick = null;
 

@@ -52,7 +52,7 @@ public class CoinsScreen : PolarBowlerMenuScreen
 	/// </summary>
 	public override void Start()
 	{
-		FPLSoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_coin_screen_load");
+		BELVONIASoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_coin_screen_load");
 
 		// Only buttons whose configured purchase is active stay visible. Inactive ones stop
 		// animating and are hidden.
@@ -72,8 +72,8 @@ public class CoinsScreen : PolarBowlerMenuScreen
             if (d.active) {
                 button.button.OnClick = PurchaseCoins;
             } else {
-                button.gameObject.GetComponent<FPLAnimatedSprite>().ResetWhenBecameVisible = false;
-                button.gameObject.GetComponent<FPLAnimatedSprite>().IsTimelineUpdateDisabled = true;
+                button.gameObject.GetComponent<BELVONIAAnimatedSprite>().ResetWhenBecameVisible = false;
+                button.gameObject.GetComponent<BELVONIAAnimatedSprite>().IsTimelineUpdateDisabled = true;
                 button.gameObject.SetActive(false);
             }
         }
@@ -122,28 +122,28 @@ public class CoinsScreen : PolarBowlerMenuScreen
     /// Handle purchase result.
     /// </summary>
     private void OnPurchaseUnavailable() {
-        FPLSoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_coin_purchase_fail");
+        BELVONIASoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_coin_purchase_fail");
         UIUtils.DisableRecursiveNoColor(this.transform);
         UnsubscribeButtons();
         // Here the re-enable callback restores only the visuals. Navigation comes back in Update
         // once the global flag is cleared.
-        InAppPurchasesManager.Singleton.ShowPopup(this.transform, FPLLocalizer.LocalizeText("Txt_143"), false, () => UIUtils.EnableRecursiveNoColor(this.transform));
+        InAppPurchasesManager.Singleton.ShowPopup(this.transform, BELVONIALocalizer.LocalizeText("Txt_143"), false, () => UIUtils.EnableRecursiveNoColor(this.transform));
     }
 
 	private void OnPurchaseSuccess(CoinPurchaseData pData) {
-        FPLSoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_coin_purchase");
+        BELVONIASoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_coin_purchase");
         InventoryManager.Singleton.AddCoins(pData.amount);
         ArcadeAnalyticsTracking.Singleton.TrackCoinPurchaseCompleted(pData.productSKU, pData.RealPrice, pData.amount, pData.onSale);
         // CoinsScreenNormal reads this flag to skip the cancel-purchase message on exit.
         completedAPurchase = true;
-        InAppPurchasesManager.Singleton.ShowPopup(this.transform, FPLLocalizer.LocalizeText("Txt_145"), true, () => UIUtils.EnableRecursiveNoColor(this.transform));
+        InAppPurchasesManager.Singleton.ShowPopup(this.transform, BELVONIALocalizer.LocalizeText("Txt_145"), true, () => UIUtils.EnableRecursiveNoColor(this.transform));
 
         PlayerPrefs.SetString("FIRST_PURCHASE", "true");
 	}
 
 	private void OnPurchaseFailed(CoinPurchaseData pData) {
-        FPLSoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_coin_purchase_fail");
-		InAppPurchasesManager.Singleton.ShowPopup(this.transform, FPLLocalizer.LocalizeText("Txt_144"), false, () => UIUtils.EnableRecursiveNoColor(this.transform));
+        BELVONIASoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_coin_purchase_fail");
+		InAppPurchasesManager.Singleton.ShowPopup(this.transform, BELVONIALocalizer.LocalizeText("Txt_144"), false, () => UIUtils.EnableRecursiveNoColor(this.transform));
 	}
 
     void OnDisable()

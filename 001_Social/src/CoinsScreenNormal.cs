@@ -30,7 +30,7 @@ public class CoinsScreenNormal : MonoBehaviour {
 
     private void ContinueGoingBack()
     {
-        FPLSoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_tapping_back");
+        BELVONIASoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_tapping_back");
 
         // Needs an object tagged MenuController that has a MenuManager.
         MenuManager menuManager = GameObject.FindGameObjectWithTag("MenuController").GetComponent<MenuManager>();

@@ -45,17 +45,17 @@ public class CommandController {
     /// <summary>
     /// The map elements read from the loaded level.
     /// </summary>
-    public List<FPLTag>                 _elementsInfo;
+    public List<BELVONIATag>                 _elementsInfo;
 
     /// <summary>
     /// The groups read from the loaded level.
     /// </summary>
-    public List<FPLTag>                 _groupElementsInfo;
+    public List<BELVONIATag>                 _groupElementsInfo;
 
     /// <summary>
     /// The camera fly-over points read from the loaded level.
     /// </summary>
-    public List<FPLTag>                 _fliyingCameraPointsInfo;
+    public List<BELVONIATag>                 _fliyingCameraPointsInfo;
 
     /// <summary>
     /// The currently loaded items.
@@ -353,14 +353,14 @@ public class CommandController {
     /// <returns><c>true</c> if all the objects of the group are pins, false otherwise.</returns>
     private bool BuilGroupdXML(string pGroupName, List<GameObject> pGameObjects) {
         bool isPin = true;
-        FPLTag group = new FPLTag("group");
+        BELVONIATag group = new BELVONIATag("group");
         group.Attributes["name"] = pGroupName;
 
-        FPLTag _elementsGroupTag = new FPLTag("elements");
-        List<FPLTag> elementsGroupList = new List<FPLTag>();
+        BELVONIATag _elementsGroupTag = new BELVONIATag("elements");
+        List<BELVONIATag> elementsGroupList = new List<BELVONIATag>();
 
         for (int i = 0; i < pGameObjects.Count; i++) {
-            FPLTag mapElementGroup = new FPLTag("map_element");
+            BELVONIATag mapElementGroup = new BELVONIATag("map_element");
             
             // The last 7 characters are removed, which is the length of "(Clone)". The name must
             // end with that suffix or the stored id is wrong, and names shorter than 7 characters
@@ -408,17 +408,17 @@ public class CommandController {
                             GameObject pCameraFlyPath, float pFlyPathDuration)
     {
         FPLXML fplMap4          = new FPLXML();
-        FPLTag map4             = new FPLTag(LevelXMLDefinitions.MAP);
+        BELVONIATag map4             = new BELVONIATag(LevelXMLDefinitions.MAP);
         map4.Attributes[LevelXMLDefinitions.XML_VERSION] = _xmlversion;
 
         // Set level details.
-        FPLTag level            = new FPLTag(LevelXMLDefinitions.LEVEL);
+        BELVONIATag level            = new BELVONIATag(LevelXMLDefinitions.LEVEL);
         level.Attributes[LevelXMLDefinitions.NAME_PARAMETER]            = mapName;
         level.Attributes[LevelXMLDefinitions.EVIRONMENT_ID]             = _levelEditor.CurrentEvironment;
         level.Attributes[LevelXMLDefinitions.TERRAIN]                   = _levelEditor.currentTerrain.name;
         level.Attributes[LevelXMLDefinitions.EDITOR_VERSION]            = _levelEditor.editorVersion.text;
         
-        FPLTag mapInfo          = new FPLTag(LevelXMLDefinitions.MAP_INFO_COLORS);
+        BELVONIATag mapInfo          = new BELVONIATag(LevelXMLDefinitions.MAP_INFO_COLORS);
         
         // The default colour is the most frequent colour in the terrain, so only the pixels that
         // differ from it need saving. For example, [A, B, B] gives default B and stores one entry,
@@ -442,11 +442,11 @@ public class CommandController {
                 }
             }
         }
-        List<FPLTag> nondefaultColorsChildren       = new List<FPLTag>();
+        List<BELVONIATag> nondefaultColorsChildren       = new List<BELVONIATag>();
         if (_mapColorsArray != null) {
             for (int i = 0; i < _mapColorsArray.Length; i++) {
                 if (_mapColorsArray[i].Equals(defaultColor) == false) {
-                    FPLTag colorData    = new FPLTag(LevelXMLDefinitions.COLOR);
+                    BELVONIATag colorData    = new BELVONIATag(LevelXMLDefinitions.COLOR);
                     colorData.SetIntAttribute(LevelXMLDefinitions.INDEX, i);
                     colorData.SetColorAttribute(LevelXMLDefinitions.COLOR_INFO, _mapColorsArray[i]);
                     nondefaultColorsChildren.Add(colorData);
@@ -469,7 +469,7 @@ public class CommandController {
         
         // Binary layout per entry: Int32 index, then r, g, b, a as Single, giving 20 bytes.
         // ReadXml relies on this exact order and size, so both sides must change together.
-        foreach (FPLTag color in nondefaultColorsChildren) {
+        foreach (BELVONIATag color in nondefaultColorsChildren) {
             int index           = color.GetIntAttribute(LevelXMLDefinitions.INDEX);
             Color binaryColor   = color.GetColorAttribute(LevelXMLDefinitions.COLOR_INFO, defaultColor);
             
@@ -498,18 +498,18 @@ public class CommandController {
         level.Attributes[LevelXMLDefinitions.CAMERA_3D_POSITION]      = (x + "," + y + "," + z).ToString();
         level.Attributes[LevelXMLDefinitions.CAMERA_3D_ZOOM]          = LevelEditor._camera3d.orthographicSize.ToString();
 
-        FPLTag elements             = new FPLTag(LevelXMLDefinitions.ELEMENTS);
-        FPLTag groups               = new FPLTag(LevelXMLDefinitions.GROUPS);
+        BELVONIATag elements             = new BELVONIATag(LevelXMLDefinitions.ELEMENTS);
+        BELVONIATag groups               = new BELVONIATag(LevelXMLDefinitions.GROUPS);
 
-        List<FPLTag> mapElements    = new List<FPLTag>();
-        List<FPLTag> groupChildren  = new List<FPLTag>();
+        List<BELVONIATag> mapElements    = new List<BELVONIATag>();
+        List<BELVONIATag> groupChildren  = new List<BELVONIATag>();
 
         // Save all game objects contained under the map element, normal or grouped.
         for (int i = 0; i < pGameObjects.Count; i++) {
             // Objects carrying MapElement are saved as single elements. Anything else is treated
             // as a group and its MapElement children are saved.
             if (pGameObjects[i].GetComponent<MapElement>() != null) {
-                FPLTag mapElement   = new FPLTag(LevelXMLDefinitions.MAP_ELEMENT);
+                BELVONIATag mapElement   = new BELVONIATag(LevelXMLDefinitions.MAP_ELEMENT);
                 mapElement.Attributes[LevelXMLDefinitions.ELEMENT_ID] = 
                     LevelDictionaryHelper.GetKeyForPrefabName(pGameObjects[i].name.Remove(pGameObjects[i].name.Length - 7));
                 mapElement.SetStringAttribute(LevelXMLDefinitions.ROTATION_PARAMETER,
@@ -524,7 +524,7 @@ public class CommandController {
                     pGameObjects[i].GetComponent<CrateProperties>() != null)
                 {
                     CrateProperties crateProperties = pGameObjects[i].GetComponent<CrateProperties>();
-                    FPLTag probability              = new FPLTag(LevelXMLDefinitions.CAMERA_POINT);
+                    BELVONIATag probability              = new BELVONIATag(LevelXMLDefinitions.CAMERA_POINT);
 
                     probability.Attributes[LevelXMLDefinitions.PROBABILITY_VALUE] =
                         crateProperties.probability;
@@ -534,12 +534,12 @@ public class CommandController {
                     probability.Attributes[LevelXMLDefinitions.USE_BOOST_PREFS] =
                         crateProperties.UseBoostPreferences.ToString();
 
-                    List<FPLTag> booleanParameters          = new List<FPLTag>();
+                    List<BELVONIATag> booleanParameters          = new List<BELVONIATag>();
 
                     //Local Parameters
                     foreach (KeyValuePair<string, object> boolPair in crateProperties.ParameterValues)
                     {
-                        FPLTag booleanRender                = new FPLTag(LevelXMLDefinitions.BOOST);
+                        BELVONIATag booleanRender                = new BELVONIATag(LevelXMLDefinitions.BOOST);
 
                         booleanRender.SetStringAttribute(LevelXMLDefinitions.NAME_PARAMETER,
                                                          boolPair.Key.ToString());
@@ -559,7 +559,7 @@ public class CommandController {
             } else {
                 // Otherwise the object is saved as a group of map elements.
 
-                FPLTag groupsTag            = new FPLTag(LevelXMLDefinitions.GROUPS);
+                BELVONIATag groupsTag            = new BELVONIATag(LevelXMLDefinitions.GROUPS);
                 groupsTag.Attributes[LevelXMLDefinitions.NAME_PARAMETER] = 
                     pGameObjects[i].name.Remove(pGameObjects[i].name.Length - 7);
 
@@ -571,13 +571,13 @@ public class CommandController {
                     groupsTag.SetIntAttribute("gi", groupProperties.GroupId);
                 }
 
-                List<FPLTag> groupChildrenL             = new List<FPLTag>();
+                List<BELVONIATag> groupChildrenL             = new List<BELVONIATag>();
 
                 foreach (Transform child in pGameObjects[i].transform) {
                     MapElement mapElement               = child.gameObject.GetComponent<MapElement>();
 
                     if (mapElement != null) {
-                        FPLTag groupMapElement          = new FPLTag(LevelXMLDefinitions.GROUP_MAP_ELEMENT);
+                        BELVONIATag groupMapElement          = new BELVONIATag(LevelXMLDefinitions.GROUP_MAP_ELEMENT);
 
                         // Child names ending in "(Clone)" lose 7 characters and names containing
                         // "_base" lose 5. Other children get no element id attribute.
@@ -608,15 +608,15 @@ public class CommandController {
         elements.ChildrenList[LevelXMLDefinitions.MAP_ELEMENT]              = mapElements;
 
         // And now for the camera fly-over path.
-        FPLTag cameraFlayPath           = new FPLTag(LevelXMLDefinitions.FLY_OVER_PATH);
+        BELVONIATag cameraFlayPath           = new BELVONIATag(LevelXMLDefinitions.FLY_OVER_PATH);
         cameraFlayPath.Attributes[LevelXMLDefinitions.DURATION]             = pFlyPathDuration.ToString();
 
-        List<FPLTag> cameraPath         = new List<FPLTag>();
+        List<BELVONIATag> cameraPath         = new List<BELVONIATag>();
         
         // Camera points are saved in child order, and ExtractFlyPathInfo rebuilds the path in the
         // same order.
         for (int i = 0; i != pCameraFlyPath.transform.childCount; i++) {
-            FPLTag cameraPoint                                              = new FPLTag(LevelXMLDefinitions.CAMERA_POINT);
+            BELVONIATag cameraPoint                                              = new BELVONIATag(LevelXMLDefinitions.CAMERA_POINT);
             cameraPoint.Attributes[LevelXMLDefinitions.ELEMENT_ID]          = LevelDictionaryHelper.GetKeyForPrefabName(
                 pCameraFlyPath.transform.GetChild(i).name.Remove(pCameraFlyPath.transform.GetChild(i).name.Length - 7));
             cameraPoint.SetStringAttribute(LevelXMLDefinitions.ROTATION_PARAMETER,
@@ -629,7 +629,7 @@ public class CommandController {
         cameraFlayPath.ChildrenList[LevelXMLDefinitions.CAMERA_POINT] = cameraPath;
 
         //global crate paremeters
-        FPLTag globalCrateBoost         = new FPLTag(LevelXMLDefinitions.GLOBAL_CRATE_PARAMETER);
+        BELVONIATag globalCrateBoost         = new BELVONIATag(LevelXMLDefinitions.GLOBAL_CRATE_PARAMETER);
         globalCrateBoost.Attributes[LevelXMLDefinitions.PROBABILITY_VALUE]      =
             _levelEditor.ApareanceProbability.ToString();
         globalCrateBoost.Attributes[LevelXMLDefinitions.USE_APAREANCE_PROB]     =
@@ -637,11 +637,11 @@ public class CommandController {
         globalCrateBoost.Attributes[LevelXMLDefinitions.USE_BOOST_PREFS]        =
             _levelEditor.UseBoostPreferences.ToString();
 
-        List<FPLTag> globalBoolPair                 = new List<FPLTag>();
+        List<BELVONIATag> globalBoolPair                 = new List<BELVONIATag>();
         // Global checkbox values are written in list order, and ReadXml assigns them back by
         // index.
         for (int i = 0; i != _levelEditor.GlobalCheckboxes.Count; i++) {
-            FPLTag globalBoolTag                    = new FPLTag(LevelXMLDefinitions.BOOST);
+            BELVONIATag globalBoolTag                    = new BELVONIATag(LevelXMLDefinitions.BOOST);
             globalBoolTag.SetStringAttribute(LevelXMLDefinitions.NAME_PARAMETER,
                                              _levelEditor.GlobalCheckboxes[i].Attributes[LevelXMLDefinitions.NAME_TAG]);
             globalBoolTag.SetStringAttribute(LevelXMLDefinitions.VALUE_PARAMETER,
@@ -652,11 +652,11 @@ public class CommandController {
         globalCrateBoost.ChildrenList[LevelXMLDefinitions.BOOST]    = globalBoolPair;
 
 
-        FPLTag position                 = new FPLTag(LevelXMLDefinitions.POSITION_PARAMETER);
-        List<FPLTag> parameterOne       = new List<FPLTag>();
+        BELVONIATag position                 = new BELVONIATag(LevelXMLDefinitions.POSITION_PARAMETER);
+        List<BELVONIATag> parameterOne       = new List<BELVONIATag>();
 
         foreach (KeyValuePair<string, object> pair in parameters) {
-            FPLTag parameterTwo         = new FPLTag(LevelXMLDefinitions.POSITION_PARAMETER);
+            BELVONIATag parameterTwo         = new BELVONIATag(LevelXMLDefinitions.POSITION_PARAMETER);
             
             // The four friction parameters are written under colour names, and ReadXml maps them
             // back. The two tables must stay in step or values load under the wrong key.
@@ -676,8 +676,8 @@ public class CommandController {
         }
         position.ChildrenList[LevelXMLDefinitions.POSITION_PARAMETER]       = parameterOne;
 
-        FPLTag score                    = new FPLTag(LevelXMLDefinitions.SCORING_TAG_NAME);
-        List<FPLTag> scoringMode        = new List<FPLTag>();
+        BELVONIATag score                    = new BELVONIATag(LevelXMLDefinitions.SCORING_TAG_NAME);
+        List<BELVONIATag> scoringMode        = new List<BELVONIATag>();
         // Scoring entries are numbered by their position in scoringInfo, starting at 1. Only the
         // first three are written as thresholds, with ids 1 to 3. Entries from the fourth on only
         // feed minPins, so the order of the dictionary decides which entry is which.
@@ -695,7 +695,7 @@ public class CommandController {
         
         hackId                          = 1;
         foreach (KeyValuePair<string, object> pair in scoringInfo) {
-            FPLTag position2            = new FPLTag(LevelXMLDefinitions.POSITION_PARAMETER);
+            BELVONIATag position2            = new BELVONIATag(LevelXMLDefinitions.POSITION_PARAMETER);
             if (hackId < 4) {
                 position2.SetStringAttribute(LevelXMLDefinitions.SCORING_ID, hackId.ToString());
                 position2.SetStringAttribute(LevelXMLDefinitions.NAME_PARAMETER,
@@ -764,14 +764,14 @@ public class CommandController {
     /// </summary>
 	/// <param name="document">Document.</param>
     public void ReadXml(FPLXML document) {
-        FPLTag map4                                         = document.Children[LevelXMLDefinitions.MAP];
+        BELVONIATag map4                                         = document.Children[LevelXMLDefinitions.MAP];
 
         // Files whose map tag has an XML_VERSION attribute are read with the version 2 tag names.
         // Files without it are read as version 1, which uses the *_TAG names. _xmlversion records
         // which one applied, for BuildWorld's FileVersionHelper.
         if (map4.Attributes.ContainsKey(LevelXMLDefinitions.XML_VERSION)) {
             _xmlversion                                     = "2";
-            FPLTag level                                    = map4.Children[LevelXMLDefinitions.LEVEL];
+            BELVONIATag level                                    = map4.Children[LevelXMLDefinitions.LEVEL];
 
             _currentMapName                                 = level.GetStringAttribute(LevelXMLDefinitions.NAME_PARAMETER);
             _currentEvironment                              = level.GetStringAttribute(LevelXMLDefinitions.ELEMENT_ID);
@@ -780,36 +780,36 @@ public class CommandController {
                 _levelEditor.SetTerrain(level.GetStringAttribute(LevelXMLDefinitions.TERRAIN), string.Empty);
             }
 
-            FPLTag _elementsInfoTag                         = new FPLTag();
+            BELVONIATag _elementsInfoTag                         = new BELVONIATag();
             if (level.Children.ContainsKey(LevelXMLDefinitions.ELEMENTS)) {
                 _elementsInfoTag                            = level.Children[LevelXMLDefinitions.ELEMENTS];
             }
 
 
-            FPLTag groupElementsTag                         = new FPLTag();
+            BELVONIATag groupElementsTag                         = new BELVONIATag();
             if (level.Children.ContainsKey(LevelXMLDefinitions.GROUPS)) {
                 groupElementsTag                            = level.Children[LevelXMLDefinitions.GROUPS];
             }
 
-            _groupElementsInfo                              = new List<FPLTag>();
+            _groupElementsInfo                              = new List<BELVONIATag>();
             if (groupElementsTag.ChildrenList.ContainsKey(LevelXMLDefinitions.GROUPS)) {
                 _groupElementsInfo                          = 
                     groupElementsTag.ChildrenList[LevelXMLDefinitions.GROUPS];
             }
 
 
-            FPLTag flyoverTag                               = new FPLTag();
+            BELVONIATag flyoverTag                               = new BELVONIATag();
             if (level.Children.ContainsKey(LevelXMLDefinitions.FLY_OVER_PATH)) {
                 flyoverTag                                  = level.Children[LevelXMLDefinitions.FLY_OVER_PATH];
             }
 
-            _fliyingCameraPointsInfo                        = new List<FPLTag>();
+            _fliyingCameraPointsInfo                        = new List<BELVONIATag>();
             if (flyoverTag.ChildrenList.ContainsKey(LevelXMLDefinitions.CAMERA_POINT)) {
                 _fliyingCameraPointsInfo                    =
                     flyoverTag.ChildrenList[LevelXMLDefinitions.CAMERA_POINT];
             }
 
-            _elementsInfo                                   = new List<FPLTag>();
+            _elementsInfo                                   = new List<BELVONIATag>();
             if (_elementsInfoTag.ChildrenList.ContainsKey(LevelXMLDefinitions.MAP_ELEMENT)) {
                 _elementsInfo                               = _elementsInfoTag.ChildrenList[LevelXMLDefinitions.MAP_ELEMENT];
             }
@@ -826,11 +826,11 @@ public class CommandController {
 
 
             if (level.Children.ContainsKey(LevelXMLDefinitions.POSITION_PARAMETER)) {
-                FPLTag parameterBlock                       = level.Children[LevelXMLDefinitions.POSITION_PARAMETER];
+                BELVONIATag parameterBlock                       = level.Children[LevelXMLDefinitions.POSITION_PARAMETER];
                 if (parameterBlock.Children.Count > 0) {
-                    List<FPLTag> parameters                 =
+                    List<BELVONIATag> parameters                 =
                         parameterBlock.ChildrenList[LevelXMLDefinitions.POSITION_PARAMETER];
-                    foreach (FPLTag parameter in parameters) {
+                    foreach (BELVONIATag parameter in parameters) {
                         string name             = parameter.GetStringAttribute(LevelXMLDefinitions.NAME_PARAMETER);
                         string value            = parameter.GetStringAttribute(LevelXMLDefinitions.VALUE_PARAMETER);
                         object value2 = null;
@@ -863,14 +863,14 @@ public class CommandController {
             }
 
             if (level.Children.ContainsKey(LevelXMLDefinitions.SCORING_TAG_NAME)) {
-                FPLTag scoreBlock                           = level.Children[LevelXMLDefinitions.SCORING_TAG_NAME];
+                BELVONIATag scoreBlock                           = level.Children[LevelXMLDefinitions.SCORING_TAG_NAME];
                 if (scoreBlock.Children.Count > 0) {
-                    List<FPLTag> scores                     =
+                    List<BELVONIATag> scores                     =
                         scoreBlock.ChildrenList[LevelXMLDefinitions.SCORING_TAG_NAME];
                     // minPins keeps the value from the last score tag read. After the loop it is
                     // stored under the editor's minimum-pins key, even when that value is empty.
                     string minPins                          = string.Empty;
-                    foreach (FPLTag score in scores) {
+                    foreach (BELVONIATag score in scores) {
                         string name                         = score.GetStringAttribute(LevelXMLDefinitions.UI_NAME_PARAMETER);
                         minPins                             = score.GetStringAttribute(LevelXMLDefinitions.MINIMUM_PINS_FOR_STAR_PARAMETER);
                         string value                        = score.GetStringAttribute(LevelXMLDefinitions.ACTIVATED);
@@ -902,7 +902,7 @@ public class CommandController {
             }
 
             if (level.Children.ContainsKey(LevelXMLDefinitions.GLOBAL_CRATE_PARAMETER)) {
-                FPLTag globalElements                       = level.Children[LevelXMLDefinitions.GLOBAL_CRATE_PARAMETER];
+                BELVONIATag globalElements                       = level.Children[LevelXMLDefinitions.GLOBAL_CRATE_PARAMETER];
                 // Boolean.Parse throws on a missing or non-boolean value, so a global crate block
                 // must carry both flags.
                 _levelEditor.UseBoostPreferences            = Boolean.Parse(globalElements.Attributes[LevelXMLDefinitions.USE_BOOST_PREFS]);
@@ -910,10 +910,10 @@ public class CommandController {
                 _levelEditor.ApareanceProbability           = globalElements.Attributes[LevelXMLDefinitions.PROBABILITY_VALUE];
 
                 if (globalElements.Children.Count > 0) {
-                    List<FPLTag> booleans                   = 
+                    List<BELVONIATag> booleans                   = 
                         globalElements.ChildrenList[LevelXMLDefinitions.BOOST];
                     int count                               = 0;
-                    foreach (FPLTag boolPair in booleans) {
+                    foreach (BELVONIATag boolPair in booleans) {
                         string name                         = boolPair.GetStringAttribute(LevelXMLDefinitions.NAME_PARAMETER);
                         string value2                       = boolPair.GetStringAttribute(LevelXMLDefinitions.VALUE_PARAMETER) ;
                         object value = null;
@@ -940,7 +940,7 @@ public class CommandController {
                 }
             }
 
-            FPLTag mapInfo                                  = new FPLTag();
+            BELVONIATag mapInfo                                  = new BELVONIATag();
             if (level.Children.ContainsKey(LevelXMLDefinitions.MAP_INFO_COLORS)) {
                 mapInfo                                     = level.Children[LevelXMLDefinitions.MAP_INFO_COLORS];
             }
@@ -991,7 +991,7 @@ public class CommandController {
 
         } else {
             _xmlversion                         = "1";
-            FPLTag mapTag                       = map4.Children[LevelXMLDefinitions.LEVEL_TAG];
+            BELVONIATag mapTag                       = map4.Children[LevelXMLDefinitions.LEVEL_TAG];
             _currentMapName                     = mapTag.GetStringAttribute(LevelXMLDefinitions.NAME_TAG);
             _currentEvironment                  = mapTag.GetStringAttribute(LevelXMLDefinitions.EVIRONMENT_ID_TAG);
 
@@ -1000,35 +1000,35 @@ public class CommandController {
             }
 
         
-            FPLTag _elementsInfoTag             = new FPLTag();
+            BELVONIATag _elementsInfoTag             = new BELVONIATag();
             if (mapTag.Children.ContainsKey(LevelXMLDefinitions.ELEMENTS_TAG)) {
                 _elementsInfoTag                = mapTag.Children[LevelXMLDefinitions.ELEMENTS_TAG];
             }
 
 
-            FPLTag groupElementsTag             = new FPLTag();
+            BELVONIATag groupElementsTag             = new BELVONIATag();
             if (mapTag.Children.ContainsKey(LevelXMLDefinitions.GROUPS_TAG)) {
                 groupElementsTag                = mapTag.Children[LevelXMLDefinitions.GROUPS_TAG];
             }
 
-            _groupElementsInfo                  = new List<FPLTag>();
+            _groupElementsInfo                  = new List<BELVONIATag>();
             if (groupElementsTag.ChildrenList.ContainsKey(LevelXMLDefinitions.GROUP_TAG)) {
                 _groupElementsInfo              = 
                     groupElementsTag.ChildrenList[LevelXMLDefinitions.GROUP_TAG];
             }
 
-            FPLTag flyoverTag                   = new FPLTag();
+            BELVONIATag flyoverTag                   = new BELVONIATag();
             if (mapTag.Children.ContainsKey(LevelXMLDefinitions.FLY_OVER_PATH_TAG)) {
                 flyoverTag                      = mapTag.Children[LevelXMLDefinitions.FLY_OVER_PATH_TAG];
             }
 
-            _fliyingCameraPointsInfo            = new List<FPLTag>();
+            _fliyingCameraPointsInfo            = new List<BELVONIATag>();
             if (flyoverTag.ChildrenList.ContainsKey(LevelXMLDefinitions.CAMERA_POINT_TAG)) {
                 _fliyingCameraPointsInfo        =
                     flyoverTag.ChildrenList[LevelXMLDefinitions.CAMERA_POINT_TAG];
             }
 
-            _elementsInfo                       = new List<FPLTag>();
+            _elementsInfo                       = new List<BELVONIATag>();
             if (_elementsInfoTag.ChildrenList.ContainsKey(LevelXMLDefinitions.MAP_ELEMENT_TAG)) {
                 _elementsInfo                   = _elementsInfoTag.ChildrenList[LevelXMLDefinitions.MAP_ELEMENT_TAG];
             }
@@ -1042,12 +1042,12 @@ public class CommandController {
 
 
             if (mapTag.Children.ContainsKey(LevelXMLDefinitions.PARAMETERS_TAG)) {
-                FPLTag parameterBlock           = mapTag.Children[LevelXMLDefinitions.PARAMETERS_TAG];
+                BELVONIATag parameterBlock           = mapTag.Children[LevelXMLDefinitions.PARAMETERS_TAG];
 
                 if (parameterBlock.Children.Count > 0) {
-                    List<FPLTag> parameters     =
+                    List<BELVONIATag> parameters     =
                         parameterBlock.ChildrenList[LevelXMLDefinitions.PARAMETER_TAG];
-                    foreach (FPLTag parameter in parameters) {
+                    foreach (BELVONIATag parameter in parameters) {
                         string name             = parameter.GetStringAttribute(LevelXMLDefinitions.NAME_TAG);
                         string value            = parameter.GetStringAttribute(LevelXMLDefinitions.VALUE_TAG);
                         object value2           = null;
@@ -1081,11 +1081,11 @@ public class CommandController {
             }
 
             if (mapTag.Children.ContainsKey(LevelXMLDefinitions.SCORING_TAG)) {
-                FPLTag scoreBlock                   = mapTag.Children[LevelXMLDefinitions.SCORING_TAG];
+                BELVONIATag scoreBlock                   = mapTag.Children[LevelXMLDefinitions.SCORING_TAG];
                 if (scoreBlock.Children.Count > 0) {
-                    List<FPLTag> scores             =
+                    List<BELVONIATag> scores             =
                         scoreBlock.ChildrenList[LevelXMLDefinitions.SCORE_TAG];
-                    foreach (FPLTag score in scores) {
+                    foreach (BELVONIATag score in scores) {
                         string name                 = score.GetStringAttribute(LevelXMLDefinitions.UI_NAME_TAG);
                         string activated            = score.GetStringAttribute(LevelXMLDefinitions.ACTIVATED_TAG);
                         string value                = score.GetStringAttribute(LevelXMLDefinitions.VALUE_TAG);
@@ -1110,16 +1110,16 @@ public class CommandController {
 
             if (mapTag.Children.ContainsKey(LevelXMLDefinitions.GLOBAL_CRATE_PARAMETERS_TAG)) {
 
-                FPLTag globalElements               = mapTag.Children[LevelXMLDefinitions.GLOBAL_CRATE_PARAMETERS_TAG];
+                BELVONIATag globalElements               = mapTag.Children[LevelXMLDefinitions.GLOBAL_CRATE_PARAMETERS_TAG];
                 _levelEditor.UseBoostPreferences    = Boolean.Parse(globalElements.Attributes[LevelXMLDefinitions.USE_BOOST_PREFS_TAG]);
                 _levelEditor.UseApareanceProb       = Boolean.Parse(globalElements.Attributes[LevelXMLDefinitions.USE_APPAREANCE_PROB_TAG]);
                 _levelEditor.ApareanceProbability   = globalElements.Attributes[LevelXMLDefinitions.PROBABILITY_VALUE_TAG];
 
                 if (globalElements.Children.Count > 0) {
-                    List<FPLTag> booleans           = 
+                    List<BELVONIATag> booleans           = 
                         globalElements.ChildrenList[LevelXMLDefinitions.BOOST_TAG];
                     int count                       = 0;
-                    foreach (FPLTag boolPair in booleans) {
+                    foreach (BELVONIATag boolPair in booleans) {
                         string name                 = boolPair.GetStringAttribute(LevelXMLDefinitions.NAME_TAG);
                         string value2               = boolPair.GetStringAttribute(LevelXMLDefinitions.VALUE_TAG) ;
                         object value                = null;
@@ -1141,7 +1141,7 @@ public class CommandController {
                 }
             }
 
-            FPLTag mapInfo                          = new FPLTag();
+            BELVONIATag mapInfo                          = new BELVONIATag();
             if (mapTag.Children.ContainsKey(LevelXMLDefinitions.MAP_INFO_COLORS_TAG)) {
                 mapInfo                             = mapTag.Children[LevelXMLDefinitions.MAP_INFO_COLORS_TAG];
             }
@@ -1211,14 +1211,14 @@ public class CommandController {
         
         // Group files have a single group root with a name attribute. Group files are always read
         // with the version 1 tag names.
-        FPLTag group                = loadingXML.Children[LevelXMLDefinitions.GROUP_TAG];
+        BELVONIATag group                = loadingXML.Children[LevelXMLDefinitions.GROUP_TAG];
         string nameGroup            = group.Attributes[LevelXMLDefinitions.NAME_TAG];
 
-        FPLTag groupElements        = new FPLTag();
+        BELVONIATag groupElements        = new BELVONIATag();
         if (group.Children.ContainsKey(LevelXMLDefinitions.ELEMENTS_TAG)) {
            groupElements            = group.Children[LevelXMLDefinitions.ELEMENTS_TAG];
         }
-        List<FPLTag> groupElementsInfo      = new List<FPLTag>();
+        List<BELVONIATag> groupElementsInfo      = new List<BELVONIATag>();
         if (groupElements.ChildrenList.ContainsKey(LevelXMLDefinitions.MAP_ELEMENT_TAG)) {
             groupElementsInfo               = groupElements.ChildrenList[LevelXMLDefinitions.MAP_ELEMENT_TAG];
         }
@@ -1236,7 +1236,7 @@ public class CommandController {
     {
         _loadingGroupXML            = new FPLXML();
         _loadingGroupXML.LoadFromFile(pPath);
-        FPLTag group                = _loadingGroupXML.Children[LevelXMLDefinitions.GROUP_TAG];
+        BELVONIATag group                = _loadingGroupXML.Children[LevelXMLDefinitions.GROUP_TAG];
 
         string nameGroup            = group.Attributes[LevelXMLDefinitions.NAME_TAG];
         string propertyName         = isPinGroup ? LevelXMLDefinitions.PIN_CATEGORY_TAG : LevelXMLDefinitions.GROUPS_CATEGORY_TAG;
@@ -1270,19 +1270,19 @@ public class CommandController {
     /// the tag has a crate-parameters child. Tag names come from _fvHelper, so the same code reads
     /// version 1 and version 2 files.
     /// </summary>
-    private void ExtractCrateProperties(FPLTag crateTag, CrateProperties properties)
+    private void ExtractCrateProperties(BELVONIATag crateTag, CrateProperties properties)
     {
         if (_fvHelper != null && properties && crateTag.Children.ContainsKey(_fvHelper.CrateParamsTag))
         {
-            FPLTag crateParameters                  = crateTag.Children[_fvHelper.CrateParamsTag];
+            BELVONIATag crateParameters                  = crateTag.Children[_fvHelper.CrateParamsTag];
             properties.UseBoostPreferences          = crateParameters.GetBoolAttribute(_fvHelper.BoostPrefsTag);
             properties.UseProbability               = crateParameters.GetBoolAttribute(_fvHelper.ProbabilityTag);
             properties.Probability                  = crateParameters.GetStringAttribute(_fvHelper.ProbValueTag);
 
             if(crateParameters.Children.Count > 0)
             {
-                List<FPLTag> booleans               = crateParameters.ChildrenList[_fvHelper.BoostTag];
-                foreach (FPLTag boolPair in booleans)
+                List<BELVONIATag> booleans               = crateParameters.ChildrenList[_fvHelper.BoostTag];
+                foreach (BELVONIATag boolPair in booleans)
                 {
                     string name                     = boolPair.GetStringAttribute(_fvHelper.NameTag);
                     string value2                   = boolPair.GetStringAttribute(_fvHelper.ValueTag);
@@ -1397,13 +1397,13 @@ public class CommandController {
 
             for (int i = 0; i < _groupElementsInfo.Count; i++) {
                 isGaragePin                         = true;
-                FPLTag group                        = _groupElementsInfo[i];
+                BELVONIATag group                        = _groupElementsInfo[i];
                 // Groups without a "gi" attribute get ids from a counter. The counter only
                 // advances after a pin group, so consecutive non-pin groups without "gi" would
                 // share the next seed value.
                 int groupId                         = group.Attributes.ContainsKey("gi") ? group.GetIntAttribute("gi") : defaultSeedGroupId;
 
-                List<FPLTag> elements               = null;
+                List<BELVONIATag> elements               = null;
 
                 if (group.ChildrenList.ContainsKey(_fvHelper.MapElementTag)) {
                     elements                                = group.ChildrenList[_fvHelper.MapElementTag];
@@ -1486,7 +1486,7 @@ public class CommandController {
             
             // Build the individual elements first (i.e. from normal map_element observed elements).
             for (int i = 0; i < _elementsInfo.Count; i++) {
-                FPLTag item                         = _elementsInfo[i];
+                BELVONIATag item                         = _elementsInfo[i];
                 string prefabId                     = item.GetStringAttribute(_fvHelper.ElementIdTag);
                 string prefabName                   = LevelDictionaryHelper.GetPrefabNameForKey(prefabId);
                 Vector3 position                    = item.GetVectorAttribute(_fvHelper.PositionTag, Vector3.zero);
@@ -1531,7 +1531,7 @@ public class CommandController {
     /// Constructs a prefab group using a name and an associated <c>List</c> of associated objects (mapped into
     /// pin and normal classes by their raw values).
     /// </summary>
-    private void ConstructPrefabGroup(string groupName, List<FPLTag> pGroupObjects, int groupId = -1) {
+    private void ConstructPrefabGroup(string groupName, List<BELVONIATag> pGroupObjects, int groupId = -1) {
         if (pGroupObjects != null) {
             
             GameObject element;

@@ -32,7 +32,7 @@ public class ConfigurationFilesLoadingUtils {
     public static Hashtable GetConfigurationAsHash (string playerPrefsName) {
         if (PlayerPrefs.HasKey (playerPrefsName)) {
             string configStr = PlayerPrefs.GetString (playerPrefsName);
-            return MiniJsonExtensions.hashtableFromJson (configStr);
+            return FPLMiniJsonExtensions.hashtableFromJson (configStr);
         }
         return null;
     }
@@ -75,7 +75,7 @@ public class ConfigurationFilesLoadingUtils {
     }
 
     private static int GetVersion (string jsonStr) {
-        var json = MiniJsonExtensions.hashtableFromJson (jsonStr);
+        var json = FPLMiniJsonExtensions.hashtableFromJson (jsonStr);
 
         if (!json.ContainsKey ("VERSION")) { // Version number does not exist - return 0
             return 0;

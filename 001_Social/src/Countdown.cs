@@ -14,7 +14,7 @@ public class Countdown : MonoBehaviour {
 	private int _initialCountDown;
 	private int _currentCountDown;
 	
-	public FPLText countdownText;
+	public BELVONIAText countdownText;
 	private bool _showText;
 	
 	void Start() {

@@ -17,9 +17,9 @@ public class DailyCrateCoinBox : MonoBehaviour
 		AVAILABLE
 	}
 	
-	public FPLAnimatedSprite animatedSprite;
-	public FPLText dayNumberText;
-	public FPLText coinAmountText;
+	public BELVONIAAnimatedSprite animatedSprite;
+	public BELVONIAText dayNumberText;
+	public BELVONIAText coinAmountText;
 	
 	private COIN_BOX_STATE _state;
 	private int _dayNumber;

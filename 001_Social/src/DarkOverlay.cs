@@ -3,11 +3,11 @@ using System.Collections;
 
 public class DarkOverlay : MonoBehaviour {
 
-	private FPLAnimatedSprite _sprite;
+	private BELVONIAAnimatedSprite _sprite;
 	
 	// Use this for initialization
 	void Start () {
-		_sprite = GetComponent<FPLAnimatedSprite>();
+		_sprite = GetComponent<BELVONIAAnimatedSprite>();
 		_sprite.GotoAndPlay("intro");
 	}
 

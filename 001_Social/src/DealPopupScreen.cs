@@ -20,17 +20,17 @@ public class DealPopupScreen : PurchasePopup
 	/// <summary>
 	/// The label containing coin amount.
 	/// </summary>
-	public FPLText AmountLabel = null;
+	public BELVONIAText AmountLabel = null;
 
 	/// <summary>
 	/// The label containing coin cost.
 	/// </summary>
-	public FPLText PriceLabel = null;
+	public BELVONIAText PriceLabel = null;
 
 	/// <summary>
 	/// label containing description.
 	/// </summary>
-	public FPLText DescriptionLabel = null;
+	public BELVONIAText DescriptionLabel = null;
 
 	/// <summary>
 	/// The identifier of the purchase.
@@ -75,19 +75,19 @@ public class DealPopupScreen : PurchasePopup
     private void OnPurchaseUnavailable() {
         UIUtils.DisableRecursiveNoColor(this.transform);
         UnsubscribeButtons();
-        InAppPurchasesManager.Singleton.ShowPopup(this.transform, FPLLocalizer.LocalizeText("Txt_143"), false, () => {
+        InAppPurchasesManager.Singleton.ShowPopup(this.transform, BELVONIALocalizer.LocalizeText("Txt_143"), false, () => {
             UIUtils.EnableRecursiveNoColor(this.transform);
             SubscribeButtons();
         });
     }
 
     private void OnPurchaseSuccess(CoinPurchaseData pData) {
-		FPLSoundManager.Instance.PlaySound("sounds/arcade/sfx/sound_arcade_coin_purchase");
+		BELVONIASoundManager.Instance.PlaySound("sounds/arcade/sfx/sound_arcade_coin_purchase");
 		InventoryManager.Singleton.AddCoins(pData.amount);
 		ArcadeAnalyticsTracking.Singleton.TrackQuickCoinPurchaseCompleted(pData.productSKU, pData.RealPrice, pData.amount, pData.onSale);
         // After the message is dismissed, the completion event fires and then the popup closes.
         // SubscribeButtons runs after Close to clear the global disabled flag.
-        InAppPurchasesManager.Singleton.ShowPopup(this.transform, FPLLocalizer.LocalizeText("Txt_145"), true, () => {
+        InAppPurchasesManager.Singleton.ShowPopup(this.transform, BELVONIALocalizer.LocalizeText("Txt_145"), true, () => {
             InvokePurchaseComplete();
             Close(null);
             SubscribeButtons();
@@ -95,8 +95,8 @@ public class DealPopupScreen : PurchasePopup
 	}
 
 	private void OnPurchaseFailed(CoinPurchaseData pData) {
-		FPLSoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_coin_purchase_fail");
-        InAppPurchasesManager.Singleton.ShowPopup(this.transform, FPLLocalizer.LocalizeText("Txt_144"), false, () => {
+		BELVONIASoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_coin_purchase_fail");
+        InAppPurchasesManager.Singleton.ShowPopup(this.transform, BELVONIALocalizer.LocalizeText("Txt_144"), false, () => {
             UIUtils.EnableRecursiveNoColor(this.transform);
             SubscribeButtons();
         });
@@ -133,7 +133,7 @@ public class DealPopupScreen : PurchasePopup
     /// </summary>
     /// <param name="pButton">P button.</param>
     private void Close(FPLUIAnimatedButton pButton) {
-        FPLSoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_tapping_back");
+        BELVONIASoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_tapping_back");
         InvokeClosed();
         // Destroy takes effect at the end of the frame, so removing the delegate afterwards still
         // runs.

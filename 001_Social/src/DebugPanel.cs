@@ -98,7 +98,7 @@ public class DebugPanel : MonoBehaviour
 		AMOUNT_OF_TIME_ON_AIR
 	}
 
-	public FPLText titleText;
+	public BELVONIAText titleText;
 	public FPLUIButton resetButton;
 	public ControlsSelectionScreen controlScreen;
 	public DebugPairParameter[] pairs;

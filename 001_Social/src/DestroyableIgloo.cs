@@ -16,7 +16,7 @@ public class DestroyableIgloo : MonoBehaviour
     {
         if (pCol.gameObject.tag == "HorseShoe")
         {
-            FPLSoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_horseshoe_on_ice");
+            BELVONIASoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_horseshoe_on_ice");
         }
     }
 
@@ -67,7 +67,7 @@ public class DestroyableIgloo : MonoBehaviour
 		
 		WasDestroyed = true;
 		
-        FPLSoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_tube_hitting_ice");
+        BELVONIASoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_tube_hitting_ice");
 
 		/// Check if achievment should be unlocked
 		CheckForIgloosDestroyed();

@@ -11,7 +11,7 @@ public class DigitalInputManager : MonoBehaviour {
 	public DigitalInputDirection currentDirection { get { return _currentBaseDirection; } }
 
 	void Awake() {
-		_isButtonPressed = new bool[(int)JoystickButtons.TOTAL_BUTTONS];
+		_isButtonPressed = new bool[(int)JoystickButtons.BUTTONS_COUNT];
 		for(int i=0;i<_isButtonPressed.Length;++i) {
 			_isButtonPressed[i] = false;
 		}
@@ -34,7 +34,7 @@ public class DigitalInputManager : MonoBehaviour {
 		GamepadController.Instance.SetAxisDelegete(JoystickAxis.AXIS_VERTICAL_POSITIVE, KeyUpPressed);
 		GamepadController.Instance.SetAxisDelegete(JoystickAxis.AXIS_VERTICAL_NEGATIVE, KeyDownPressed);
 
-		for (int i = 0; i < (int)JoystickButtons.TOTAL_BUTTONS; i++) {
+		for (int i = 0; i < (int)JoystickButtons.BUTTONS_COUNT; i++) {
 			GamepadController.Instance.SetDelegate((JoystickButtons)i, ButtonPressed);
 			GamepadController.Instance.SetReleaseDelegate((JoystickButtons)i, ButtonCleared);
 		}

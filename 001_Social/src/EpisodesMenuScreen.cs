@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class EpisodesMenuScreen : PolarBowlerMenuScreen {
 
-	public FPLAnimatedSprite 	scene;
+	public BELVONIAAnimatedSprite 	scene;
 	public FPLUIButton	backButton;
 	public FPLUIButton	regularBowlingButton;
 	public FPLUIButton	arcadeBowlingButton;

@@ -6,7 +6,7 @@ public class FPLAnimatedObject : MonoBehaviour
 	/// Applies keyframe data: Z position and Z scale stay fixed at the current depth and 1, and
 	/// rotation is negated into Unity's Z angle.
 	/// </summary>
-	public virtual FPLTransformData Transformations
+	public virtual BELVONIATransformData Transformations
 	{
 		set
 		{

@@ -13,25 +13,25 @@ public sealed class FPLAnimatedObjectTimeline
 		get { return _animatedObject; }
 	}
 	
-	private FPLSprite _sprite;
-	public FPLSprite Sprite
+	private BELVONIASprite _sprite;
+	public BELVONIASprite Sprite
 	{
 		get { return _sprite; }
 	}
 	
 	
-	private FPLKeyFrame _currentKeyFrame;
-	public FPLKeyFrame CurrentKeyFrame
+	private BELVONIAKeyFrame _currentKeyFrame;
+	public BELVONIAKeyFrame CurrentKeyFrame
 	{
 		get { return _currentKeyFrame; }
 		set { SetCurrentKeyFrame(value); }
 	}
-	private FPLKeyFrame _nextKeyFrame;
+	private BELVONIAKeyFrame _nextKeyFrame;
 	
 	private int _currentFrame;
 	
-	private Dictionary<int, FPLKeyFrame> _keyframes = new Dictionary<int, FPLKeyFrame>();
-	public Dictionary<int, FPLKeyFrame> Keyframes
+	private Dictionary<int, BELVONIAKeyFrame> _keyframes = new Dictionary<int, BELVONIAKeyFrame>();
+	public Dictionary<int, BELVONIAKeyFrame> Keyframes
 	{
 		get { return _keyframes; }
 		set { _keyframes = value; }
@@ -40,11 +40,11 @@ public sealed class FPLAnimatedObjectTimeline
 	public FPLAnimatedObjectTimeline(FPLAnimatedObject animatedObject)
 	{
 		_animatedObject = animatedObject;
-		_sprite = animatedObject as FPLSprite;
+		_sprite = animatedObject as BELVONIASprite;
 	}
 	
 	
-	private void SetCurrentKeyFrame(FPLKeyFrame keyFrame)
+	private void SetCurrentKeyFrame(BELVONIAKeyFrame keyFrame)
 	{
 		_currentKeyFrame = keyFrame;
 		
@@ -54,7 +54,7 @@ public sealed class FPLAnimatedObjectTimeline
 		
 		if(_animatedObject.IsVisible) 
 		{
-			FPLTransformData tTransformData = _currentKeyFrame.transformData;
+			BELVONIATransformData tTransformData = _currentKeyFrame.transformData;
 			_animatedObject.Transformations = tTransformData;
 			
 			_nextKeyFrame = FindKeyFrame(_currentKeyFrame.frame + _currentKeyFrame.length);
@@ -84,12 +84,12 @@ public sealed class FPLAnimatedObjectTimeline
 	/// The scan stops at the first keyframe starting after the frame, so it depends on the
 	/// dictionary giving keys in ascending order.
 	/// </summary>
-	public FPLKeyFrame FindKeyFrame(int frame)
+	public BELVONIAKeyFrame FindKeyFrame(int frame)
 	{
 		if(_keyframes.ContainsKey(frame)) return _keyframes[frame];
 		else
 		{
-			foreach(KeyValuePair<int, FPLKeyFrame> pair in _keyframes)
+			foreach(KeyValuePair<int, BELVONIAKeyFrame> pair in _keyframes)
 			{
 				if(pair.Value.frame > frame) break;
 				else if(pair.Value.frame + pair.Value.length > frame) return pair.Value;
@@ -106,7 +106,7 @@ public sealed class FPLAnimatedObjectTimeline
 	public int GetLength()
 	{
 		int tKeyFrame = 0;
-		foreach(KeyValuePair<int, FPLKeyFrame> pair in _keyframes)
+		foreach(KeyValuePair<int, BELVONIAKeyFrame> pair in _keyframes)
 		{
 			tKeyFrame = pair.Value.frame + pair.Value.length-1;
 		} 
@@ -122,7 +122,7 @@ public sealed class FPLAnimatedObjectTimeline
 	/// <summary>
 	/// Reused as the tween output so each frame does not allocate new transform data.
 	/// </summary>
-	private FPLTransformData cachedTransformData = new FPLTransformData(new Vector2(), new Vector2(), 0, new Color());
+	private BELVONIATransformData cachedTransformData = new BELVONIATransformData(new Vector2(), new Vector2(), 0, new Color());
 	private void ApplyTween()
 	{
 		if(_currentKeyFrame != null && _currentKeyFrame.tween && _nextKeyFrame != null)

@@ -1,8 +1,8 @@
 using UnityEngine;
 
-public sealed class FPLFPSCounter : FPLDebugComponent 
+public sealed class FPLFPSCounter : BELVONIADebugComponent 
 {
-	public FPLText		text;
+	public BELVONIAText		text;
 
 	private int			_framesSinceLastSecond;
 	private float		_lastSecond;
@@ -13,7 +13,7 @@ public sealed class FPLFPSCounter : FPLDebugComponent
 
 		if( text == null )
 		{
-			text		= this.GetComponent<FPLText>();
+			text		= this.GetComponent<BELVONIAText>();
 			text.Text	= string.Empty;
 		}
 		// Outside debug builds Update stops running, so the counter never changes.

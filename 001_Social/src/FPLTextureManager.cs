@@ -5,7 +5,7 @@ public class FPLTextureManager
 {
 	private static FPLTextureManager _instance;
 
-	private Dictionary<string, FPLTexture> _textures = new Dictionary<string, FPLTexture>();
+	private Dictionary<string, BELVONIATexture> _textures = new Dictionary<string, BELVONIATexture>();
 
     public FPLTextureManager() {
 
@@ -27,7 +27,7 @@ public class FPLTextureManager
     /// <summary>
     /// This is the live cache, so changes made through it affect later lookups.
     /// </summary>
-    public Dictionary<string, FPLTexture> Textures
+    public Dictionary<string, BELVONIATexture> Textures
     {
         get { return _textures; }
     }
@@ -37,7 +37,7 @@ public class FPLTextureManager
     /// </summary>
     /// <param name="texturePath">Local full path of the texture, e.g: directory/directory2/texture.txt</param>
     /// <returns>Returns the texture at the location specified </returns>
-    public FPLTexture GetTextureFromPath(string texturePath)
+    public BELVONIATexture GetTextureFromPath(string texturePath)
     {
         TextAsset textureAsset = (TextAsset)Resources.Load(texturePath);
         // Unity's bool test is false both for null and for destroyed objects.
@@ -56,7 +56,7 @@ public class FPLTextureManager
     /// </summary>
     /// <param name="textureAsset">Asset containing the texture's definition</param>
     /// <returns>Returns the texture at the location specified </returns>
-    public FPLTexture GetTextureFromTextAsset(TextAsset textureAsset)
+    public BELVONIATexture GetTextureFromTextAsset(TextAsset textureAsset)
     {
         if (textureAsset)
         {
@@ -67,7 +67,7 @@ public class FPLTextureManager
 				return _textures[textureAsset.name];
 			}
 
-			FPLTexture texture = FPLTextureReader.ReadTexture(textureAsset);
+			BELVONIATexture texture = BELVONIATextureReader.ReadTexture(textureAsset);
 			_textures.Add(textureAsset.name, texture);		
 			return texture;
         }
@@ -78,12 +78,12 @@ public class FPLTextureManager
     }
 
 	/// <summary>
-	/// Generates an FPLTexture from a texture material
+	/// Generates an BELVONIATexture from a texture material
 	/// </summary>
 	/// <param name="textureMaterial">Material with the source image</param>
 	/// <param name="isTextureFromResources">True if the texture was assigned from resources (set to false if it is game specific)</param>
 	/// <returns>Texture generate from the passed material</returns>
-    public FPLTexture GetTextureFromMaterial(Material textureMaterial, bool isTextureFromResources)
+    public BELVONIATexture GetTextureFromMaterial(Material textureMaterial, bool isTextureFromResources)
     {
         if (textureMaterial)
         {
@@ -97,7 +97,7 @@ public class FPLTextureManager
 					return _textures[textureMaterial.name];
 				}
 
-				FPLTexture texture = new FPLTexture();
+				BELVONIATexture texture = new BELVONIATexture();
                 texture.material = textureMaterial;
                 texture.isTextureFromResources = isTextureFromResources;
                 // One rectangle covers the whole image, e.g. a 256x128 texture gives Rect(0, 0,
@@ -123,9 +123,9 @@ public class FPLTextureManager
 	/// Removes all references to the texture generated, and frees memory being used by this reference.
 	/// </summary>
 	/// <param name="texture">FPL Texture to be removed/destroyed</param>
-	public void RemoveTexture(FPLTexture texture)
+	public void RemoveTexture(BELVONIATexture texture)
 	{
-		foreach (KeyValuePair<string, FPLTexture> entry in _textures)
+		foreach (KeyValuePair<string, BELVONIATexture> entry in _textures)
      	{
 			if(entry.Value == texture){
 				// Changing the dictionary invalidates the enumerator, so the loop must stop here;

@@ -20,7 +20,7 @@ public class FPLUIAnchor : FPLAnimatedObject
 	
 	
 	[SerializeField]
-	protected FPLSprite			_sprite;	
+	protected BELVONIASprite			_sprite;	
 	
 	public UIAnchor 			anchor;
 	public Vector2				anchorOffset;
@@ -30,7 +30,7 @@ public class FPLUIAnchor : FPLAnimatedObject
 	
 	protected virtual void Start()
 	{
-		if( _sprite == null ) _sprite	= this.GetComponent<FPLSprite>();
+		if( _sprite == null ) _sprite	= this.GetComponent<BELVONIASprite>();
 
 		// Anchors again one frame after Start so the sprite bounds and camera are used once they
 		// are set up.

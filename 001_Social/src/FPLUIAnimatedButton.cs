@@ -1,7 +1,7 @@
 using UnityEngine;
 
 [ExecuteInEditMode]
-[RequireComponent(typeof( FPLAnimatedSprite ) )]
+[RequireComponent(typeof( BELVONIAAnimatedSprite ) )]
 public class FPLUIAnimatedButton : FPLUITap
 {
 	///////////////////////////
@@ -26,7 +26,7 @@ public class FPLUIAnimatedButton : FPLUITap
 	// variables
 	///////////////////////////
 	
-	public FPLText			text;
+	public BELVONIAText			text;
 
 	public KeyCode			shortCut;
 
@@ -38,7 +38,7 @@ public class FPLUIAnimatedButton : FPLUITap
 	///////////////////////////
 	
 	[SerializeField]
-	protected FPLAnimatedSprite		_animatedSprite;
+	protected BELVONIAAnimatedSprite		_animatedSprite;
 	protected bool					_isWaitForClickAnimationCompletion;
 	
 
@@ -53,7 +53,7 @@ public class FPLUIAnimatedButton : FPLUITap
 	// public methods
 	///////////////////////////
 	
-	public FPLAnimatedSprite	AnimatedSprite			{ get{ return _animatedSprite; } set{ _animatedSprite = value; } }
+	public BELVONIAAnimatedSprite	AnimatedSprite			{ get{ return _animatedSprite; } set{ _animatedSprite = value; } }
 	public OnButtonClickDelegate OnClick				{ get{ return _onClick; } set{ _onClick = value; } }
 	
 	public bool					IsDisableNoChange		{ get{ return base.IsDisable; } set { base.IsDisable = value; } }
@@ -95,12 +95,12 @@ public class FPLUIAnimatedButton : FPLUITap
 	
 	protected override void Awake()
 	{
-		if( this._animatedSprite == null	) this._animatedSprite	= this.GetComponent<FPLAnimatedSprite>();
+		if( this._animatedSprite == null	) this._animatedSprite	= this.GetComponent<BELVONIAAnimatedSprite>();
 
 		if( this._sprite == null ) {
 			Transform spriteTF = this.transform.Find( HIT_AREA_SPRITE_NAME );
 			if( spriteTF != null ) {	
-				this._sprite	= spriteTF.GetComponent<FPLSprite>();	
+				this._sprite	= spriteTF.GetComponent<BELVONIASprite>();	
 				// The hit-area sprite is used only for hit tests, so its renderer is hidden.
 				_sprite.renderer.enabled = false;
 			}

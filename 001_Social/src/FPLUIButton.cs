@@ -15,16 +15,16 @@ public class FPLUIButton : FPLUITap
 	// variables
 	///////////////////////////
 	
-	public FPLText			text;
+	public BELVONIAText			text;
 	
 	public KeyCode			shortCut;
 	
 	public string			soundGroupName			= "DefaultSoundGroup";
-	public FPLSoundChannel.Priorities	soundPriority	= FPLSoundChannel.Priorities.Normal;
+	public BELVONIASoundChannel.Priorities	soundPriority	= BELVONIASoundChannel.Priorities.Normal;
 	public string			onClickSound			= string.Empty;
 
-	public Color			pressedTextColor		= FPLSprite.DEFAULT_SPRITE_COLOR;
-	public Color			disableTextColor		= FPLSprite.DEFAULT_SPRITE_COLOR;
+	public Color			pressedTextColor		= BELVONIASprite.DEFAULT_SPRITE_COLOR;
+	public Color			disableTextColor		= BELVONIASprite.DEFAULT_SPRITE_COLOR;
 
 	public bool				waitForSound			= true;
 	public bool				changeColorWhenDisabled	= true;
@@ -193,19 +193,19 @@ public class FPLUIButton : FPLUITap
 	{  
 		if( onClickSound != string.Empty )
 		{
-			if( FPLSoundManager.Instance != null )
+			if( BELVONIASoundManager.Instance != null )
 			{
-				FPLSoundChannel soundChannel	= null;
+				BELVONIASoundChannel soundChannel	= null;
 
 				// Sound names containing "/sfx" go through PlaySFX at Normal priority, ignoring
 				// soundGroupName and soundPriority.
 				if( onClickSound.Contains( "/sfx" ) == true )
 				{
-					soundChannel = FPLSoundManager.Instance.PlaySFX( onClickSound, FPLSoundChannel.Priorities.Normal, OnSoundPlaybackComplete );
+					soundChannel = BELVONIASoundManager.Instance.PlaySFX( onClickSound, BELVONIASoundChannel.Priorities.Normal, OnSoundPlaybackComplete );
 				}
 				else
 				{
-					soundChannel = FPLSoundManager.Instance.PlaySound( onClickSound, soundGroupName, soundPriority, OnSoundPlaybackComplete );
+					soundChannel = BELVONIASoundManager.Instance.PlaySound( onClickSound, soundGroupName, soundPriority, OnSoundPlaybackComplete );
 				}
 
 				// Without a sound manager, a channel, or waitForSound, the click is reported at
@@ -230,7 +230,7 @@ public class FPLUIButton : FPLUITap
 		}
 	}
 	
-	private void OnSoundPlaybackComplete( FPLSoundChannel sender )
+	private void OnSoundPlaybackComplete( BELVONIASoundChannel sender )
 	{  
 		// The flag makes a completion callback report the click only once, and only while a wait
 		// is pending.

@@ -24,7 +24,7 @@ public class FPLUICheckBox : FPLUITap
 	///////////////////////////
 	
 	[SerializeField]
-	protected FPLAnimatedSprite _animatedSprite;
+	protected BELVONIAAnimatedSprite _animatedSprite;
 	
 
 	///////////////////////////
@@ -77,13 +77,13 @@ public class FPLUICheckBox : FPLUITap
 	
 	protected override void Awake()
 	{
-		if( this._animatedSprite == null	) this._animatedSprite	= this.GetComponent<FPLAnimatedSprite>();
+		if( this._animatedSprite == null	) this._animatedSprite	= this.GetComponent<BELVONIAAnimatedSprite>();
 
 		if( this._sprite == null ) {
 			Transform spriteTF = this.transform.Find( HIT_AREA_SPRITE_NAME );
 			if( spriteTF != null )
 			{	
-				this._sprite	= spriteTF.GetComponent<FPLSprite>();	
+				this._sprite	= spriteTF.GetComponent<BELVONIASprite>();	
 			}
 		}
 

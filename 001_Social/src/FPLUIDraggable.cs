@@ -42,7 +42,7 @@ public class FPLUIDraggable : FPLUIComponent
 	///////////////////////////
 	
 	[SerializeField]
-	protected FPLSprite				_sprite;
+	protected BELVONIASprite				_sprite;
 
 
 	///////////////////////////
@@ -58,7 +58,7 @@ public class FPLUIDraggable : FPLUIComponent
 	// public methods
 	///////////////////////////
 	
-	public FPLSprite		Sprite { get{ return this._sprite; } set{ _sprite = value; } }
+	public BELVONIASprite		Sprite { get{ return this._sprite; } set{ _sprite = value; } }
 	
 
 	public Vector3	InitialPosition { get{ return _initialPosition; } set{ _initialPosition = value; } }
@@ -81,7 +81,7 @@ public class FPLUIDraggable : FPLUIComponent
 	{
 		if( this._sprite == null )
 		{
-			this._sprite	= this.GetComponent<FPLSprite>();
+			this._sprite	= this.GetComponent<BELVONIASprite>();
 		}
 	}
 

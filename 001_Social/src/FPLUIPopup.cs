@@ -26,7 +26,7 @@ public class FPLUIPopup : MonoBehaviour
 	protected const string HIDDEN_LABEL = "hidden";
 
 	[SerializeField]
-	protected FPLAnimatedSprite _popupAnimatedSprite;
+	protected BELVONIAAnimatedSprite _popupAnimatedSprite;
 
 	private FPLUIPopup.OnPopupDelegate _onPopupShown;
 
@@ -70,7 +70,7 @@ public class FPLUIPopup : MonoBehaviour
 	{
 		if (!this._popupAnimatedSprite)
 		{
-			this._popupAnimatedSprite = base.GetComponent<FPLAnimatedSprite>();
+			this._popupAnimatedSprite = base.GetComponent<BELVONIAAnimatedSprite>();
 		}
 		if (this._popupAnimatedSprite && this._state == FPLUIPopup.PopupState.Hidden)
 		{
@@ -185,9 +185,9 @@ public class FPLUIPopup : MonoBehaviour
 
 	protected virtual void Pause()
 	{
-		if (FPLSoundManager.Instance)
+		if (BELVONIASoundManager.Instance)
 		{
-			FPLSoundManager.Instance.PauseAllPlayingChannels();
+			BELVONIASoundManager.Instance.PauseAllPlayingChannels();
 		}
 		// This flag is global, so only one popup should be up at a time: hiding any popup
 		// re-enables all components.
@@ -196,9 +196,9 @@ public class FPLUIPopup : MonoBehaviour
 
 	protected virtual void Resume()
 	{
-		if (FPLSoundManager.Instance)
+		if (BELVONIASoundManager.Instance)
 		{
-			FPLSoundManager.Instance.ResumeAllChannels();
+			BELVONIASoundManager.Instance.ResumeAllChannels();
 		}
 		FPLUIComponent.AreAllComponentsDisabled = false;
 	}

@@ -3,7 +3,7 @@ using UnityEngine;
 [ExecuteInEditMode]
 public class FPLUIProgressBar : MonoBehaviour {
     [SerializeField] protected float progress;
-    [SerializeField] protected FPLAnimatedSprite _animatedSprite;
+    [SerializeField] protected BELVONIAAnimatedSprite _animatedSprite;
 
     public float Progress
     {
@@ -25,7 +25,7 @@ public class FPLUIProgressBar : MonoBehaviour {
     private void Awake()
     {
         if (!_animatedSprite)
-            _animatedSprite = GetComponent<FPLAnimatedSprite>();
+            _animatedSprite = GetComponent<BELVONIAAnimatedSprite>();
 
         if (_animatedSprite)
             FPLUIUtils.SetAllAnimationsResetWhenBecameVisibleRecursively(_animatedSprite.transform, false);

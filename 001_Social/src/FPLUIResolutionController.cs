@@ -3,7 +3,7 @@ using UnityEngine;
 [ExecuteInEditMode]
 public class FPLUIResolutionController : MonoBehaviour
 {
-	public FPLSprite background;
+	public BELVONIASprite background;
 
 	private void Start()
 	{

@@ -39,16 +39,16 @@ public class FPLUISlider : FPLUIComponent, SelectableComponent
 	public Color disableColor = FPLUISlider.DEFAULT_DISABLED_COLOR;
 
 	[SerializeField]
-	protected FPLSprite _hitArea;
+	protected BELVONIASprite _hitArea;
 
 	[SerializeField]
-	protected FPLSprite _scrollSprite;
+	protected BELVONIASprite _scrollSprite;
 
 	[SerializeField]
 	protected float _scrollPercentage = 0.5f;
 
 	[SerializeField]
-	protected FPLAnimatedSprite _animatedSprite;
+	protected BELVONIAAnimatedSprite _animatedSprite;
 
 	public float INCREASE_SCALE_FACTOR = 1.2f;
 
@@ -191,15 +191,15 @@ public class FPLUISlider : FPLUIComponent, SelectableComponent
 	{
 		if (!this._animatedSprite)
 		{
-			this._animatedSprite = base.GetComponent<FPLAnimatedSprite>();
+			this._animatedSprite = base.GetComponent<BELVONIAAnimatedSprite>();
 		}
 		if (this._animatedSprite && !this._hitArea)
 		{
-			this._hitArea = (FPLSprite)this._animatedSprite.GetChildByName("hit_area");
+			this._hitArea = (BELVONIASprite)this._animatedSprite.GetChildByName("hit_area");
 		}
 		if (this._animatedSprite && !this._scrollSprite)
 		{
-			this._scrollSprite = (FPLSprite)this._animatedSprite.GetChildByName("scroll_sprite");
+			this._scrollSprite = (BELVONIASprite)this._animatedSprite.GetChildByName("scroll_sprite");
 		}
 		if (this._scrollSprite)
 		{

@@ -5,14 +5,14 @@ public class FPLUITapPanel : FPLUICheckBoxGroup
 {
 
 	[SerializeField]
-	protected FPLAnimatedSprite _panelsAnimatedSprite;
+	protected BELVONIAAnimatedSprite _panelsAnimatedSprite;
 
 
 	protected override void Start()
 	{
 		base.Start();
 
-		if( this._panelsAnimatedSprite == null ) this._panelsAnimatedSprite = this.GetComponent<FPLAnimatedSprite>();
+		if( this._panelsAnimatedSprite == null ) this._panelsAnimatedSprite = this.GetComponent<BELVONIAAnimatedSprite>();
 	}
 	
 	protected override void SetSelectedCheckBox( FPLUICheckBox checkBox )

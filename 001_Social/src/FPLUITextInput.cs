@@ -23,7 +23,7 @@ public class FPLUITextInput : FPLUIComponent
 	public string charMask = "*";
 
 	[SerializeField]
-	protected FPLSprite _sprite;
+	protected BELVONIASprite _sprite;
 
 	[SerializeField]
 	protected string _text = "Enter text here";
@@ -48,7 +48,7 @@ public class FPLUITextInput : FPLUIComponent
 		}
 	}
 
-	public FPLSprite Sprite
+	public BELVONIASprite Sprite
 	{
 		get
 		{
@@ -99,7 +99,7 @@ public class FPLUITextInput : FPLUIComponent
 	{
 		if (!this._sprite)
 		{
-			this._sprite = base.GetComponent<FPLSprite>();
+			this._sprite = base.GetComponent<BELVONIASprite>();
 		}
 		// A custom skin is created only for a non-white cursor colour; white keeps Unity's default
 		// skin.

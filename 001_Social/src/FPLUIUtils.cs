@@ -94,7 +94,7 @@ public class FPLUIUtils {
 		// The index is reset before assigning the new texture so the sprite reads from the first
 		// entry of the new texture.
 		sprite.TextureIndex = 0;
-		sprite.Texture = BELVONIATextureManager.Instance.GetTextureFromMaterial(material, isTextureFromResources);
+		sprite.Texture = FPLTextureManager.Instance.GetTextureFromMaterial(material, isTextureFromResources);
 	}
 	
 	public static void SetSpriteTexture(BELVONIASprite sprite, Texture2D texture, bool isTextureFromResources, 
@@ -104,7 +104,7 @@ public class FPLUIUtils {
 		Vector2 originalSize = sprite.GetLocalBounds().size;
 		Material 	material 	= FPLUIUtils.CreateDefaultSpriteMaterial(texture);
 		sprite.TextureIndex 	= 0;
-		sprite.Texture 			= BELVONIATextureManager.Instance.GetTextureFromMaterial(material, isTextureFromResources);
+		sprite.Texture 			= FPLTextureManager.Instance.GetTextureFromMaterial(material, isTextureFromResources);
 		
 		// We disable the TextureIndexUpdate because we changed the texture on next step. If we don't disable it, the next frame
 		// the TextureIndex will be update with which overrides the new Texture and the Visual of the new texture will not show

@@ -2,9 +2,9 @@ using UnityEngine;
 
 public class FPLVOQuestion : FPLQuestion
 {
-	FPLSoundChannel	_waitingForSoundAsset;		//Stores the sound asset if the VOQuestion is waiting,
+	BELVONIASoundChannel	_waitingForSoundAsset;		//Stores the sound asset if the VOQuestion is waiting,
 	
-	public FPLVOQuestion(FPLTag tag, FPLCurriculum curricullum) : base (tag, curricullum)
+	public FPLVOQuestion(BELVONIATag tag, FPLCurriculum curricullum) : base (tag, curricullum)
 	{
 		
 	}
@@ -12,7 +12,7 @@ public class FPLVOQuestion : FPLQuestion
 		
 	protected void PlayVOScript(string voScript)
 	{
-		_waitingForSoundAsset = FPLSoundManager.Instance.PlaySoundScript(voScript);
+		_waitingForSoundAsset = BELVONIASoundManager.Instance.PlaySoundScript(voScript);
 	}
 	
 	public override bool IsAskComplete()

@@ -58,7 +58,7 @@ public class GameBoostInitializer : MonoBehaviour
 	
 	private void MessagesReady(bool fromNetwork, System.Collections.Generic.Dictionary<string, string> values)
 	{
-		string args = JSON.jsonEncode (values);
+		string args = FPLMiniJSON.jsonEncode (values);
 		
 		// The config values are stored as one JSON string for later use.
 		PlayerPrefs.SetString( ""+DebugPanel.PREF_KEY.DOWNLOADED_MESSAGES, args );

@@ -3,7 +3,7 @@ using UnityEngine;
 public class GameCenterScreen : PolarBowlerMenuScreen 
 {
 	public FPLUIAnimatedButton 	backButton;
-	public FPLSprite[] 			menuButtons;
+	public BELVONIASprite[] 			menuButtons;
 	public GameObject[] 		gameCenterMenus;
 	public string[] 			gameCenterMenuLabels;
 	public Transform 			menuCenterReference;
@@ -22,7 +22,7 @@ public class GameCenterScreen : PolarBowlerMenuScreen
 		}
 	}
 	
-	protected FPLSprite[] MenuButtons
+	protected BELVONIASprite[] MenuButtons
 	{
 		get{
 			if(menuButtons == null && LogManager.AllowsLog()){Debug.LogError("menuButtons is null in GameCenterScreen");}

@@ -1,4 +1,5 @@
 using UnityEngine;
+using EmergentFramework.Social;
 
 /// <summary>
 /// Builds the wrapper once and reuses it for the whole run.

@@ -346,10 +346,10 @@ public class GameController : MonoBehaviour
 		string sLanguage = Application.systemLanguage.ToString() ;
 		language = sLanguage;
 		if (PolarBowlerUtils.IsLanguageSupported (sLanguage)) {
-				FPLLocalizer.InitializeLocalization(sLanguage);
+				BELVONIALocalizer.InitializeLocalization(sLanguage);
 			} else {
 				// Defaulting to English
-				FPLLocalizer.InitializeLocalization("English");
+				BELVONIALocalizer.InitializeLocalization("English");
 			}
 	}
 }

@@ -52,7 +52,7 @@ public class GamepadController : MonoBehaviour {
 	/// </summary>
 	void Update() {
 		if (_controllerReader != null) {
-			for (int i = 0; i < (int)JoystickButtons.TOTAL_BUTTONS; ++i) {
+			for (int i = 0; i < (int)JoystickButtons.BUTTONS_COUNT; ++i) {
 				CheckJoystick(i);
 			}
 			CheckAxis();
@@ -77,20 +77,20 @@ public class GamepadController : MonoBehaviour {
 	
 
 	/// <summary>
-	/// Arrays are sized by TOTAL_BUTTONS and by AXIS_NONE, which must be the last axis value, so
+	/// Arrays are sized by BUTTONS_COUNT and by AXIS_COUNT, which must be the last axis value, so
 	/// every enum cast below stays in range.
 	/// </summary>
 	void Initialize() {
 		_controllerReader = ControllerReaderFactory.Instance.ControllerReaderForCurrentController();
 
-		_buttonPressed = new bool[(int)JoystickButtons.TOTAL_BUTTONS];
-		buttonDelegates = new ButtonDelegate[(int)JoystickButtons.TOTAL_BUTTONS];
-		navigatorButtonDelegates = new ButtonDelegate[(int)JoystickButtons.TOTAL_BUTTONS];
-		releaseDelegates = new ButtonDelegate[(int)JoystickButtons.TOTAL_BUTTONS];
-		backUpDelegates = new ButtonDelegate[(int)JoystickButtons.TOTAL_BUTTONS];
-		backUpReleaseDelegates = new ButtonDelegate[(int)JoystickButtons.TOTAL_BUTTONS];
+		_buttonPressed = new bool[(int)JoystickButtons.BUTTONS_COUNT];
+		buttonDelegates = new ButtonDelegate[(int)JoystickButtons.BUTTONS_COUNT];
+		navigatorButtonDelegates = new ButtonDelegate[(int)JoystickButtons.BUTTONS_COUNT];
+		releaseDelegates = new ButtonDelegate[(int)JoystickButtons.BUTTONS_COUNT];
+		backUpDelegates = new ButtonDelegate[(int)JoystickButtons.BUTTONS_COUNT];
+		backUpReleaseDelegates = new ButtonDelegate[(int)JoystickButtons.BUTTONS_COUNT];
 		
-		for(int i=0;i<(int)JoystickButtons.TOTAL_BUTTONS;++i) {
+		for(int i=0;i<(int)JoystickButtons.BUTTONS_COUNT;++i) {
 			_buttonPressed[i] = false;
 			releaseDelegates[i] = null;
 			buttonDelegates[i] = null;
@@ -99,7 +99,7 @@ public class GamepadController : MonoBehaviour {
 			navigatorButtonDelegates[i] = null;
 		}
 		
-		int totalAxis = (int)JoystickAxis.AXIS_NONE;
+		int totalAxis = (int)JoystickAxis.AXIS_COUNT;
 		axisDelegates = new AxisDelegate[totalAxis];
 		axisDelegatesSlow = new AxisDelegate[totalAxis];
 		for(int i=0;i<totalAxis;++i) {
@@ -150,18 +150,18 @@ public class GamepadController : MonoBehaviour {
 	void CheckAxis() {
 		float x = _controllerReader.HorizontalAxisValue();
 		if(x == 0)  {
-			x = _controllerReader.GetButtonConsideringTimeScale((int)JoystickButtons.JOY_DPAD_RIGHT, 1f);
+			x = _controllerReader.GetButtonConsideringTimeScale((int)JoystickButtons.BUTTON_RIGHT, 1f);
 		}
 		if(x==0) {
-			x = _controllerReader.GetButtonConsideringTimeScale((int)JoystickButtons.JOY_DPAD_LEFT, -1f);
+			x = _controllerReader.GetButtonConsideringTimeScale((int)JoystickButtons.BUTTON_LEFT, -1f);
 		}
 
 		float y = _controllerReader.VerticalAxisValue();
 		if(y==0) {
-			y = _controllerReader.GetButtonConsideringTimeScale((int)JoystickButtons.JOY_DPAD_UP, 1f);
+			y = _controllerReader.GetButtonConsideringTimeScale((int)JoystickButtons.BUTTON_UP, 1f);
 		}
 		if(y==0) {
-			y = _controllerReader.GetButtonConsideringTimeScale((int)JoystickButtons.JOY_DPAD_DOWN, -1f);
+			y = _controllerReader.GetButtonConsideringTimeScale((int)JoystickButtons.BUTTON_DOWN, -1f);
 		}
 		
 		
@@ -234,7 +234,7 @@ public class GamepadController : MonoBehaviour {
 	}
 
 	void ClearCalledDelegates() {
-		int totalAxis = (int)JoystickAxis.AXIS_NONE;
+		int totalAxis = (int)JoystickAxis.AXIS_COUNT;
 		for(int i=0;i<totalAxis;++i) {
 			calledDelegates[i] = false;
 		}

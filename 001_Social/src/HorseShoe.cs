@@ -151,7 +151,7 @@ public class HorseShoe : MonoBehaviour
 		if (pCol.gameObject.tag == "BigBounceWall" || pCol.gameObject.tag == "Wall") {
 			// Play heavy bounce sound
 			if (rigidbody.velocity.magnitude > MINIMUM_SPEED_TO_CHECK_FOR_COLLISIONS) {
-				FPLSoundManager.Instance.PlaySFX ("sounds/arcade/sfx/sound_arcade_horseshoe_ringing_pin");
+				BELVONIASoundManager.Instance.PlaySFX ("sounds/arcade/sfx/sound_arcade_horseshoe_ringing_pin");
 			}
 		}
 	}

@@ -62,7 +62,7 @@ public class HorseShoeBoost : Boost
 	public override void PlayIdleSFX ()
 	{
 		if (BoostManager.Singleton.SelectedBoostId == Character.POWERUPS_TYPE.HORSE_SHOE) {
-			FPLSoundManager.Instance.PlaySound ("sounds/arcade/sfx/sound_arcade_horseshoe_tube_whinny");
+			BELVONIASoundManager.Instance.PlaySound ("sounds/arcade/sfx/sound_arcade_horseshoe_tube_whinny");
 		}
 	}
 	
@@ -203,7 +203,7 @@ public class HorseShoeBoost : Boost
 		_currentHorseShoe.ShootHorseShoe (aInitialPos, aFowardForPower, GetArcadeCharacter ().GetVelocity ().magnitude);
 		GetArcadeCharacter ().visualBear.PlayStatusAnimations (BearProperties.EFFECT_STATUS.LAUNCHED);
 		
-		FPLSoundManager.Instance.PlaySFX ("sounds/arcade/sfx/sound_arcade_horseshoe_being_thrown");
+		BELVONIASoundManager.Instance.PlaySFX ("sounds/arcade/sfx/sound_arcade_horseshoe_being_thrown");
 	}
 	#endregion
 	

@@ -174,7 +174,7 @@ public class HudControlsEditorArcade : HudControlsScreen
             case ArcadeTutorialManager.TUTORIAL_PHASES.PHASE_1: 
                 //checking if we are in tutorial step 1 so we can start the first tutorial
                 //if we start this tutorial in the right step .. always this phase
-                if( steps == ArcadeTutorialManager.TUTORIAL_STEPS.FIRST_STEP ) {
+                if( steps == ArcadeTutorialManager.TUTORIAL_STEPS.PULL_BACK_STEP ) {
                     StartPhase1Tutorial();
                 }
                 break;
@@ -183,7 +183,7 @@ public class HudControlsEditorArcade : HudControlsScreen
                 //checking if this is the first time we are shooting or we are recovering from
                 //boost phase in phase 2 .. you should only show the gesture animation if these are the
                 //first step to show
-                if( steps == ArcadeTutorialManager.TUTORIAL_STEPS.FIRST_STEP ) {
+                if( steps == ArcadeTutorialManager.TUTORIAL_STEPS.PULL_BACK_STEP ) {
                     StartPhase2Tutorial(); 
                 }
                 break;
@@ -193,7 +193,7 @@ public class HudControlsEditorArcade : HudControlsScreen
                 //phase 3 can continue in the crate step
 
                 //put this check here because this is the first step of the phase
-                if( steps == ArcadeTutorialManager.TUTORIAL_STEPS.FIRST_STEP ) {
+                if( steps == ArcadeTutorialManager.TUTORIAL_STEPS.PULL_BACK_STEP ) {
                     StartPhase3Tutorial();
                 }
                 //this is the active shooting state step, we enter here because a shoot ocurred and we continue with

@@ -19,7 +19,7 @@ public class HudControlsScreen : PolarBowlerMenuScreen {
     public GameObject       bumperButton;
     public FPLUIButton      pauseButton;
     public FPLUIButton      cheatButton;
-    public FPLSprite        scoreScrollerArea;
+    public BELVONIASprite        scoreScrollerArea;
     /// <summary>
     /// The number of pins.
     /// </summary>

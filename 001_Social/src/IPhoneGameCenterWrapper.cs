@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using GameBoost;
 
 /// <summary>
 /// Stub whose request methods only store the caller's callback. The private handlers below fire the

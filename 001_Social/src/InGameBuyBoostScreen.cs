@@ -8,7 +8,7 @@ public class InGameBuyBoostScreen : MonoBehaviour
     /// <summary>
     /// The boost description label.
     /// </summary>
-    public FPLText boostDescriptionLabel = null;
+    public BELVONIAText boostDescriptionLabel = null;
     
     /// <summary>
     /// The coins panel.

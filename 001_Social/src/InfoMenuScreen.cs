@@ -23,7 +23,7 @@ public class InfoMenuScreen : PolarBowlerMenuScreen
     public FPLUIButton supportButton;
     public FPLUIButton moreGamesButton;
 
-    public FPLText currentVersion;
+    public BELVONIAText currentVersion;
 	
     public override void Start()
     {
@@ -62,7 +62,7 @@ public class InfoMenuScreen : PolarBowlerMenuScreen
 		}
 
         // Throws if currentVersion is not assigned, since it has no null check unlike the buttons.
-        currentVersion.Text = FPLLocalizer.LocalizeText("Txt_31") + " " + BuildDefinitions.AppVersion;
+        currentVersion.Text = BELVONIALocalizer.LocalizeText("Txt_31") + " " + BuildDefinitions.AppVersion;
 
         // The B-button delegate is removed in OnDisable so a disabled screen no longer answers
         // back.
@@ -71,32 +71,32 @@ public class InfoMenuScreen : PolarBowlerMenuScreen
 
     private void LoadOptionsScreen(FPLUIButton sender)
     {
-        FPLSoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_tapping_back");
+        BELVONIASoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_tapping_back");
         _menuController.GoBack();
     }
 
     private void OpenFacebookLink(FPLUIButton sender) {
-        FPLSoundManager.Instance.PlaySFX("sounds/tenPin/sfx/sound_UI_button_click");
+        BELVONIASoundManager.Instance.PlaySFX("sounds/tenPin/sfx/sound_UI_button_click");
         Application.OpenURL("https://social.example/bowlinggame");
     }
 
     private void OpenPrivacityLink(FPLUIButton sender) {
-        FPLSoundManager.Instance.PlaySFX("sounds/tenPin/sfx/sound_UI_button_click");
+        BELVONIASoundManager.Instance.PlaySFX("sounds/tenPin/sfx/sound_UI_button_click");
         Application.OpenURL("https://www.studio.example/legal/privacy");
     }
 
     private void OpenTwitterLink(FPLUIButton sender) {
-        FPLSoundManager.Instance.PlaySFX("sounds/tenPin/sfx/sound_UI_button_click");
+        BELVONIASoundManager.Instance.PlaySFX("sounds/tenPin/sfx/sound_UI_button_click");
         Application.OpenURL("https://microblog.example/bowlinggame");
     }
 
     private void OpenTumbler(FPLUIButton sender) {
-        FPLSoundManager.Instance.PlaySFX("sounds/tenPin/sfx/sound_UI_button_click");
+        BELVONIASoundManager.Instance.PlaySFX("sounds/tenPin/sfx/sound_UI_button_click");
         Application.OpenURL("https://blog.studio.example/");
     }
 
     private void OpenMoreGames(FPLUIButton sender) {
-        FPLSoundManager.Instance.PlaySFX("sounds/tenPin/sfx/sound_UI_button_click");
+        BELVONIASoundManager.Instance.PlaySFX("sounds/tenPin/sfx/sound_UI_button_click");
 		string link = MORE_GAMES_WT_LINK;
 
 		switch (BuildDefinitions.CurrentTargetPlatform) {
@@ -122,10 +122,10 @@ public class InfoMenuScreen : PolarBowlerMenuScreen
 
     private void OpenMailClient(FPLUIButton sender) {
         string mailTo            = "support@studio.example";
-        string subject           = FPLLocalizer.LocalizeText("Txt_224");
-        string body              = FPLLocalizer.LocalizeText("Txt_219") + "\n" + FPLLocalizer.LocalizeText("Txt_220") +
-                                   "\n" + FPLLocalizer.LocalizeText("Txt_221") + "\n" + FPLLocalizer.LocalizeText("Txt_222") +
-                                   "\n" + FPLLocalizer.LocalizeText("Txt_223");
+        string subject           = BELVONIALocalizer.LocalizeText("Txt_224");
+        string body              = BELVONIALocalizer.LocalizeText("Txt_219") + "\n" + BELVONIALocalizer.LocalizeText("Txt_220") +
+                                   "\n" + BELVONIALocalizer.LocalizeText("Txt_221") + "\n" + BELVONIALocalizer.LocalizeText("Txt_222") +
+                                   "\n" + BELVONIALocalizer.LocalizeText("Txt_223");
 
         // Only subject and body are escaped; the address is used as written.
         string mailtoLink        = "mailto:" + mailTo + "?subject=" + escape(subject) + "&body=" + escape(body);
@@ -140,7 +140,7 @@ public class InfoMenuScreen : PolarBowlerMenuScreen
     }
 
     private void GoBack(JoystickButtons pButton) {
-        FPLSoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_tapping_back");
+        BELVONIASoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_tapping_back");
         _menuController.GoBack();
     }
 

@@ -12,7 +12,7 @@ public class InitialDownloadScreen : PolarBowlerMenuScreen
 	/// The progress text.
 	/// </summary>
 	[SerializeField]
-	private FPLText _progressText;
+	private BELVONIAText _progressText;
     /// <summary>
     /// The progress bar.
 	/// </summary>

@@ -455,7 +455,7 @@ public class InventoryManager : MonoBehaviour
 	/// </summary>
 	public void UseBoost(Character.POWERUPS_TYPE pBoostId)
 	{
-		if(pBoostId != Character.POWERUPS_TYPE.POWERUPS_NO_POWERUP)
+		if(pBoostId != Character.POWERUPS_TYPE.NONE)
 		{
 			playerBoosts[pBoostId].UseBoost(1);				
 

@@ -14,7 +14,7 @@ public class ItemsController : MonoBehaviour
 	public FPLUISlider itemsSlider;
 	public FPLUIButton leftButton;
 	public FPLUIButton rightButton;
-	public FPLText currentCategoryText;	
+	public BELVONIAText currentCategoryText;	
 	
 	/* C# objects */	
 	public TextAsset pathXMLProperties;
@@ -35,10 +35,10 @@ public class ItemsController : MonoBehaviour
 	private Dictionary<string, List<EditorItem>> _itemInfo;
 	private string _currentCategory = "Props";
 	private FPLXML _data;
-	private FPLTag _snowProps;
-	private FPLTag _tropicalProps;
-	private FPLTag _desertProps;
-	private FPLTag _pins;
+	private BELVONIATag _snowProps;
+	private BELVONIATag _tropicalProps;
+	private BELVONIATag _desertProps;
+	private BELVONIATag _pins;
 	
 	private bool _didChangeSelection = true;
 	
@@ -227,10 +227,10 @@ public class ItemsController : MonoBehaviour
 					if(firstCheckBox == null)
 						firstCheckBox = itemCheckBox;
 					
-					FPLText itemText = scrollItem.gameObject.transform.FindChild("text_guide").FindChild("itemText").gameObject.GetComponent<FPLText>();
+					BELVONIAText itemText = scrollItem.gameObject.transform.FindChild("text_guide").FindChild("itemText").gameObject.GetComponent<BELVONIAText>();
 					itemText.Text = item.Name;
 					
-					FPLAnimatedSprite itemThumbnail = scrollItem.gameObject.transform.FindChild("thumbnail").GetComponent<FPLAnimatedSprite>();
+					BELVONIAAnimatedSprite itemThumbnail = scrollItem.gameObject.transform.FindChild("thumbnail").GetComponent<BELVONIAAnimatedSprite>();
 					// Items with no thumbnail id have the sprite disabled and hidden rather than
 					// left on a blank frame.
 					if(item.ThumbnailId != string.Empty)

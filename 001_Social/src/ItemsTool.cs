@@ -22,7 +22,7 @@ public class ItemsTool : Tool
 	/* controller & UI */
 	private ItemsController _controller; 
 	private LevelEditor _editorController;
-	private List<FPLSprite> _uiCollisions;
+	private List<BELVONIASprite> _uiCollisions;
 	
 	
 	private Quaternion _snapRotation;
@@ -43,7 +43,7 @@ public class ItemsTool : Tool
 
 	public static event System.Action<GameObject> OnPrefabCreated;
 
-	public List<FPLSprite> UiCollisions {
+	public List<BELVONIASprite> UiCollisions {
 		get{ return _uiCollisions; }
 		set{ _uiCollisions = value; }
 	}

@@ -6,8 +6,8 @@ using UnityEngine;
 /// </summary>
 public class LeaderBoardCell : MonoBehaviour 
 {
-	public FPLText dateText;
-	public FPLText scoreText;
+	public BELVONIAText dateText;
+	public BELVONIAText scoreText;
 	
 	public string ScoreText
 	{

@@ -142,7 +142,7 @@ public class LevelBlock
         // Level parameters come from a JSON string in PlayerPrefs with the levels under the
         // "LEVELS" key.
         string parametersJSON = PlayerPrefs.GetString("LEVEL_PARAMETERS");
-        Hashtable resultHashtable = (Hashtable)MiniJsonExtensions.hashtableFromJson(parametersJSON);
+        Hashtable resultHashtable = (Hashtable)FPLMiniJsonExtensions.hashtableFromJson(parametersJSON);
         
         return (Hashtable)resultHashtable["LEVELS"];
     }

@@ -117,7 +117,7 @@ public class LevelData
 
     #region Main Methods
 
-    public static LevelData CreateFromTag(FPLTag tag, int pRealIndex, int pVisualIndex)
+    public static LevelData CreateFromTag(BELVONIATag tag, int pRealIndex, int pVisualIndex)
     {
         LevelData ret = null;
 
@@ -173,9 +173,9 @@ public class LevelData
         }
     }
 
-    public FPLTag ConvertToTag()
+    public BELVONIATag ConvertToTag()
     {
-        FPLTag ret = new FPLTag("Level");
+        BELVONIATag ret = new BELVONIATag("Level");
         ret.Attributes["packageId"] = PackageId;
         ret.Attributes["name"] = Name;
         ret.Attributes["resource"] = LevelPath.ToString();

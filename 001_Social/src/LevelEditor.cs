@@ -336,7 +336,7 @@ public class LevelEditor : MonoBehaviour
 					
 				case "zoom_button":
 					ZoomTool zoomTool = new ZoomTool();
-					zoomTool.ZoomControlMode = ZoomTool.ZoomOptions.WHEEL_AXIS;
+					zoomTool.ZoomControlMode = 0; // scroll-wheel zoom
 					chk.customTag = zoomTool;
 					break;
 				case "eraser_button":

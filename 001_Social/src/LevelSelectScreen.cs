@@ -1,4 +1,3 @@
-using FPLTool;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -42,13 +41,13 @@ public class LevelSelectScreen : PolarBowlerMenuScreen
 	/// The stars earned text.
 	/// </summary>
 	[SerializeField]
-	private FPLText _starsEarnedText;
+	private BELVONIAText _starsEarnedText;
 
 	/// <summary>
 	/// The weekly levels button icon animation.
 	/// </summary>
 	[SerializeField]
-	private FPLAnimatedSprite _weeklyLevelsButtonAnimatedSprite;
+	private BELVONIAAnimatedSprite _weeklyLevelsButtonAnimatedSprite;
 	/// <summary>
 	/// The weekly levels button.
 	/// </summary>
@@ -175,7 +174,7 @@ public class LevelSelectScreen : PolarBowlerMenuScreen
 		// Stops the B button from leaving while a popup or other overlay has disabled all UI
 		// components.
 		if(!FPLUIComponent.AreAllComponentsDisabled) { // Only go back if one of the buttons isn't disabled
-			FPLSoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_tapping_back");
+			BELVONIASoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_tapping_back");
 			StartCoroutine(UnloadAssetsAndExit());
 		}
 	}
@@ -219,7 +218,7 @@ public class LevelSelectScreen : PolarBowlerMenuScreen
 	/// </param>
 	private void LoadEpisodesScreen(FPLUIButton sender)
 	{
-		FPLSoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_tapping_back");
+		BELVONIASoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_tapping_back");
 		StartCoroutine(UnloadAssetsAndExit());
 	}
 
@@ -229,7 +228,7 @@ public class LevelSelectScreen : PolarBowlerMenuScreen
 	/// <param name="sender">Sender.</param>
 	private void GotoStore(FPLUIButton sender)
 	{
-		FPLSoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_cart_button");
+		BELVONIASoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_cart_button");
 		PolarBowlerArcadeLoadingScreen.currentTypeOfLoading = PolarBowlerArcadeLoadingScreen.LoadType.STORE_LOAD_FROM_LEVEL_SELECT;
 		_menuController.Goto(MenuManager.Screens.ARCADE_LOADING_SCREEN, null);
 	}

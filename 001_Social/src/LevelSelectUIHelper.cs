@@ -37,7 +37,7 @@ public class LevelSelectUIHelper {
 		// A temporary instance is created only to measure the button sprite's world bounds, then
 		// destroyed.
 		GameObject instance = GameObject.Instantiate(pref) as GameObject;
-		FPLSprite buttonSprite = instance.transform.Find(LEVEL_BUTTON_SPRITE_ID).gameObject.GetComponent<FPLSprite>();
+		BELVONIASprite buttonSprite = instance.transform.Find(LEVEL_BUTTON_SPRITE_ID).gameObject.GetComponent<BELVONIASprite>();
 		GameObject.Destroy(instance);
 		// 0.01 world units of spacing horizontally and vertically between buttons.
 		LevelSelectionLayout levelLayout = new LevelSelectionLayout(backgroundBounds, 0.01f, 0.01f, rows, columns);

@@ -20,7 +20,7 @@ public class LevelSelectionController : MonoBehaviour {
 	private const int REGULAR_ROWS = 5;
 	private const int REGULAR_COLUMNS = 3;
 	
-	public FPLSprite background;
+	public BELVONIASprite background;
 	//Prefab of level selection button
 	public LevelSelectButton _buttonPrefab;
 	
@@ -39,7 +39,7 @@ public class LevelSelectionController : MonoBehaviour {
 	private string _packageID;
 	
 	//Stuff needed for download levels button
-	private FPLAnimatedSprite _downloadLevelsAnimation;
+	private BELVONIAAnimatedSprite _downloadLevelsAnimation;
 	private FPLUIProgressBar _downloadProgressBar;
 	private FPLUIAnimatedButton _downloadButton;
 	
@@ -145,10 +145,10 @@ public class LevelSelectionController : MonoBehaviour {
 	void InitializeDownloadLevelsButtonInContainer(GameObject buttonContainer)
 	{
 		_downloadProgressBar = buttonContainer.GetComponentInChildren<FPLUIProgressBar>();
-		_downloadLevelsAnimation = buttonContainer.GetComponent<FPLAnimatedSprite>();
+		_downloadLevelsAnimation = buttonContainer.GetComponent<BELVONIAAnimatedSprite>();
 		_downloadButton = buttonContainer.GetComponentInChildren<FPLUIAnimatedButton>();
 		
-		_downloadButton.text.Text = FPLLocalizer.LocalizeText("Txt_217");
+		_downloadButton.text.Text = BELVONIALocalizer.LocalizeText("Txt_217");
 		_downloadButton.OnClick = OnDownloadLevelsButtonClick;
 	}
 	
@@ -164,7 +164,7 @@ public class LevelSelectionController : MonoBehaviour {
 		// component.
 		sender.ignoreAllComponentsDisable = true;
 		sender.OnClick = OnCancelClick;
-		sender.text.Text = FPLLocalizer.LocalizeText("Txt_218");
+		sender.text.Text = BELVONIALocalizer.LocalizeText("Txt_218");
 		
 		EnableUI(false);
 		
@@ -185,7 +185,7 @@ public class LevelSelectionController : MonoBehaviour {
 		
 		sender.ignoreAllComponentsDisable = false;
 		sender.OnClick = OnDownloadLevelsButtonClick;
-		sender.text.Text = FPLLocalizer.LocalizeText("Txt_217");
+		sender.text.Text = BELVONIALocalizer.LocalizeText("Txt_217");
 	}
 	
 	IEnumerator StartDownloadProcess()
@@ -212,11 +212,11 @@ public class LevelSelectionController : MonoBehaviour {
 		if(bundle != null)
 		{
 			if (LogManager.AllowsLog()) { Debug.Log("Download completed successfully"); }
-			_downloadButton.text.Text = FPLLocalizer.LocalizeText("Txt_154");
+			_downloadButton.text.Text = BELVONIALocalizer.LocalizeText("Txt_154");
 			_downloadButton.enabled = false;
 			
 			_downloadLevelsAnimation.GotoAndStop("idle");						
-			popup = new AlertPopup(FPLLocalizer.LocalizeText("Txt_154"), null);
+			popup = new AlertPopup(BELVONIALocalizer.LocalizeText("Txt_154"), null);
 			
 			// The screen change waits until the player dismisses the success popup.
 			popup.OnPopupHidden += delegate(GenericPopUp sender) {
@@ -226,7 +226,7 @@ public class LevelSelectionController : MonoBehaviour {
 		else
 		{			
 			if (LogManager.AllowsLog()) { Debug.LogWarning("Download failed"); }
-			popup = new AlertPopup(FPLLocalizer.LocalizeText("Txt_155"), FPLLocalizer.LocalizeText("Txt_156"));
+			popup = new AlertPopup(BELVONIALocalizer.LocalizeText("Txt_155"), BELVONIALocalizer.LocalizeText("Txt_156"));
 		}
 		
 		popup.Show();
@@ -274,7 +274,7 @@ public class LevelSelectionController : MonoBehaviour {
 		// A temporary button instance is made only to measure its sprite bounds for the layout; it
 		// is destroyed once the positions are worked out.
 		GameObject aux = Instantiate(button) as GameObject;
-		FPLSprite backgroundSprite = aux.transform.Find(LEVEL_BUTTON_SPRITE_ID).gameObject.GetComponent<FPLSprite>();
+		BELVONIASprite backgroundSprite = aux.transform.Find(LEVEL_BUTTON_SPRITE_ID).gameObject.GetComponent<BELVONIASprite>();
 		
 		Bounds layoutBounds = new Bounds(Vector3.zero, Vector3.one);
 		// Without a background the layout falls back to a 1 by 1 area around the origin.
@@ -525,14 +525,14 @@ public class LevelSelectionController : MonoBehaviour {
 				else
 				{
 					int starsToUnlock = currentLevel.StarsToUnlock;
-					GenericPopUp popup = new NeedMoreStarsPopUp(FPLLocalizer.LocalizeText("Txt_152"), string.Format(FPLLocalizer.LocalizeText("Txt_153"), starsToUnlock));
+					GenericPopUp popup = new NeedMoreStarsPopUp(BELVONIALocalizer.LocalizeText("Txt_152"), string.Format(BELVONIALocalizer.LocalizeText("Txt_153"), starsToUnlock));
 					popup.Show();
 					
 					popup.OnPopupHidden += 
 						delegate(GenericPopUp sender)
 					{ 
 						// The locked-level event fires only once the player closes the popup.
-						InGameMessageManager.Instance.NotifyEvent(InGameEvents.LEVEL_LOCKED); 
+						InGameMessageManager.Instance.NotifyEvent(InGameEvents.LEVEL_LOCKED, null); 
 					};
 				}
 			}

@@ -36,8 +36,8 @@ public class LevelsStatusPersistence
     public void WritePackageProgress(IEnumerable<PlayerLevelStatus> pLevelsStatus)
     {
         FPLXML lXML = new FPLXML();
-        FPLTag lLevelsTag = new FPLTag(LEVELS_TAG);
-        List<FPLTag> lLevelTags = new List<FPLTag>();
+        BELVONIATag lLevelsTag = new BELVONIATag(LEVELS_TAG);
+        List<BELVONIATag> lLevelTags = new List<BELVONIATag>();
 
         foreach (PlayerLevelStatus lLevelStatus in pLevelsStatus)
         {
@@ -66,7 +66,7 @@ public class LevelsStatusPersistence
                 FPLXML lXML = new FPLXML();
                 lXML.LoadFromPreferences(PlayerPrefKeyForLevelStatus());
                 var lLevelTags = lXML.Children[LEVELS_TAG].ChildrenList[PlayerLevelStatus.LEVEL_TAG];
-                foreach (FPLTag lLevelTag in lLevelTags)
+                foreach (BELVONIATag lLevelTag in lLevelTags)
                 {
                     PlayerLevelStatus lLevelStatus = PlayerLevelStatus.CreateFromTag(lLevelTag);
                     if (lLevelStatus != null)

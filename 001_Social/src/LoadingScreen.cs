@@ -4,9 +4,9 @@ using UnityEngine;
 /// Loading animation.
 /// </summary>
 public  class LoadingAnimation : MonoBehaviour {
-    public FPLAnimatedSprite    icon;
-    public FPLText              message;
-    public FPLText[]            hintLabels;
+    public BELVONIAAnimatedSprite    icon;
+    public BELVONIAText              message;
+    public BELVONIAText[]            hintLabels;
 }
 
 /// <summary>

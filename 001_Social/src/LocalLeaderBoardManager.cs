@@ -45,8 +45,8 @@ public class LocalLeaderBoardManager
 		else
 		{
 			savedData = new FPLXML();
-			FPLTag rootTag = new FPLTag(_rootNode);
-			FPLTag scoresTag = new FPLTag(_leaderBoardsScoresNode);
+			BELVONIATag rootTag = new BELVONIATag(_rootNode);
+			BELVONIATag scoresTag = new BELVONIATag(_leaderBoardsScoresNode);
 			rootTag.AddChild(scoresTag);
 			savedData.AddChild(rootTag);
 		}
@@ -55,11 +55,11 @@ public class LocalLeaderBoardManager
 	
 	protected  List<Pair<int, string>> LoadDataFromXML(FPLXML xmlData)
 	{				
-		List<FPLTag> scoreTags = xmlData.Children[_rootNode].ChildrenList[_leaderBoardsScoresNode];
+		List<BELVONIATag> scoreTags = xmlData.Children[_rootNode].ChildrenList[_leaderBoardsScoresNode];
 		
 		List<Pair<int, string>> resultList = new List<Pair<int, string>>();
 		
-		foreach (FPLTag score in scoreTags)
+		foreach (BELVONIATag score in scoreTags)
 		{
 			int scoreValue = score.Attributes.ContainsKey(LEADERBOARDS_SAVE_FILE_SCORE_ATTRIBUTE) ? score.GetIntAttribute(LEADERBOARDS_SAVE_FILE_SCORE_ATTRIBUTE) : NO_SCORE_REGISTERED;
 			// This tests for the score attribute, not the date one, so a tag with a score but no
@@ -78,14 +78,14 @@ public class LocalLeaderBoardManager
 	protected void SaveScoresToFile()
 	{
 		FPLXML xmlData = new FPLXML();
-		FPLTag scoresTags = new FPLTag(_rootNode);
+		BELVONIATag scoresTags = new BELVONIATag(_rootNode);
 		
-		List<FPLTag> tagList = new List<FPLTag>();
+		List<BELVONIATag> tagList = new List<BELVONIATag>();
 		if (_topScores != null)
 		{
 			foreach (Pair<int, string> score in _topScores)
 			{
-				FPLTag scoreTag = ConvertToTag(LEADERBOARDS_SAVE_FILE_SCORE_ATTRIBUTE, score.First, score.Second);
+				BELVONIATag scoreTag = ConvertToTag(LEADERBOARDS_SAVE_FILE_SCORE_ATTRIBUTE, score.First, score.Second);
 				tagList.Add(scoreTag);
 			}	
 		}		
@@ -94,9 +94,9 @@ public class LocalLeaderBoardManager
 		xmlData.SavePreferences(_leaderBoardsSaveFile);
 	}
 	
-	protected FPLTag ConvertToTag(string tagType, int score, string date)
+	protected BELVONIATag ConvertToTag(string tagType, int score, string date)
 	{
-		FPLTag resultTag = new FPLTag(tagType);
+		BELVONIATag resultTag = new BELVONIATag(tagType);
 		resultTag.Attributes[LEADERBOARDS_SAVE_FILE_SCORE_ATTRIBUTE] = score.ToString();
 		resultTag.Attributes[LEADERBOARDS_SAVE_FILE_DATE_ATTRIBUTE] = date;
 		return resultTag;

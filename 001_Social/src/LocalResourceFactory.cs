@@ -49,8 +49,8 @@ public class LocalResourceFactory : ResourceFactory
 	{
 		TextAsset bundlesInfo = Resources.Load( RELATIVE_PATH_TO_ASSETS + _packageId + "/" + NAME_MAPPING_FILE ) as TextAsset;
 		FPLXML xml = new FPLXML( bundlesInfo );
-		List<FPLTag> bundlesList = xml.Children[ROOT_TAG].ChildrenList[FILE_TAG];
-		foreach( FPLTag tag in bundlesList )
+		List<BELVONIATag> bundlesList = xml.Children[ROOT_TAG].ChildrenList[FILE_TAG];
+		foreach( BELVONIATag tag in bundlesList )
 		{
 			string name = tag.GetStringAttribute( NAME_ATTRIBUTE );
 			string path = tag.GetStringAttribute( PATH_ATTRIBUTE );

@@ -1,5 +1,4 @@
 using UnityEngine;
-using AlsaViaLibrary;
 
 /// <summary>
 /// Has no behavior beyond an empty MonoBehaviour.

@@ -134,7 +134,7 @@ public class MainMenuArcade : PolarBowlerMenuScreen, DLCPackageDataHandler
             var diff = DateTime.Now - lastClaimedDate;
             if (diff.Days >= 2)
             {
-                InGameMessageManager.Instance.NotifyEvent(InGameEvents.DAILY_CRATE_UNCLAIMED);
+                InGameMessageManager.Instance.NotifyEvent(InGameEvents.DAILY_CRATE_UNCLAIMED, null);
             }
         }
     }

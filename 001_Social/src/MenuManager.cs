@@ -33,7 +33,8 @@ public class MenuManager : MonoBehaviour
 	public static GameObject selectedLevelInstance = null;
 	public enum Ingames
 	{
-		ARCADE
+		ARCADE,
+		NORMAL
 	};
 	
 	public static Ingames currentIngame = Ingames.ARCADE;

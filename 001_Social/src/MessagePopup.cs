@@ -6,9 +6,9 @@ using System.Collections;
 /// itself.
 /// </summary>
 public class MessagePopup : MonoBehaviour {
-	public FPLText messageLabel;
+	public BELVONIAText messageLabel;
 	public FPLUIButton closeButton;
-	public FPLAnimatedSprite popup;
+	public BELVONIAAnimatedSprite popup;
 	
 	private bool closed;
 	

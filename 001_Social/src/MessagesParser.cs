@@ -29,7 +29,7 @@ public class MessagesParser
                 try {
                         // A malformed JSON string is logged and treated as no messages; a valid
                         // JSON value that isn't an object also gives null here.
-                        parsedMessages = BELVONIAMiniJSON.jsonDecode(pJSONString) as Hashtable;
+                        parsedMessages = FPLMiniJSON.jsonDecode(pJSONString) as Hashtable;
                 } catch {
                    if(LogManager.AllowsLog()) Debug.LogWarning("Error translating the downloaded string into messages. Check the JSON sent from the server. Will return an empty list");
                 }

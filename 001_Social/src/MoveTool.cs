@@ -18,7 +18,7 @@ public class MoveTool : Tool
     public static event Action returnToSelectTool;
 
 
-    private List<FPLSprite> _uiCollisions;
+    private List<BELVONIASprite> _uiCollisions;
     private GameObject _selectedPrefab;
     private Vector3 _initialObjectPosition;
     private string _prefabName;
@@ -35,7 +35,7 @@ public class MoveTool : Tool
 	
 
 
-    public List<FPLSprite> UiCollisions
+    public List<BELVONIASprite> UiCollisions
     {
         get { return _uiCollisions; }
         set { _uiCollisions = value; }

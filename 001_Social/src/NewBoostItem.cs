@@ -17,15 +17,15 @@ public class NewBoostItem : MonoBehaviour {
 		}
 	}
 	
-	public FPLText amountLabel;
+	public BELVONIAText amountLabel;
 
-	public FPLAnimatedSprite animation;
+	public BELVONIAAnimatedSprite animation;
 
 	public FPLUIAnimatedButton button;
 
 	public string type;
 
-	public FPLSprite labelContainer;
+	public BELVONIASprite labelContainer;
 
     private Color _enabledColor = new Color(0.5f, 0.5f, 0.5f, 0.5f);
 

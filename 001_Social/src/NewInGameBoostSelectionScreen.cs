@@ -17,16 +17,16 @@ public class NewInGameBoostSelectionScreen : PolarBowlerMenuScreen
     public FPLUIButton playNoBoost;
     public FPLUIButton pauseButton;
     public FPLUIAnimatedButton coinsButton;
-    public FPLText ShortDescription;
+    public BELVONIAText ShortDescription;
     public GameObject popup;
     public GameObject overlay;
-    public FPLAnimatedSprite arrow;
-    public FPLSprite CameraBtnBackground;
-    public FPLSprite CameraBtnIcon;
-    public FPLSprite CameraArrowIcon;
+    public BELVONIAAnimatedSprite arrow;
+    public BELVONIASprite CameraBtnBackground;
+    public BELVONIASprite CameraBtnIcon;
+    public BELVONIASprite CameraArrowIcon;
 
     [SerializeField]
-    private FPLText _specialBoostPrice;
+    private BELVONIAText _specialBoostPrice;
 
     [SerializeField]
     private FPLUIAnimatedButton _cameraButton;
@@ -164,9 +164,9 @@ public class NewInGameBoostSelectionScreen : PolarBowlerMenuScreen
                 }
                 _cameraButton.enabled = false;
                 _cameraButton.IsDisable = true;
-                CameraBtnBackground.GetComponent<FPLSprite>().Color = _disabledColor;
-                CameraBtnIcon.GetComponent<FPLSprite>().Color = _disabledColor;
-                CameraArrowIcon.GetComponent<FPLSprite>().Color = _disabledColor;
+                CameraBtnBackground.GetComponent<BELVONIASprite>().Color = _disabledColor;
+                CameraBtnIcon.GetComponent<BELVONIASprite>().Color = _disabledColor;
+                CameraArrowIcon.GetComponent<BELVONIASprite>().Color = _disabledColor;
             }
         }
         if (playButton)
@@ -247,7 +247,7 @@ public class NewInGameBoostSelectionScreen : PolarBowlerMenuScreen
     {
         if (pButton != null)
         {
-            FPLSoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_boost_unselect");
+            BELVONIASoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_boost_unselect");
         }
         // Throws when called with null, even though the sound check above allows it.
         NewBoostItem newBootSelected = pButton.GetComponent<NewBoostItem>();
@@ -259,11 +259,11 @@ public class NewInGameBoostSelectionScreen : PolarBowlerMenuScreen
     {
         if (pButton != null)
         {
-            FPLSoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_boost_unselect");
+            BELVONIASoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_boost_unselect");
         }
         _selectedBoost = null;
 
-        SetDescriptionText(FPLLocalizer.LocalizeText("Txt_112"));
+        SetDescriptionText(BELVONIALocalizer.LocalizeText("Txt_112"));
         UnselectAllButtons();
         if (playNoBoost)
         {
@@ -331,34 +331,34 @@ public class NewInGameBoostSelectionScreen : PolarBowlerMenuScreen
         switch (_selectedBoost.id.ToString())
         {
             case "CIRCUS":
-                FPLSoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_equip_circus");
+                BELVONIASoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_equip_circus");
                 break;
             case "SPEED_POWERUP":
-                FPLSoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_equip_jet");
+                BELVONIASoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_equip_jet");
                 break;
             case "TESLA":
-                FPLSoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_equip_tesla");
+                BELVONIASoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_equip_tesla");
                 break;
             case "SUPER_SUIT":
-                FPLSoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_equip_supersuit");
+                BELVONIASoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_equip_supersuit");
                 break;
             case "HORSE_SHOE":
-                FPLSoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_equip_horseshoe");
+                BELVONIASoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_equip_horseshoe");
                 break;
             case "WINGS":
-                FPLSoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_equip_wings");
+                BELVONIASoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_equip_wings");
                 break;
             case "SNOWBALL_GUN":
-                FPLSoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_equip_snowball");
+                BELVONIASoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_equip_snowball");
                 break;
             case "LAB_VIALS":
-                FPLSoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_equip_vial");
+                BELVONIASoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_equip_vial");
                 break;
             case "MAGNET":
-                FPLSoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_equip_magnet");
+                BELVONIASoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_equip_magnet");
                 break;
             case "UNICORN":
-                FPLSoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_equip_unicorn");
+                BELVONIASoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_equip_unicorn");
                 break;
         }
     }
@@ -387,7 +387,7 @@ public class NewInGameBoostSelectionScreen : PolarBowlerMenuScreen
         // Marks the trip away so the selected boost is kept on return even without tubes.
         _wasBuying = true;
 
-		FPLSoundManager.Instance.PlaySFX("sounds/tenPin/sfx/sound_UI_button_click");
+		BELVONIASoundManager.Instance.PlaySFX("sounds/tenPin/sfx/sound_UI_button_click");
 		_menuController.Goto(MenuManager.Screens.POLAR_CAVE_SCREEN_COINS, null);
     }
 
@@ -431,7 +431,7 @@ public class NewInGameBoostSelectionScreen : PolarBowlerMenuScreen
         }
         
         // They don't have enough to buy a tube, open the shop
-        FPLSoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_not_enough_coins");
+        BELVONIASoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_not_enough_coins");
         // Returns the popup so the caller can add its own close handler on top of the overlay
         // cleanup.
         PurchasePopup popup = OpenCoinsScreen();
@@ -443,9 +443,9 @@ public class NewInGameBoostSelectionScreen : PolarBowlerMenuScreen
 
     private void StartLevel()
     {
-        FPLSoundManager.Instance.StopAllGroups();
-        FPLSoundManager.Instance.unLoopAllChannels();
-        FPLSoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_tap_play_to_start");
+        BELVONIASoundManager.Instance.StopAllGroups();
+        BELVONIASoundManager.Instance.unLoopAllChannels();
+        BELVONIASoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_tap_play_to_start");
 
         if (_selectedBoost == null)
         {
@@ -484,7 +484,7 @@ public class NewInGameBoostSelectionScreen : PolarBowlerMenuScreen
         // are then added as children and are re-enabled by OnPopupClosed.
         UIUtils.DisableRecursive(transform);
         ShowOverlay();
-        FPLSoundManager.Instance.PlaySFX("sounds/tenPin/sfx/sound_UI_button_click");
+        BELVONIASoundManager.Instance.PlaySFX("sounds/tenPin/sfx/sound_UI_button_click");
         DisableScreen();
         CoinsPopupScreen popupScreen = ((GameObject)Instantiate(coinsPopupPrefab)).GetComponent<CoinsPopupScreen>();
         if (_selectedBoost != null)
@@ -730,10 +730,10 @@ public class NewInGameBoostSelectionScreen : PolarBowlerMenuScreen
             AssignTubeData(boostDataList);
             DisableAllButtonsForTutorial();
             SetAvailableBoost();
-            // Phases 0 and 2 skip this screen: renderers are hidden and the level starts at once
+            // Phases 1 and 2 skip this screen: renderers are hidden and the level starts at once
             // with no boost. The this != null checks guard against the screen already being
             // destroyed.
-            if (ArcadeTutorialManager.CurrentPhase == ArcadeTutorialManager.TUTORIAL_PHASES.PHASE_0 || ArcadeTutorialManager.CurrentPhase == ArcadeTutorialManager.TUTORIAL_PHASES.PHASE_2)
+            if (ArcadeTutorialManager.CurrentPhase == ArcadeTutorialManager.TUTORIAL_PHASES.PHASE_1 || ArcadeTutorialManager.CurrentPhase == ArcadeTutorialManager.TUTORIAL_PHASES.PHASE_2)
             {
                 if (this != null)
                 {

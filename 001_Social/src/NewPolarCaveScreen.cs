@@ -15,8 +15,8 @@ public class NewPolarCaveScreen : PolarBowlerMenuScreen
 	public FPLUIButton rightArrow;
 	public FPLUIAnimatedButton buyButton;
 	public FPLUIButton backButton;
-	public FPLText boostNameLabel;
-	public FPLText boostDescriptionLabel;
+	public BELVONIAText boostNameLabel;
+	public BELVONIAText boostDescriptionLabel;
 	
 	public CoinsCornerPanel coinsPanel;
 	
@@ -198,7 +198,7 @@ public class NewPolarCaveScreen : PolarBowlerMenuScreen
 	
 	private void BuyBoost(FPLUIAnimatedButton pButton) 
 	{
-		FPLSoundManager.Instance.PlaySFX("sounds/tenPin/sfx/sound_UI_button_click");
+		BELVONIASoundManager.Instance.PlaySFX("sounds/tenPin/sfx/sound_UI_button_click");
 		
 		// Only one bundles screen at a time; repeat presses while it is open only play the click.
 		if (_bundlesScreen == null) {
@@ -258,7 +258,7 @@ public class NewPolarCaveScreen : PolarBowlerMenuScreen
 	
 	private void ReturnPreviowsScreen()
 	{
-		FPLSoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_tapping_back");
+		BELVONIASoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_tapping_back");
 		// Resets the static flag so the next visit fires STORE_ENTER again.
 		_wasAlreadyInStore = false;
 		
@@ -292,7 +292,7 @@ public class NewPolarCaveScreen : PolarBowlerMenuScreen
 	
 	private void PreviousBoost(FPLUIButton pButton)
 	{
-		FPLSoundManager.Instance.PlaySFX("sounds/tenPin/sfx/sound_UI_button_click");
+		BELVONIASoundManager.Instance.PlaySFX("sounds/tenPin/sfx/sound_UI_button_click");
 		_boostIndex--;
 		
 		// Wraps around: from index 0 going back lands on the last boost.
@@ -306,7 +306,7 @@ public class NewPolarCaveScreen : PolarBowlerMenuScreen
 	
 	private void NextBoost(FPLUIButton pButton)
 	{
-		FPLSoundManager.Instance.PlaySFX("sounds/tenPin/sfx/sound_UI_button_click");
+		BELVONIASoundManager.Instance.PlaySFX("sounds/tenPin/sfx/sound_UI_button_click");
 		_boostIndex++;
 		
 		// Wraps around: past the last boost goes back to index 0.
@@ -321,7 +321,7 @@ public class NewPolarCaveScreen : PolarBowlerMenuScreen
 	private void GotoCoinsScreen(FPLUIAnimatedButton pButton)
 	{
 		HideArroeButtons();
-		FPLSoundManager.Instance.PlaySFX("sounds/tenPin/sfx/sound_UI_button_click");
+		BELVONIASoundManager.Instance.PlaySFX("sounds/tenPin/sfx/sound_UI_button_click");
 		_menuController.Goto(MenuManager.Screens.POLAR_CAVE_SCREEN_COINS, null);
 	}
 	

@@ -17,8 +17,8 @@ public class NewPolarCaveScreenPopup : PolarBowlerMenuScreen
 	public FPLUIButton rightArrow;
 	public FPLUIAnimatedButton buyButton;
 	public FPLUIButton backButton;
-	public FPLText boostNameLabel;
-	public FPLText boostDescriptionLabel;
+	public BELVONIAText boostNameLabel;
+	public BELVONIAText boostDescriptionLabel;
 	
 	
 	public GameObject bundlesScreenPrefab;
@@ -143,7 +143,7 @@ public class NewPolarCaveScreenPopup : PolarBowlerMenuScreen
 	
 	private void BuyBoost(FPLUIAnimatedButton pButton) 
 	{
-		FPLSoundManager.Instance.PlaySFX("sounds/tenPin/sfx/sound_UI_button_click");
+		BELVONIASoundManager.Instance.PlaySFX("sounds/tenPin/sfx/sound_UI_button_click");
 		
 		if (_bundlesScreen == null) {
 			FingerGestures.OnSwipe -= ChangeSelectedBoost;
@@ -193,7 +193,7 @@ public class NewPolarCaveScreenPopup : PolarBowlerMenuScreen
 
 	private void ReturnPreviowsScreen()
 	{
-		FPLSoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_tapping_back");
+		BELVONIASoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_tapping_back");
 		
 		// Destroying the popup raises Closed in OnDestroy.
 		Destroy(gameObject);
@@ -212,7 +212,7 @@ public class NewPolarCaveScreenPopup : PolarBowlerMenuScreen
 	
 	private void PreviousBoost(FPLUIButton pButton)
 	{
-		FPLSoundManager.Instance.PlaySFX("sounds/tenPin/sfx/sound_UI_button_click");
+		BELVONIASoundManager.Instance.PlaySFX("sounds/tenPin/sfx/sound_UI_button_click");
 		_boostIndex--;
 		
 		if (_boostIndex < 0)
@@ -225,7 +225,7 @@ public class NewPolarCaveScreenPopup : PolarBowlerMenuScreen
 	
 	private void NextBoost(FPLUIButton pButton)
 	{
-		FPLSoundManager.Instance.PlaySFX("sounds/tenPin/sfx/sound_UI_button_click");
+		BELVONIASoundManager.Instance.PlaySFX("sounds/tenPin/sfx/sound_UI_button_click");
 		_boostIndex++;
 		
 		if (_boostIndex >= _boostsInfo.Count)

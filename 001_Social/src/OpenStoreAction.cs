@@ -6,7 +6,7 @@ public class OpenStoreAction : ClickAreaAction
 	private string _itemId;
 	public OpenStoreAction (string pData) : base(pData,ClickAreaAction.ActionType.ActionTypeOpenStore)
 	{
-        var action = BELVONIAMiniJsonExtensions.hashtableFromJson(pData);
+        var action = FPLMiniJsonExtensions.hashtableFromJson(pData);
 		string store = action["item"] as string;
 		_itemId = store;
 	}

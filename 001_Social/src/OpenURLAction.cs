@@ -6,7 +6,7 @@ public class OpenURLAction : ClickAreaAction
 	public OpenURLAction (string pData) : base(pData,ClickAreaAction.ActionType.ActionTypeOpenUrl)
 	{
         // The URL is taken from "target_url"; a missing key leaves it null.
-        var action = BELVONIAMiniJsonExtensions.hashtableFromJson(pData);
+        var action = FPLMiniJsonExtensions.hashtableFromJson(pData);
 		string url = action["target_url"] as string;
 		_targetURL = url;
 		

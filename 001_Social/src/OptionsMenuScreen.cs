@@ -4,7 +4,7 @@ public class OptionsMenuScreen : PolarBowlerMenuScreen
 {
 
     /*****************************************************************************************/
-    public FPLAnimatedSprite scene;
+    public BELVONIAAnimatedSprite scene;
     public FPLUIButton    backButton;
     public FPLUIButton    controlsButton;
     public FPLUIButton    infoButton;
@@ -57,8 +57,8 @@ public class OptionsMenuScreen : PolarBowlerMenuScreen
         
         // Sliders start at the current volumes, because Update writes the slider values back every
         // frame.
-        musicSlider.ScrollPercentage = FPLSoundManager.Instance.MusicVolume;
-        sfxSlider.ScrollPercentage = FPLSoundManager.Instance.GeneralVolume;
+        musicSlider.ScrollPercentage = BELVONIASoundManager.Instance.MusicVolume;
+        sfxSlider.ScrollPercentage = BELVONIASoundManager.Instance.GeneralVolume;
         
         // Paired with RemoveDelegate in OnDisable, so B only goes back while this screen is
         // enabled.
@@ -99,28 +99,28 @@ public class OptionsMenuScreen : PolarBowlerMenuScreen
     public void Update()
     {
         float musicVal = musicSlider.ScrollPercentage; 
-        FPLSoundManager.Instance.MusicVolume = musicVal;
+        BELVONIASoundManager.Instance.MusicVolume = musicVal;
         
         float sfxVal = sfxSlider.ScrollPercentage;
-        FPLSoundManager.Instance.GeneralVolume = sfxVal;
+        BELVONIASoundManager.Instance.GeneralVolume = sfxVal;
         
         // The SFX group is adjusted directly as well as through GeneralVolume, using the same
         // slider value.
-        FPLSoundManager.Instance.GetSoundGroupByName ("SFXsGroup").AdjustVolumeForAllChannels(sfxVal);
+        BELVONIASoundManager.Instance.GetSoundGroupByName ("SFXsGroup").AdjustVolumeForAllChannels(sfxVal);
         
-        FPLSoundManager.Instance.UpdateAllGroupsVolume();
+        BELVONIASoundManager.Instance.UpdateAllGroupsVolume();
     }
     
     private void LoadMainMenuScreen (FPLUIButton sender)
     {
-        FPLSoundManager.Instance.PlaySFX ("sounds/arcade/sfx/sound_arcade_tapping_back");
+        BELVONIASoundManager.Instance.PlaySFX ("sounds/arcade/sfx/sound_arcade_tapping_back");
         _menuController.GoBack();
     }
     
     
     private void LoadControlsScene (FPLUIButton sender)
     {
-        FPLSoundManager.Instance.PlaySFX ("sounds/tenPin/sfx/sound_UI_button_click");
+        BELVONIASoundManager.Instance.PlaySFX ("sounds/tenPin/sfx/sound_UI_button_click");
         _menuController.Goto (MenuManager.Screens.CONTROL_SELECTION);
     }
     
@@ -173,7 +173,7 @@ public class OptionsMenuScreen : PolarBowlerMenuScreen
 
     private void GoBack(JoystickButtons pButton) {
 
-        FPLSoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_tapping_back");
+        BELVONIASoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_tapping_back");
         _menuController.GoBack();
     }
 

@@ -7,7 +7,7 @@ public class PBPopup
 	
 	private string _popupText;
 	private string _additionalText;
-	private FPLAnimatedSprite _popupAnimation;
+	private BELVONIAAnimatedSprite _popupAnimation;
 	
 	private PBPopupController _controller;
 	
@@ -35,7 +35,7 @@ public class PBPopup
 		if(popupAnimationObject)
 		{
 			popupAnimationObject.name = "pb_popup";
-			_popupAnimation = popupAnimationObject.GetComponent<FPLAnimatedSprite>();
+			_popupAnimation = popupAnimationObject.GetComponent<BELVONIAAnimatedSprite>();
 			// Stays invisible until Show plays the intro.
 			_popupAnimation.IsVisible = false;
 			
@@ -58,14 +58,14 @@ public class PBPopup
 			
 			if(textObject)
 			{
-				FPLText text = textObject.GetComponent<FPLText>();
+				BELVONIAText text = textObject.GetComponent<BELVONIAText>();
 				text.Text = _popupText;
 			}
 			
 			if(additionalTextObject && !string.IsNullOrEmpty(_additionalText))
 			{
-				FPLText additionalText = additionalTextObject.GetComponent<FPLText>();
-				additionalText.Text = _additionalText;
+				BELVONIAText additionalLabel = additionalTextObject.GetComponent<BELVONIAText>();
+				additionalLabel.Text = _additionalText;
 			}
 			
 			// The controller polls the animation so FinishClosing runs after the outro ends.
@@ -98,7 +98,7 @@ public class PBPopup
 		}
 	}
 	
-	public FPLAnimatedSprite PopupAnimation
+	public BELVONIAAnimatedSprite PopupAnimation
 	{
 		get
 		{

@@ -240,7 +240,7 @@ public class PackageSelectController : PolarBowlerMenuScreen
 		}
 		else 
 		{
-			_activityIndicator.StopActivityIndicator();
+			_activityIndicator.StopActivityIndicator(true);
 			
             AlertPopup alert = new AlertPopup(BELVONIALocalizer.LocalizeText("Txt_157"), BELVONIALocalizer.LocalizeText("Txt_158")+ ", " + BELVONIALocalizer.LocalizeText("Txt_156"));
             alert.Show();
@@ -257,7 +257,7 @@ public class PackageSelectController : PolarBowlerMenuScreen
 	//There are 2 bundles, assets and levels, so there will be 2 OnDownloadComplete calls
 	private void OnLevelsDownloadComplete(AssetBundle bundle)
 	{
-		_activityIndicator.StopActivityIndicator();
+		_activityIndicator.StopActivityIndicator(true);
 		
 		if(bundle != null)
 		{	
@@ -388,7 +388,7 @@ public class PackageSelectController : PolarBowlerMenuScreen
 		createdMaterial.name = materialName;
 		
 		//Create the BELVONIATexture of the createdMaterial
-		BELVONIATexture spriteTexture = BELVONIATextureManager.Instance.GetTextureFromMaterial(createdMaterial, false);
+		BELVONIATexture spriteTexture = FPLTextureManager.Instance.GetTextureFromMaterial(createdMaterial, false);
 		
 		BELVONIASprite backgroundSprite = FPLUIUtils.NewBELVONIASprite();
 		backgroundSprite.transform.parent = container.transform;

@@ -68,17 +68,17 @@ public class PanControl : MonoBehaviour
 	private void OnArrowButtonTap(FPLUITap sender)
 	{
 		// The tap only counts if the pointer is still over the sprite.
-		if(OnPanActivated != null && sender.GetComponent<FPLSprite>().HitTest(Input.mousePosition))
+		if(OnPanActivated != null && sender.GetComponent<BELVONIASprite>().HitTest(Input.mousePosition))
 			OnPanActivated((PanControlDirection)sender.customTag);
 	}
 	
 	void Update()
 	{
 		// Unlike Start, this does not check for missing buttons, so all four must be assigned.
-		if(_rightButton.GetComponent<FPLSprite>().HitTest(Input.mousePosition)||
-			_downButton.GetComponent<FPLSprite>().HitTest(Input.mousePosition)||
-			_leftButton.GetComponent<FPLSprite>().HitTest(Input.mousePosition)||
-			_upButton.GetComponent<FPLSprite>().HitTest(Input.mousePosition))
+		if(_rightButton.GetComponent<BELVONIASprite>().HitTest(Input.mousePosition)||
+			_downButton.GetComponent<BELVONIASprite>().HitTest(Input.mousePosition)||
+			_leftButton.GetComponent<BELVONIASprite>().HitTest(Input.mousePosition)||
+			_upButton.GetComponent<BELVONIASprite>().HitTest(Input.mousePosition))
 			_isMoving = true;
 		else
 			_isMoving = false;

@@ -19,7 +19,7 @@ public class PauseMenuEditorScreen : PauseMenuScreen
 		}
 		
 		// The base Start already sets timeScale to 0 for every mode; this repeats it for Arcade.
-		if (MenuManager.currentIngame == GameModes.Arcade)
+		if (MenuManager.currentIngame == MenuManager.Ingames.ARCADE)
 		{
 			Time.timeScale = 0;
 		}

@@ -12,8 +12,8 @@ public class PinScoreHUD : MonoBehaviour {
     private const float DIGITS_TIME = 0.5f;
 	private const float COMBO_NUMBERS_SPEED = 0.1f;
 	
-	public FPLText scoreText;
-	public FPLAnimatedSprite pin;
+	public BELVONIAText scoreText;
+	public BELVONIAAnimatedSprite pin;
 	public int comboSize = 0;
 	public int lastComboSize = 0;
 	
@@ -157,10 +157,10 @@ public class PinScoreHUD : MonoBehaviour {
 	{
 		// Only combos 1, 10 and 20 have a sound; other values are silent.
 		if (combo == 1)
-			FPLSoundManager.Instance.PlaySound("sounds/arcade/sfx/sound_arcade_bonus_notification1");
+			BELVONIASoundManager.Instance.PlaySound("sounds/arcade/sfx/sound_arcade_bonus_notification1");
 		else if (combo == 10)
-			FPLSoundManager.Instance.PlaySound("sounds/arcade/sfx/sound_arcade_bonus_notification2");
+			BELVONIASoundManager.Instance.PlaySound("sounds/arcade/sfx/sound_arcade_bonus_notification2");
 		else if (combo == 20)
-			FPLSoundManager.Instance.PlaySound("sounds/arcade/sfx/sound_arcade_bonus_notification3");
+			BELVONIASoundManager.Instance.PlaySound("sounds/arcade/sfx/sound_arcade_bonus_notification3");
 	}
 }

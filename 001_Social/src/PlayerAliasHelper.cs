@@ -11,7 +11,7 @@ public class PlayerAliasHelper
     /// </summary>
     public static string GetTrimmedPlayerAlias()
     {
-        string result = FPLLocalizer.LocalizeText(PLAYER1_TXT);
+        string result = BELVONIALocalizer.LocalizeText(PLAYER1_TXT);
         GameCenterWrapper wrapper = GameCenterWrapperFactory.GetInstanceForCurrentDevice();
 
         // If the player is not authenticated or has no alias, the localized default name is used.

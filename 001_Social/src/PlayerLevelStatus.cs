@@ -76,7 +76,7 @@ public class PlayerLevelStatus
     /// <summary>
     /// Returns null if any attribute is missing or malformed. Callers skip null entries.
     /// </summary>
-    public static PlayerLevelStatus CreateFromTag(FPLTag pTag)
+    public static PlayerLevelStatus CreateFromTag(BELVONIATag pTag)
     {
         PlayerLevelStatus retVal = new PlayerLevelStatus();
         try
@@ -102,9 +102,9 @@ public class PlayerLevelStatus
     /// <summary>
     /// Attribute names must match those read in CreateFromTag.
     /// </summary>
-    public static FPLTag WriteToTag(PlayerLevelStatus pStatus)
+    public static BELVONIATag WriteToTag(PlayerLevelStatus pStatus)
     {
-        FPLTag retVal = new FPLTag(LEVEL_TAG);
+        BELVONIATag retVal = new BELVONIATag(LEVEL_TAG);
         retVal.SetStringAttribute("id", pStatus.Id);
         retVal.SetIntAttribute("stars", pStatus.Stars);
         retVal.SetBoolAttribute("perfection", pStatus.Perfection);

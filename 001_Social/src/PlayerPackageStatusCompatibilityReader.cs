@@ -40,7 +40,7 @@ public class PlayerPackageStatusCompatibilityReader
         FPLXML lFPLXML = new FPLXML(lXML);
         Debug.Log("Got XML : " + lXML.text);
         var lLevelTags = lFPLXML.Children[LEVELS_TAG].ChildrenList[LEVEL_TAG];
-        foreach (FPLTag lLevelTag in lLevelTags)
+        foreach (BELVONIATag lLevelTag in lLevelTags)
         {
             string lOldId = lLevelTag.GetStringAttribute(OLD_ID_ATTRIBUTE, string.Empty);
             string lNewId = lLevelTag.GetStringAttribute(NEW_ID_ATTRIBUTE, string.Empty);

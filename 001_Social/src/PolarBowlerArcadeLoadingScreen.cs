@@ -402,7 +402,7 @@ public class PolarBowlerArcadeLoadingScreen : PolarBowlerMenuScreen
 
 	private void OnIngameToLevelSelectLoadingFinished(PolarBowlerArcadeLoadingScreen pSender)
 	{
-		MenuManager.Screens nextScreen = MenuManager.Screens.LEVEL_SELECT;
+		Screens nextScreen = MenuManager.Screens.LEVEL_SELECT;
 		if ( LevelPropertiesController.CameFromWeeklyLevels )
 		{
 			// The flag is reset so the next return from a game goes to level select again.

@@ -5,28 +5,28 @@ using UnityEngine;
 /// </summary>
 public class PolarCaveBundleButton : MonoBehaviour 
 {
-	public FPLAnimatedSprite icon;
-	public FPLText amount;
-	public FPLText price;
+	public BELVONIAAnimatedSprite icon;
+	public BELVONIAText amount;
+	public BELVONIAText price;
 
 	public BoostBundlesEnum bundleId;
 
 	public FPLUIAnimatedButton button;
 	
 	[SerializeField]
-	private FPLAnimatedSprite _saleTextAnimation;
+	private BELVONIAAnimatedSprite _saleTextAnimation;
 	
 	[SerializeField]
-	private FPLAnimatedSprite _saleAnimation;
+	private BELVONIAAnimatedSprite _saleAnimation;
 	
 	[SerializeField]
-	private FPLAnimatedSprite _crossedTextAnimation;
+	private BELVONIAAnimatedSprite _crossedTextAnimation;
 	
 	[SerializeField]
-	private FPLAnimatedSprite _panelAnimation;
+	private BELVONIAAnimatedSprite _panelAnimation;
 	
 	[SerializeField]
-	private FPLText _salePrice;
+	private BELVONIAText _salePrice;
 	
 	private void Awake() 
 	{

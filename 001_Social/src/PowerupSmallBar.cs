@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class PowerupSmallBar : MonoBehaviour {
 	public GameObject barPrefab;
-	private FPLAnimatedSprite bar;
+	private BELVONIAAnimatedSprite bar;
 	private Camera _camera3D;
 	private Camera _camera2D;
 
@@ -28,7 +28,7 @@ public class PowerupSmallBar : MonoBehaviour {
 	
 	// Use this for initialization
 	void Start () {
-		bar = ((GameObject)GameObject.Instantiate(barPrefab)).GetComponent<FPLAnimatedSprite>();
+		bar = ((GameObject)GameObject.Instantiate(barPrefab)).GetComponent<BELVONIAAnimatedSprite>();
 		GameEventObservable.Instance.AddObserver(OnGameEvent);
 		DisableBar();
 	}

@@ -53,7 +53,7 @@ public class PushNotifications
 		// The path is relative to a Resources folder and has no file extension; the cast gives
 		// null if the asset is not a TextAsset.
 		FPLXML xmlParser = new FPLXML(Resources.Load(PUSH_NOTIFICATIONS_XML) as TextAsset);
-		System.Collections.Generic.List<FPLTag> notifications = xmlParser.Children["PushNotifications"].ChildrenList["Notification"];
+		System.Collections.Generic.List<BELVONIATag> notifications = xmlParser.Children["PushNotifications"].ChildrenList["Notification"];
 		// One id per Notification tag, kept in list order.
 		return notifications.Select(tag => tag.GetStringAttribute("id")).ToArray();
 	}

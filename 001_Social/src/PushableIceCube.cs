@@ -82,7 +82,7 @@ public class PushableIceCube : MonoBehaviour, ActionEvent
 
     public void HandleSnowBallCollision()
     {
-        FPLSoundManager.Instance.PlaySFX("sounds/tenPin/sfx/sounds_snowball_hit", FPLSoundChannel.Priorities.Low);
+        BELVONIASoundManager.Instance.PlaySFX("sounds/tenPin/sfx/sounds_snowball_hit", BELVONIASoundChannel.Priorities.Low);
     }
 
     public void OnCollisionEnter(Collision pCol)
@@ -95,13 +95,13 @@ public class PushableIceCube : MonoBehaviour, ActionEvent
 
         if (pCol.gameObject.tag == "HorseShoe")
         {
-            FPLSoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_horseshoe_on_ice");
+            BELVONIASoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_horseshoe_on_ice");
             return;
         }
 
         if (pCol.gameObject.tag == "IceCube")
         {
-            FPLSoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_ice_impact");
+            BELVONIASoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_ice_impact");
             return;
         }
     }

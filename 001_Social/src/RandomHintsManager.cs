@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using ValdeFen.GameTracking;
 
 /// <summary>
 /// Picks one line of hint text per call, either from the tutorial for the level being loaded or

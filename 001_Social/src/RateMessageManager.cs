@@ -1,7 +1,6 @@
 using UnityEngine;
 using GameBoostUnity;
 using ValdeFen;
-using ValdeFen.GameTracking;
 
 /// <summary>
 /// Clears the stored rated answer so the rate prompt can be shown again.

@@ -810,7 +810,7 @@ public class RealArcadeAnalyticsTracking : EmptyArcadeAnalyticsTracking
     {
         // The default powerup has a fixed name. Other names come from the boost's info text with
         // spaces removed and lowercased, so "Super Tube" becomes "supertube".
-        if(pTube == Character.POWERUPS_TYPE.DEFAULT)
+        if(pTube == Character.POWERUPS_TYPE.NONE)
             return "normal";
 
         return _inventory.GetBoost(pTube).info.Replace(" ", string.Empty).ToLower();

@@ -179,7 +179,7 @@ public class RealInGameMessageManager : InGameMessageManager
 		Debug.Log("IGM: Handle IAP");
 		try
 		{
-			Hashtable msgData = MiniJsonExtensions.hashtableFromJson(pJson);
+			Hashtable msgData = FPLMiniJsonExtensions.hashtableFromJson(pJson);
 			string purchaseIdAsString = (string)msgData["product_id"];
 			var purchaseId = (PurchasesEnum)Enum.Parse(typeof(PurchasesEnum), purchaseIdAsString);
 
@@ -238,7 +238,7 @@ public class RealInGameMessageManager : InGameMessageManager
 		Debug.Log("HandleGift");
 		try
 		{
-			Hashtable msgData = MiniJsonExtensions.hashtableFromJson(pJson);
+			Hashtable msgData = FPLMiniJsonExtensions.hashtableFromJson(pJson);
 			string giftType = (string) msgData["type"];
 			if (giftType == "tube")
 			{
@@ -269,7 +269,7 @@ public class RealInGameMessageManager : InGameMessageManager
 		Debug.Log("HandleGotoURL");
 		try
 		{
-			Hashtable msgData = MiniJsonExtensions.hashtableFromJson(pJson);
+			Hashtable msgData = FPLMiniJsonExtensions.hashtableFromJson(pJson);
 			string url = (string) msgData["url"];
 			Application.OpenURL(url);
 			EnableUI();
@@ -288,7 +288,7 @@ public class RealInGameMessageManager : InGameMessageManager
 		Debug.Log("Handle shop");
 		try
 		{
-			Hashtable msgData = BELVONIAMiniJsonExtensions.hashtableFromJson(pJson);
+			Hashtable msgData = FPLMiniJsonExtensions.hashtableFromJson(pJson);
 			string shopType = (string) msgData["type"];
 			if (shopType == "tubes")
 			{

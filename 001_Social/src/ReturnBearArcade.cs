@@ -4,7 +4,7 @@ using UnityEngine;
 using System;
 using System.Linq;
 
-using Character;
+using static Character;
 
 /// <summary>
 /// Spawns the bear, snowmobile, chain and penguin for the return cutscene and plays a good or bad

@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class SelectionHighlight : MonoBehaviour 
 {
-	public FPLAnimatedSprite highlight;
+	public BELVONIAAnimatedSprite highlight;
 	
 	public void Select() 
 	{

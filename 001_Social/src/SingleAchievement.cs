@@ -6,14 +6,14 @@ using UnityEngine;
 /// </summary>
 public class SingleAchievement : MonoBehaviour
 {
-    public FPLAnimatedSprite iconSprite;
-    public FPLText titleText;
-    public FPLText descriptionText;
-    public FPLText pointsText;
-    public FPLText progressText;
-    public FPLSprite UnknowIcon;
+    public BELVONIAAnimatedSprite iconSprite;
+    public BELVONIAText titleText;
+    public BELVONIAText descriptionText;
+    public BELVONIAText pointsText;
+    public BELVONIAText progressText;
+    public BELVONIASprite UnknowIcon;
 
-    public FPLAnimatedSprite IconSprite
+    public BELVONIAAnimatedSprite IconSprite
     {
         get
         {

@@ -70,7 +70,7 @@ public class Slider : ControlScheme
         // snaps the buttons back to them.
         if (SliderInitialStateHasBeenSet())
         {
-            if ((MenuManager.currentIngame == MenuType.Arcade) || tapTriggerMechanic)
+            if ((MenuManager.currentIngame == MenuManager.Ingames.ARCADE) || tapTriggerMechanic)
             {
                 // The boost only fires when the touch is outside the slider background, so a drag
                 // starting over an overlapping boost sprite steers instead.
@@ -94,7 +94,7 @@ public class Slider : ControlScheme
 	{
         if (SliderInitialStateHasBeenSet())
         {
-            if ((MenuManager.currentIngame == MenuType.Arcade) || tapTriggerMechanic)
+            if ((MenuManager.currentIngame == MenuManager.Ingames.ARCADE) || tapTriggerMechanic)
             {
                 if (_powerButtonPressed && fingerIndex == _powerButtonFingerIndex)
                 {

@@ -123,7 +123,7 @@ public class SpriteDownloader
 		material.name = texture.name;
 		material.mainTexture = texture;
 		
-		BELVONIATexture belvoniaTexture = BELVONIATextureManager.Instance.GetTextureFromMaterial(material, false);
+		BELVONIATexture belvoniaTexture = FPLTextureManager.Instance.GetTextureFromMaterial(material, false);
 		
 		BELVONIASprite spriteToReturn = FPLUIUtils.NewBELVONIASprite();
 		spriteToReturn.gameObject.name = "sprite";

@@ -61,7 +61,7 @@ public class StoreTubesTutorialPopUp : GenericPopUp
         if (defaultPopUp)
         {
             defaultPopUp.name          = "tubes_tutorial_popup";
-            _popupAnimation            = defaultPopUp.GetComponent<FPLAnimatedSprite>();
+            _popupAnimation            = defaultPopUp.GetComponent<BELVONIAAnimatedSprite>();
 
             GameObject backButton      = defaultPopUp.transform.FindChild(BACK_BUTTON_CHILD).gameObject;
             

@@ -58,7 +58,7 @@ public class TapControl : ControlScheme
 		
 		// A stored sensitivity is used only in Arcade. Example: a stored 0.5 gives 0.5 * 45 * 2 =
 		// 45, equal to the default.
-		if (PlayerPrefs.HasKey(""+DebugPanel.PREF_KEY.TAP_SENSIBILITY) && MenuManager.currentIngame == MenuType.Arcade)
+		if (PlayerPrefs.HasKey(""+DebugPanel.PREF_KEY.TAP_SENSIBILITY) && MenuManager.currentIngame == MenuManager.Ingames.ARCADE)
 		{
 			try
 			{
@@ -179,7 +179,7 @@ public class TapControl : ControlScheme
             StopTutorialSteer();
         }
 		
-        if ((MenuManager.currentIngame == MenuType.Arcade) || tapTriggerMechanic)
+        if ((MenuManager.currentIngame == MenuManager.Ingames.ARCADE) || tapTriggerMechanic)
         {
 			if (Input.GetKeyDown(KeyCode.Space))
 			{
@@ -234,7 +234,7 @@ public class TapControl : ControlScheme
             }
         }
 		
-        if ((MenuManager.currentIngame == MenuType.Arcade) || tapTriggerMechanic)
+        if ((MenuManager.currentIngame == MenuManager.Ingames.ARCADE) || tapTriggerMechanic)
         {
 			if (_powerButtonPressed && Input.GetKeyUp(KeyCode.Space))
 			{
@@ -269,7 +269,7 @@ public class TapControl : ControlScheme
 		}
 
 		// Tutorial Arcade
-		if (MenuManager.currentIngame == MenuType.Arcade && ArcadeTutorialManager.Singleton.CurrentStep == ArcadeTutorialManager.TUTORIAL_STEPS.STOP_STEER_STEP && ArcadeTutorialManager.Singleton.GamePaused)
+		if (MenuManager.currentIngame == MenuManager.Ingames.ARCADE && ArcadeTutorialManager.Singleton.CurrentStep == ArcadeTutorialManager.TUTORIAL_STEPS.STOP_STEER_STEP && ArcadeTutorialManager.Singleton.GamePaused)
 		{
 			BELVONIASoundManager.Instance.ResumeAllChannels();
 			
@@ -317,7 +317,7 @@ public class TapControl : ControlScheme
             visualSteerRight.Color = _originalRightColor;
         }
 		
-        if ((MenuManager.currentIngame == MenuType.Arcade) || tapTriggerMechanic)
+        if ((MenuManager.currentIngame == MenuManager.Ingames.ARCADE) || tapTriggerMechanic)
         {
         	// Touch release calls OnButtonReleased, while the Space key release calls
         	// DeactivatePower.
@@ -340,7 +340,7 @@ public class TapControl : ControlScheme
 	   // Any touch anywhere advances a paused steering tutorial step.
 	   StopTutorialSteer();
 		
-        if ((MenuManager.currentIngame == MenuType.Arcade) || tapTriggerMechanic)
+        if ((MenuManager.currentIngame == MenuManager.Ingames.ARCADE) || tapTriggerMechanic)
         {
 			if (powerUpButton && selectedBoost && selectedBoost.AllowUse && powerUpButton.HitTest(fingerPos))
 			{
@@ -350,7 +350,7 @@ public class TapControl : ControlScheme
 				
 				selectedBoost.BoostButtonWasPressedByUser();
 
-                if (MenuManager.currentIngame == MenuType.Arcade)
+                if (MenuManager.currentIngame == MenuManager.Ingames.ARCADE)
                 {
                     // When the boost tutorial step is paused, the press also resumes time and
                     // sound; otherwise it only finishes the step.
@@ -399,7 +399,7 @@ public class TapControl : ControlScheme
 	/// </summary>
 	private void BoostButtonWasPressed(FPLUIButton sender)
 	{
-        if ((MenuManager.currentIngame == MenuType.Arcade) || tapTriggerMechanic)
+        if ((MenuManager.currentIngame == MenuManager.Ingames.ARCADE) || tapTriggerMechanic)
         {
 			if (powerUpButton && selectedBoost && selectedBoost.AllowUse)
 			{
@@ -408,7 +408,7 @@ public class TapControl : ControlScheme
 				_boostBottonWasPressed = true;
 				selectedBoost.BoostButtonWasPressedByUser();
 
-                if (MenuManager.currentIngame == MenuType.Arcade)
+                if (MenuManager.currentIngame == MenuManager.Ingames.ARCADE)
                 {
                     if ((ArcadeTutorialManager.Singleton.CurrentStep == ArcadeTutorialManager.TUTORIAL_STEPS.STOP_ACTIVATE_BOOST_STEP
                         || ArcadeTutorialManager.Singleton.CurrentStep == ArcadeTutorialManager.TUTORIAL_STEPS.STOP_ACTIVATE_BOOST_SHORT_STEP)
@@ -432,7 +432,7 @@ public class TapControl : ControlScheme
 	
 	private void BoostButtonWasReleased(FPLUIButton sender)
 	{
-        if ((MenuManager.currentIngame == MenuType.Arcade) || tapTriggerMechanic)
+        if ((MenuManager.currentIngame == MenuManager.Ingames.ARCADE) || tapTriggerMechanic)
         {
 			if (_powerButtonPressed)
 			{

@@ -7,8 +7,8 @@ using UnityEngine;
 /// </summary>
 public class TapRotationControl : MonoBehaviour {
 	
-	public FPLSprite _steerLeftButton;
-	public FPLSprite _steerRightButton;
+	public BELVONIASprite _steerLeftButton;
+	public BELVONIASprite _steerRightButton;
 	
 	private bool _controlsActivated = false;
 	private float _orientation = 0;
@@ -20,8 +20,8 @@ public class TapRotationControl : MonoBehaviour {
 	
 	
 	//Draw
-	public FPLSprite visualSteerLeft;
-	public FPLSprite visualSteerRight;
+	public BELVONIASprite visualSteerLeft;
+	public BELVONIASprite visualSteerRight;
 	
 	private Color DEFAULT_PRESSED_COLOR = new Color(0.7f, 0.7f, 0.7f, 0.5f);
 	private Color _originalLeftColor;
@@ -227,7 +227,7 @@ public class TapRotationControl : MonoBehaviour {
 	/// animation.
 	/// </summary>
 	private void  stopTutorialTapSteerAnimation() {
-	    if (MenuManager.currentIngame == Ingame.ARCADE && ArcadeTutorialManager.Singleton.CurrentStep == ArcadeTutorialManager.TUTORIAL_STEPS.STEER_STEP) {
+	    if (MenuManager.currentIngame == MenuManager.Ingames.ARCADE && ArcadeTutorialManager.Singleton.CurrentStep == ArcadeTutorialManager.TUTORIAL_STEPS.STEER_STEP) {
 	        ArcadeTutorialManager.Singleton.StopGestureAnimation();
 	        ArcadeTutorialManager.Singleton.CurrentStep = ArcadeTutorialManager.TUTORIAL_STEPS.FISNISHED_STEP;
 	    }

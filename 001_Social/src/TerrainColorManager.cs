@@ -40,16 +40,16 @@ public class TerrainColorManager : MonoBehaviour
         // Loading from the text asset
         loader.Load(colorDataTest.text);
 
-        FPLTag map = loader.Children["map"];
-        FPLTag level = map.Children["level"];
+        BELVONIATag map = loader.Children["map"];
+        BELVONIATag level = map.Children["level"];
 
         // An empty tag stands in when map_info_colors is absent, so the lookups below still run.
-        FPLTag map_info_colors = new FPLTag();
+        BELVONIATag map_info_colors = new BELVONIATag();
         
         if(level.Children.ContainsKey("map_info_colors"))
             map_info_colors = level.Children["map_info_colors"];
 
-        System.Collections.Generic.List<FPLTag> colors_color = new System.Collections.Generic.List<FPLTag>();
+        System.Collections.Generic.List<BELVONIATag> colors_color = new System.Collections.Generic.List<BELVONIATag>();
         
         if(map_info_colors.ChildrenList.ContainsKey("color"))
             colors_color = map_info_colors.ChildrenList["color"];

@@ -94,6 +94,6 @@ public class TeslaFollowTargetCameraBehaviour : DoNothingCameraBehaviour
     {
         base.ExitBehaviour(pTransform, pCameraState, pCharacterState);
 
-        Destroy(_tempGameObject);
+        GameObject.Destroy(_tempGameObject);
     }
 }

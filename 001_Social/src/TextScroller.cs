@@ -4,7 +4,7 @@ public class TextScroller : MonoBehaviour
 {
 	public float _targetValue;
 	private float _currentValue;
-	private FPLText _text;
+	private BELVONIAText _text;
 	private bool isGreater;
 	private float time = 1.0f; 
 	/// <summary>
@@ -15,7 +15,7 @@ public class TextScroller : MonoBehaviour
 	// Use this for initialization
 	void Start ()
 	{
-		_text = gameObject.GetComponent<FPLText>();
+		_text = gameObject.GetComponent<BELVONIAText>();
 	}
 	
 	// Update is called once per frame

@@ -56,7 +56,7 @@ public class TiltControl : ControlScheme {
 	
 	
 	public virtual void FingerGesturesOnFingerDown( int fingerIndex, Vector2 fingerPos ) {
-		if (MenuManager.currentIngame == Ingame.ARCADE || ControlScheme.tapTriggerMechanic) {
+		if (MenuManager.currentIngame == MenuManager.Ingames.ARCADE || ControlScheme.tapTriggerMechanic) {
 			if (powerUpButton.HitTest(fingerPos) && !_powerButtonPressed) {
 				_powerButtonPressed = true;
 				_powerButtonFingerIndex = fingerIndex;
@@ -69,7 +69,7 @@ public class TiltControl : ControlScheme {
 	
 	
 	public virtual void FingerGesturesOnFingerUp( int fingerIndex, Vector2 fingerPos, float timeHeldDown ) {
-		if (MenuManager.currentIngame == Ingame.ARCADE || ControlScheme.tapTriggerMechanic) {
+		if (MenuManager.currentIngame == MenuManager.Ingames.ARCADE || ControlScheme.tapTriggerMechanic) {
 			// Only the finger that pressed the button can release it, so other fingers lifting do
 			// not cancel the boost.
 			if (_powerButtonPressed && fingerIndex == _powerButtonFingerIndex) {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameBoostPromotion;
 
 /// <summary>
 /// Title screen whose only action leads to the package select screen.

@@ -22,8 +22,8 @@ public class TubeTextureManagerDataSource
 		
 		UnityEngine.TextAsset bundlesInfo = UnityEngine.Resources.Load( XML_PATH ) as UnityEngine.TextAsset;
 		FPLXML xml = new FPLXML( bundlesInfo );
-		List<FPLTag> bundlesList = xml.Children[ROOT_ELEMENT].ChildrenList[BUNDLE_ELEMENT];
-		foreach( FPLTag tag in bundlesList )
+		List<BELVONIATag> bundlesList = xml.Children[ROOT_ELEMENT].ChildrenList[BUNDLE_ELEMENT];
+		foreach( BELVONIATag tag in bundlesList )
 		{
 			AddToMap( tag );
 		}
@@ -41,12 +41,12 @@ public class TubeTextureManagerDataSource
 		return null;
 	}
 	
-	private void AddToMap( FPLTag pBearBundleTag )
+	private void AddToMap( BELVONIATag pBearBundleTag )
 	{
 		string id = pBearBundleTag.GetStringAttribute( ID_ATTRIBUTE );
-		List<FPLTag> tubesTag = pBearBundleTag.ChildrenList[TUBE_ELEMENT];
+		List<BELVONIATag> tubesTag = pBearBundleTag.ChildrenList[TUBE_ELEMENT];
 		List<TubeTextureMaterialInformation> asList = new List<TubeTextureMaterialInformation>();
-		foreach( FPLTag tag in tubesTag )
+		foreach( BELVONIATag tag in tubesTag )
 		{
 			asList.Add(TubeTextureMaterialInformation.CreateFromTag( tag ));
 		}

@@ -24,7 +24,7 @@ public class TubeTextureMaterialInformation
 		get; private set;
 	}
 	
-	public static TubeTextureMaterialInformation CreateFromTag( FPLTag pTag )
+	public static TubeTextureMaterialInformation CreateFromTag( BELVONIATag pTag )
 	{
 		return new TubeTextureMaterialInformation( pTag.GetStringAttribute( MATERIAL_ATTRIBUTE), pTag.GetStringAttribute( TEXTURE_ATTRIBUTE) );
 	}

@@ -105,6 +105,6 @@ public abstract class TwoTargetsCameraBehaviour : DoNothingCameraBehaviour
     {
         base.ExitBehaviour(pTransform, pCameraState, pCharacterState);
 
-        Destroy(_tempGameObject);
+        GameObject.Destroy(_tempGameObject);
     }
 }

@@ -211,7 +211,7 @@ public class UIMessageHandler : MessageHandler
 	/// A successful download marks the active message as shown now and saves all dates. A failed
 	/// download sends a CloseAction to the listener passed to DisplayMessage.
 	/// </summary>
-	private void OnMessageSpriteDownloadComplete( FPLSprite sprite, string error )
+	private void OnMessageSpriteDownloadComplete( BELVONIASprite sprite, string error )
 	{
 		if( error == null ) 
 		{
@@ -222,8 +222,8 @@ public class UIMessageHandler : MessageHandler
 		
 			if( _activeMessage != null ) 
 			{
-				FPLTexture spriteTexture = sprite.Texture;
-				FPLSpriteDefinition spriteDefinition = null;
+				BELVONIATexture spriteTexture = sprite.Texture;
+				BELVONIASpriteDefinition spriteDefinition = null;
 				
 				// With no sprite definitions the value stays null, and the size read on the next
 				// lines then fails.
@@ -295,12 +295,12 @@ public class UIMessageHandler : MessageHandler
 	private void StoreMessagesDates()
 	{
 	    FPLXML xmlObj = new FPLXML();
-	    FPLTag tag = new FPLTag("Dates");
+	    BELVONIATag tag = new BELVONIATag("Dates");
 	    xmlObj.AddChild(tag);
 	
 		foreach( KeyValuePair<string, DateTime> pair in _messagesShownDates ) 
 		{
-		    FPLTag dateTag = new FPLTag("Date");
+		    BELVONIATag dateTag = new BELVONIATag("Date");
 		    dateTag.Attributes.Add("messageId", pair.Key );
 		    // The date is written in the current culture's format, and ReadDatesXMLFile parses it
 		    // back with DateTime.Parse in that same culture.
@@ -321,8 +321,8 @@ public class UIMessageHandler : MessageHandler
         xmlObj.LoadFromPreferences( UI_MESSAGES_DATES_KEY );
 
         // Reading the message itself
-        List<FPLTag> children = xmlObj.Children["Dates"].ChildrenList["Date"];
-        foreach(FPLTag tag in children)
+        List<BELVONIATag> children = xmlObj.Children["Dates"].ChildrenList["Date"];
+        foreach(BELVONIATag tag in children)
         {
             string messageId = tag.GetStringAttribute("messageId");
             string strDate = tag.GetStringAttribute("date");

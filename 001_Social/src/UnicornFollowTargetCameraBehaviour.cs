@@ -96,7 +96,7 @@ public class UnicornFollowTargetCameraBehaviour : BaseBoostFinishHimCameraBehavi
     {
         base.ExitBehaviour(pTransform, pCameraState, pCharacterState);
 
-        Destroy(_tempGameObject);
+        GameObject.Destroy(_tempGameObject);
 
         if (_boost)
         {

@@ -16,10 +16,10 @@ public class VariableAnimatedCountdown : MonoBehaviour
 
     
     [SerializeField]
-    private FPLAnimatedSprite _baseAnimation = null;
+    private BELVONIAAnimatedSprite _baseAnimation = null;
     
     [SerializeField]
-    private FPLText _currentTimeText = null;
+    private BELVONIAText _currentTimeText = null;
 	
 	private int _initialCountdown = 0;	// Tiempo inicial del countdown
 	private int _currentCountDown = 0;	// Tiempo actual en el countdown

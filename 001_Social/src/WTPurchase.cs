@@ -32,7 +32,7 @@ public class WTPurchase : Purchase
 
     private bool OnItemPurchased(string json)
     {
-        Hashtable dictionary = (Hashtable)BELVONIAMiniJSON.jsonDecode(json);
+        Hashtable dictionary = (Hashtable)FPLMiniJSON.jsonDecode(json);
         string text = dictionary["ItemName"] as string;
         if (text.ToLower() == productId.ToLower())
         {

@@ -45,7 +45,7 @@ public class WeeklyLevelsNotificationChecker : MonoBehaviour
 			{
 				_notificationAnimation.GotoAndPlay("on");
 				_notificationText.Text = newLevels.ToString();
-				InGameMessageManager.Instance.NotifyEvent(InGameEvents.NEW_WEEKLY_LEVEL);
+				InGameMessageManager.Instance.NotifyEvent(InGameEvents.NEW_WEEKLY_LEVEL, null);
 			}
 		}
 	}

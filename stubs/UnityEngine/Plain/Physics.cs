@@ -300,7 +300,7 @@ namespace UnityEngine
             { "PinsPlayerCollider", 10 },
             { "Blocks", 11 },
             { "Structures", 12 },
-            { "LookPoint", 13 },
+            { "LookPoint", 29 },
             { "Spotlight", 14 },
             { "EditorMapElement", 15 },
             { "EditorGroupItem", 16 },

@@ -1,0 +1,98 @@
+using UnityEngine;
+
+/// <summary>
+/// An object placed on the editor map. Its renderers are tinted while it is selected or badly
+/// placed, and iscollisioning notes whether it overlaps another map element.
+/// </summary>
+public class MapElement : MonoBehaviour
+{
+	#region Public fields
+	public bool isSelected;
+	public bool iscollisioning;
+	#endregion
+	
+	#region Private fields
+	private bool _isInvalid;
+	private Renderer[] _renderers;
+	private Color[] _originalColors;
+	#endregion
+	
+	/// <summary>
+	/// Selecting (or deselecting) also clears the invalid tint, as the tools call it once an
+	/// element is placed well again.
+	/// </summary>
+	public void SetSelected(bool pSelected)
+	{
+		isSelected = pSelected;
+		_isInvalid = false;
+		UpdateColors();
+	}
+	
+	public void SetInvalidPositioning(bool pInvalid)
+	{
+		_isInvalid = pInvalid;
+		UpdateColors();
+	}
+	
+	/// <summary>
+	/// Red while invalid, yellow while selected, otherwise the colours the renderers had at the
+	/// first tint.
+	/// </summary>
+	private void UpdateColors()
+	{
+		if(_renderers == null)
+		{
+			_renderers = GetComponentsInChildren<Renderer>();
+			_originalColors = new Color[_renderers.Length];
+			for(int i = 0; i < _renderers.Length; i++)
+			{
+				_originalColors[i] = _renderers[i].material.color;
+			}
+		}
+		for(int i = 0; i < _renderers.Length; i++)
+		{
+			if(_renderers[i] != null)
+			{
+				_renderers[i].material.color = _isInvalid ? Color.red : (isSelected ? Color.yellow : _originalColors[i]);
+			}
+		}
+	}
+	
+	#region Collisions
+	void OnTriggerEnter(Collider pOther)
+	{
+		OnTriggerStay(pOther);
+	}
+	
+	// Stay sets the flag again after a tool clears it, while the overlap lasts.
+	void OnTriggerStay(Collider pOther)
+	{
+		if(IsOtherMapElement(pOther))
+		{
+			iscollisioning = true;
+		}
+	}
+	
+	void OnTriggerExit(Collider pOther)
+	{
+		if(IsOtherMapElement(pOther))
+		{
+			iscollisioning = false;
+		}
+	}
+	
+	/// <summary>
+	/// Map elements carry their collider on themselves or on a direct child, so the collider's
+	/// object and its parent are checked. The terrain and this element's own colliders do not count.
+	/// </summary>
+	private bool IsOtherMapElement(Collider pOther)
+	{
+		MapElement other = pOther.GetComponent<MapElement>();
+		if(other == null && pOther.transform.parent != null)
+		{
+			other = pOther.transform.parent.GetComponent<MapElement>();
+		}
+		return other != null && other != this;
+	}
+	#endregion
+}
