@@ -98,6 +98,12 @@ namespace UnityEngine
             _scenes[pName] = pCreateRootObjects;
         }
 
+        // Creates a scene object from lines in the prefab files' form (see Prefabs.cs).
+        public static GameObject CreateObject(string pName, params string[] pLines)
+        {
+            return Prefabs.Build(pName, pLines, false);
+        }
+
         internal static AsyncOperation RequestLevel(string pName)
         {
             if (!_scenes.ContainsKey(pName))

@@ -1,0 +1,48 @@
+using UnityEngine;
+
+// The host's scene table: for each scene the code loads, its root objects with their script
+// components (in the prefab files' form, see stubs/UnityEngine/Core/Prefabs.cs). The first scene is
+// "boot".
+public static class SceneTable
+{
+    public const string FIRST_SCENE = "boot";
+
+    private static readonly string[] MainCamera = {
+        ".tag = MainCamera",
+        "Camera",
+        "  orthographic = true",
+        "  orthographicSize = 1",
+        ".position = 0,0,-10"
+    };
+
+    public static void Register()
+    {
+        EngineHost.AddScene(FIRST_SCENE, () => {
+            EngineHost.CreateObject("Main Camera", MainCamera);
+            EngineHost.CreateObject("GameController",
+                ".tag = GameController",
+                "GameController",
+                "  createOnStart = false",
+                "  menuManager = prefabs/managers/pb_menu_manager_pf",
+                "  soundManager = prefabs/managers/pb_sound_manager_pf",
+                "  inventoryManager = prefabs/managers/pb_inventory_manager_pf",
+                "  emailLevelManager = prefabs/managers/pb_email_level_manager_pf",
+                "  iapManager = prefabs/managers/pb_iap_manager_pf",
+                "  actionEventManager = prefabs/managers/action_event_manager_pf",
+                "  graphicsManager = prefabs/managers/graphics_manager_pf",
+                "  brandBoostManager = prefabs/managers/brand_boost_manager_pf",
+                "  googleAnalytics = prefabs/managers/google_analytics_pf",
+                "  bundleUnloaderManager = prefabs/managers/bundle_unloader_pf",
+                "  comeBackNotificationsManager = prefabs/managers/cb_notifications_manager_pf",
+                "  tubeMaterialsManager = prefabs/managers/tube_materials_manager_pf");
+            EngineHost.CreateObject("BaseAssetsDownloaderController", "BaseAssetsDownloaderController");
+        });
+        EngineHost.AddScene("pb_main_menu_scene", () => {
+            EngineHost.CreateObject("Main Camera", MainCamera);
+        });
+        foreach (string scene in new string[] { "pb_arcade_loading_scene", "pb_arcade_bowling_preview_scene", "pb_level_editor_window_scene", "profile_scene", "pb_10_pin_bowling_scene", "InGame" })
+        {
+            EngineHost.AddScene(scene, () => EngineHost.CreateObject("Main Camera", MainCamera));
+        }
+    }
+}
