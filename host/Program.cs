@@ -22,6 +22,7 @@ public static class Program
     public static int Main(string[] pArguments)
     {
         SceneTable.Register();
+        GameServer server = SceneTable.StartServer();
         EngineHost.LoadFirstScene(pArguments.Length > 0 ? pArguments[0] : SceneTable.FIRST_SCENE);
         BlockingCollection<string> lines = new BlockingCollection<string>();
         Thread reader = new Thread(() => {
@@ -54,6 +55,7 @@ public static class Program
             }
         }
         EngineHost.SendApplicationQuit();
+        server.Stop();
         return 0;
     }
 

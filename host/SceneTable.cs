@@ -15,6 +15,13 @@ public static class SceneTable
         ".position = 0,0,-10"
     };
 
+    // Starts the stand-in of the game's servers on the port that Xmls/Build_configuration names.
+    public static GameServer StartServer()
+    {
+        int port = new System.Uri(MessageSystemURLHelper.TimeURLForCurrentDevice).Port;
+        return GameServer.Start(port, System.IO.Path.Combine(System.AppContext.BaseDirectory, "GameServerData"));
+    }
+
     public static void Register()
     {
         EngineHost.AddScene(FIRST_SCENE, () => {
@@ -36,6 +43,7 @@ public static class SceneTable
                 "  comeBackNotificationsManager = prefabs/managers/cb_notifications_manager_pf",
                 "  tubeMaterialsManager = prefabs/managers/tube_materials_manager_pf");
             EngineHost.CreateObject("BaseAssetsDownloaderController", "BaseAssetsDownloaderController");
+            EngineHost.CreateObject("GamepadController", "GamepadController");
         });
         EngineHost.AddScene("pb_main_menu_scene", () => {
             EngineHost.CreateObject("Main Camera", MainCamera);

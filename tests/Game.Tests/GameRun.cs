@@ -24,6 +24,12 @@ public static class GameRun
         return folder;
     }
 
+    // Runs frames until the condition holds, giving downloads a little real time each frame.
+    public static bool RunUntil(Func<bool> pCondition, float pSeconds)
+    {
+        return EngineHost.RunUntil(() => { System.Threading.Thread.Sleep(1); return pCondition(); }, pSeconds);
+    }
+
     // The engine started again on the same data, as a second launch of the game.
     public static void Relaunch()
     {

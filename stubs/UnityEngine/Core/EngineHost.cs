@@ -61,9 +61,19 @@ namespace UnityEngine
             Log(pType, pMessage == null ? "Null" : pMessage.ToString());
         }
 
-        // Forgets every object, prefab, pref and timer, as a fresh start of the game does.
+        // Ends the running game, as the engine does when the application quits (every object is
+        // disabled and destroyed), then forgets every prefab, pref and timer for a fresh start.
         public static void Reset()
         {
+            _pendingAwake = null;
+            _batchDepth = 0;
+            foreach (GameObject gameObject in _objects.ToArray())
+            {
+                if (!gameObject._destroyed && gameObject.transform._parent == null)
+                {
+                    DestroyNow(gameObject);
+                }
+            }
             _objects.Clear();
             _behaviours.Clear();
             _coroutines.Clear();
