@@ -30,6 +30,10 @@ public static class ScreenView
             }
             output.Append('\n');
         }
+        foreach (var drawn in GUI.Drawn)
+        {
+            output.AppendFormat("  GUI texture {0} [{1:0},{2:0} {3:0}x{4:0}] (origin top left)\n", drawn.Value == null ? "" : drawn.Value.name, drawn.Key.x, drawn.Key.y, drawn.Key.width, drawn.Key.height);
+        }
         Console.Write(output.ToString());
     }
 
@@ -37,9 +41,11 @@ public static class ScreenView
     {
         foreach (GameObject gameObject in UnityEngine.Object.FindObjectsOfType(typeof(GameObject)))
         {
-            if (gameObject.name == pName || PathOf(gameObject.transform).EndsWith("/" + pName, StringComparison.Ordinal))
+            string path = PathOf(gameObject.transform);
+            if (gameObject.activeInHierarchy && (gameObject.name == pName || path == pName || path.EndsWith("/" + pName, StringComparison.Ordinal)))
             {
-                BELVONIASprite sprite = gameObject.GetComponentInChildren<BELVONIASprite>();
+                Transform hitArea = gameObject.transform.Find("_hitArea");
+                BELVONIASprite sprite = (hitArea != null ? hitArea.gameObject : gameObject).GetComponentInChildren<BELVONIASprite>();
                 if (sprite != null)
                 {
                     return sprite.GetUnityScreenBounds().center;

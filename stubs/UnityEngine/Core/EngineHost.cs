@@ -202,6 +202,8 @@ namespace UnityEngine
             RunInvokes();
             RunCoroutines();
             CallOnRunning("LateUpdate");
+            GUI.Drawn.Clear();
+            CallOnRunning("OnGUI");
             RunDestroyQueue();
             if (_pendingLevel != null)
             {

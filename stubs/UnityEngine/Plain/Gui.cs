@@ -1,5 +1,6 @@
 // Stand-in for the engine's GUI and gizmo types (engine not available here); plain: they keep the values set and draw nothing.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -44,8 +45,13 @@ namespace UnityEngine
             return false;
         }
 
+        // What OnGUI drew in the last frame, for the host's view of the screen (GUI rectangles have
+        // their origin at the top left).
+        public static readonly List<KeyValuePair<Rect, Texture>> Drawn = new List<KeyValuePair<Rect, Texture>>();
+
         public static void DrawTexture(Rect pPosition, Texture pImage)
         {
+            Drawn.Add(new KeyValuePair<Rect, Texture>(pPosition, pImage));
         }
 
         public static string TextField(Rect pPosition, string pText, int pMaxLength, GUIStyle pStyle)
