@@ -48,7 +48,23 @@ public static class SceneTable
         EngineHost.AddScene("pb_main_menu_scene", () => {
             EngineHost.CreateObject("Main Camera", MainCamera);
         });
-        foreach (string scene in new string[] { "pb_arcade_loading_scene", "pb_arcade_bowling_preview_scene", "pb_level_editor_window_scene", "profile_scene", "pb_10_pin_bowling_scene", "InGame" })
+        EngineHost.AddScene("pb_level_editor_window_scene", () => {
+            EngineHost.CreateObject("GameController",
+                ".tag = GameController",
+                "GameController",
+                "  isEditor = true",
+                "  menuManager = prefabs/managers/pb_menu_manager_pf",
+                "  soundManager = prefabs/managers/pb_sound_manager_pf",
+                "  inventoryManager = prefabs/managers/pb_inventory_manager_pf",
+                "  actionEventManager = prefabs/managers/action_event_manager_pf",
+                "  graphicsManager = prefabs/managers/graphics_manager_pf",
+                "  googleAnalytics = prefabs/managers/google_analytics_pf",
+                "  bundleUnloaderManager = prefabs/managers/bundle_unloader_pf",
+                "  comeBackNotificationsManager = prefabs/managers/cb_notifications_manager_pf",
+                "  tubeMaterialsManager = prefabs/managers/tube_materials_manager_pf");
+            Object.Instantiate(Resources.Load("prefabs/editor/pb_level_editor_pf")).name = "LevelEditor";
+        });
+        foreach (string scene in new string[] { "pb_arcade_loading_scene", "pb_arcade_bowling_preview_scene", "profile_scene", "pb_10_pin_bowling_scene", "InGame" })
         {
             EngineHost.AddScene(scene, () => EngineHost.CreateObject("Main Camera", MainCamera));
         }

@@ -90,7 +90,8 @@ public class Browser : MonoBehaviour
 	
 	/// <summary>
 	/// Saves the map under pFileName, or on a quick save under the name it was last saved or opened
-	/// with; with no name to use, a window asks for one, offering the current map name.
+	/// with; with no name to use, a window asks for one, offering the current map name or the first
+	/// free "mapN".
 	/// </summary>
 	public void SaveFile(string pFileName, string pPath, List<GameObject> pGameObjects, Color[] pMapColors, LevelEditor pLevelEditor, GameObject pCameraPath, float pFlyPathDuration, bool pIsQuickSave, string pCurrentMapName)
 	{
@@ -109,7 +110,7 @@ public class Browser : MonoBehaviour
 		}
 		else
 		{
-			OpenWindow(WindowType.SaveMap, pPath, currentName);
+			OpenWindow(WindowType.SaveMap, pPath, currentName != string.Empty ? currentName : FreeName(pPath, "map", MAP_EXTENSION));
 		}
 	}
 	
@@ -128,12 +129,7 @@ public class Browser : MonoBehaviour
 		}
 		else
 		{
-			int number = 1;
-			while(File.Exists(System.IO.Path.Combine(pPath, "group" + number + GROUP_EXTENSION)))
-			{
-				number++;
-			}
-			OpenWindow(WindowType.SaveGroup, pPath, "group" + number);
+			OpenWindow(WindowType.SaveGroup, pPath, FreeName(pPath, "group", GROUP_EXTENSION));
 		}
 	}
 	
@@ -288,6 +284,19 @@ public class Browser : MonoBehaviour
 		}
 		_levelEditor.RestoreSaveSystem(pName);
 		_savePath = _path;
+	}
+	
+	/// <summary>
+	/// The first pPrefix + number with no file of that name in pPath.
+	/// </summary>
+	private static string FreeName(string pPath, string pPrefix, string pExtension)
+	{
+		int number = 1;
+		while(File.Exists(System.IO.Path.Combine(pPath, pPrefix + number + pExtension)))
+		{
+			number++;
+		}
+		return pPrefix + number;
 	}
 	
 	/// <summary>

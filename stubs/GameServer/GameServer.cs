@@ -35,8 +35,16 @@ public class GameServer
             {
                 server = new GameServer(pPort, pDataFolder);
                 server._listener.Prefixes.Add("http://127.0.0.1:" + pPort + "/");
-                server._listener.Start();
-                new Thread(server.Serve) { IsBackground = true, Name = "GameServer" }.Start();
+                try
+                {
+                    server._listener.Start();
+                    new Thread(server.Serve) { IsBackground = true, Name = "GameServer" }.Start();
+                }
+                catch (HttpListenerException)
+                {
+                    // Another run on this machine already serves the port with the same data.
+                    Console.WriteLine("GameServer: port " + pPort + " is served by another process");
+                }
                 _running[pPort] = server;
             }
             server._users++;
@@ -51,7 +59,10 @@ public class GameServer
             if (_users > 0 && --_users == 0)
             {
                 _running.Remove(_port);
-                _listener.Close();
+                if (_listener.IsListening)
+                {
+                    _listener.Close();
+                }
             }
         }
     }

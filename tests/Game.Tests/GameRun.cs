@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -18,7 +19,7 @@ public static class GameRun
         Directory.CreateDirectory(folder);
         EngineHost.PersistentDataPath = folder;
         EngineHost.DataPath = folder;
-        EngineHost.Reset();
+        Relaunch();
         Log.Clear();
         EngineHost.Log = (type, message) => Log.Add(type + ": " + message);
         return folder;
@@ -30,9 +31,50 @@ public static class GameRun
         return EngineHost.RunUntil(() => { System.Threading.Thread.Sleep(1); return pCondition(); }, pSeconds);
     }
 
-    // The engine started again on the same data, as a second launch of the game.
+    private static readonly object EmptyCollection = new object();
+    private static List<KeyValuePair<FieldInfo, object>> _firstStatics;
+
+    // The engine started again on the same data, as a second launch of the game: the game's and the
+    // plug-ins' static fields go back to the values they had before the first test ran (collections
+    // that started empty are emptied), as in a new process.
     public static void Relaunch()
     {
         EngineHost.Reset();
+        if (_firstStatics == null)
+        {
+            _firstStatics = new List<KeyValuePair<FieldInfo, object>>();
+            foreach (Assembly assembly in new Assembly[] { typeof(GameController).Assembly, typeof(iTween).Assembly })
+            {
+                foreach (Type type in assembly.GetTypes())
+                {
+                    foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    {
+                        if (!field.IsLiteral && !type.IsGenericTypeDefinition)
+                        {
+                            object value = field.GetValue(null);
+                            bool emptyCollection = value is System.Collections.ICollection && ((System.Collections.ICollection)value).Count == 0;
+                            _firstStatics.Add(new KeyValuePair<FieldInfo, object>(field, emptyCollection ? EmptyCollection : value));
+                        }
+                    }
+                }
+            }
+            return;
+        }
+        foreach (KeyValuePair<FieldInfo, object> first in _firstStatics)
+        {
+            if (first.Value == EmptyCollection)
+            {
+                object collection = first.Key.GetValue(null);
+                MethodInfo clear = collection == null ? null : collection.GetType().GetMethod("Clear", Type.EmptyTypes);
+                if (clear != null)
+                {
+                    clear.Invoke(collection, null);
+                }
+            }
+            else if (!first.Key.IsInitOnly)
+            {
+                first.Key.SetValue(null, first.Value);
+            }
+        }
     }
 }

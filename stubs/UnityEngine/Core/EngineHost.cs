@@ -43,7 +43,7 @@ namespace UnityEngine
         public static Action<LogType, string> Log = WriteToConsole;
         public static float FrameTime = 1f / 30f;
         public static string ResourcesPath = Path.Combine(AppContext.BaseDirectory, "Resources");
-        public static string PersistentDataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "bowling-game");
+        public static string PersistentDataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create) is string folder && folder.Length > 0 ? folder : Path.GetTempPath(), "bowling-game");
         public static string DataPath = AppContext.BaseDirectory;
         public static RuntimePlatform Platform = RuntimePlatform.Android;
         public static bool QuitRequested;

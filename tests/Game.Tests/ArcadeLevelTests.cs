@@ -1,0 +1,95 @@
+using UnityEngine;
+using Xunit;
+
+// Arcade levels: level select with its locks, a level loaded from its file, and the star rules.
+public class ArcadeLevelTests
+{
+    // The UI's static press state outlives EngineHost.Reset (a popup left open by another test holds it).
+    private class UiState : FPLUIComponent
+    {
+        public static void Release()
+        {
+            _isAComponentActive = false;
+            AreAllComponentsDisabled = false;
+        }
+    }
+
+    private static GameServer BootToLevelSelect()
+    {
+        GameRun.Fresh();
+        SceneTable.Register();
+        GameServer server = SceneTable.StartServer();
+        EngineHost.LoadFirstScene(SceneTable.FIRST_SCENE);
+        GameRun.RunUntil(() => MenuManager.ScreenBeingDisplayed == MenuManager.Screens.MAIN_MENU, 60f);
+        MenuManager.comeFromEditor = false;
+        UiState.Release();
+        PolarBowlerArcadeLoadingScreen.currentTypeOfLoading = PolarBowlerArcadeLoadingScreen.LoadType.LEVEL_SELECT_LOAD;
+        GameObject.FindGameObjectWithTag("MenuController").GetComponent<MenuManager>().Goto(MenuManager.Screens.ARCADE_LOADING_SCREEN);
+        GameRun.RunUntil(() => MenuManager.ScreenBeingDisplayed == MenuManager.Screens.LEVEL_SELECT, 10f);
+        EngineHost.Run(1f);
+        return server;
+    }
+
+    private static void TapLevel(string pName)
+    {
+        foreach (LevelSelectButton button in Object.FindObjectsOfType(typeof(LevelSelectButton)))
+        {
+            if (((LevelData)button.customTag).Name == pName)
+            {
+                Vector2 center = button.transform.Find("_hitArea").GetComponent<BELVONIASprite>().GetUnityScreenBounds().center;
+                EngineHost.Tap(center.x, center.y);
+            }
+        }
+    }
+
+    [Fact]
+    public void TheFirstLevelLoadsFromItsFileIntoThePreviewScene()
+    {
+        GameServer server = BootToLevelSelect();
+        // The tube grant on leaving the tutorial (inventory) is not this test's subject.
+        PlayerPrefs.SetString(PlayerPrefsKeys.ONE_OF_EACH_TUBE_AWARDED, "true");
+        TapLevel("Arctic 1");
+        bool flyOver = GameRun.RunUntil(() => MenuManager.ScreenBeingDisplayed == MenuManager.Screens.FLY_OVER_SCREEN, 20f);
+        server.Stop();
+        Assert.True(flyOver, string.Join("\n", GameRun.Log));
+        Assert.Equal("pb_arcade_bowling_preview_scene", Application.loadedLevelName);
+        Assert.Equal(6, GameObject.FindGameObjectsWithTag("Pin").Length);
+        Assert.Equal(2, GameObject.FindGameObjectWithTag("LevelController").GetComponent<LevelPropertiesController>().NumberOfShots);
+    }
+
+    [Fact]
+    public void ALevelWithoutTheStarsOfTheOneBeforeStaysLocked()
+    {
+        GameServer server = BootToLevelSelect();
+        TapLevel("Arctic 2");
+        EngineHost.Run(2f);
+        server.Stop();
+        Assert.Equal(MenuManager.Screens.LEVEL_SELECT, MenuManager.ScreenBeingDisplayed);
+        Assert.Equal("pb_main_menu_scene", Application.loadedLevelName);
+        Assert.NotEqual("Arctic 2", LevelSelectProcessUtils.GetSelectedLevel() == null ? null : LevelSelectProcessUtils.GetSelectedLevel().Name);
+    }
+
+    [Fact]
+    public void StarsNeedTheMinimumPinsAndThenTheScoresOfLevelParameters()
+    {
+        GameServer server = BootToLevelSelect();
+        server.Stop();
+        LevelData level = new CurrentPackageInformation(GameProgressManager.ReadPackageInfo("p2")).RegularLevelsInPackage()[0];
+        LevelSelectProcessUtils.SelectLevel(level);
+        // level_1: 5 pins for the first star, 5000 and 9000 points for the second and third.
+        int[,] cases = { { 4, 9999, 0 }, { 5, 4999, 1 }, { 5, 5000, 2 }, { 6, 9000, 3 } };
+        for (int i = 0; i < cases.GetLength(0); i++)
+        {
+            ArcadePlayer player = new ArcadePlayer();
+            ArcadePinManager.Instance.ResetState();
+            for (int pin = 0; pin < cases[i, 0]; pin++)
+            {
+                ArcadePinManager.Instance.PinIsDown(null);
+            }
+            player.PinIsDown(null);
+            player.ArcadeScoreIncrementedToValue(0, cases[i, 1]);
+            StarGiverUtils.StarsForPlayer(player);
+            Assert.Equal(cases[i, 2], player.CurrentPlayerStats.AccomplishedGoals.Count);
+        }
+    }
+}

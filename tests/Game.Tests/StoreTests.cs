@@ -1,0 +1,114 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+// The store, in-app purchases, the daily crate and the rate prompt, from the main menu.
+public class StoreTests
+{
+    private static GameServer Boot()
+    {
+        GameRun.Fresh();
+        SceneTable.Register();
+        GameServer server = SceneTable.StartServer();
+        EngineHost.LoadFirstScene(SceneTable.FIRST_SCENE);
+        GameRun.RunUntil(() => UnityEngine.Object.FindObjectsOfType(typeof(MainMenuArcade)).Length > 0, 60f);
+        EngineHost.Run(1f);
+        foreach (ValdeFen.GameBoost.InGameMessageHelper message in UnityEngine.Object.FindObjectsOfType(typeof(ValdeFen.GameBoost.InGameMessageHelper))) message.CloseMessage();
+        EngineHost.Run(0.5f);
+        // Game statics kept from an earlier test in this process: the UI lock and the inventory's load event.
+        FPLUIComponent.AreAllComponentsDisabled = false;
+        if (InventoryManager.Singleton.BoostsInfo == null) GameEventObservable.Instance.NotifyObserversOfGameEvent(GameEventObservable.GAME_EVENTS.MESSAGES_LOADED);
+        return server;
+    }
+
+    private static void Goto(Screens pScreen)
+    {
+        GameObject.FindWithTag("MenuController").GetComponent<MenuManager>().Goto(pScreen);
+        GameRun.RunUntil(() => MenuManager.ScreenBeingDisplayed == pScreen, 5f);
+        EngineHost.Run(0.5f);
+    }
+
+    private static void Tap(string pName)
+    {
+        Vector2 point = ScreenView.CenterOf(pName);
+        EngineHost.Tap(point.x, point.y);
+        EngineHost.Run(0.3f);
+    }
+
+    [Fact]
+    public void ATubePackIsBoughtWithCoins()
+    {
+        GameServer server = Boot();
+        InventoryManager.Singleton.AddCoins(300);
+        Goto(MenuManager.Screens.POLAR_CAVE_SCREEN_BASIC);
+        int jets = InventoryManager.Singleton.GetBoostAmount(Character.POWERUPS_TYPE.SPEED_POWERUP);
+        Tap("tubesButton");
+        EngineHost.Run(1f);
+        Tap("back_button");
+        Tap("buyButton");
+        Tap("bundleA");
+        EngineHost.Run(1f);
+        Assert.Equal(50, (int)InventoryManager.Singleton.GetPlayerCoins());
+        Assert.Equal(jets + 1, InventoryManager.Singleton.GetBoostAmount(Character.POWERUPS_TYPE.SPEED_POWERUP));
+        Tap("buyButton");
+        Tap("bundleA");
+        server.Stop();
+        Assert.Equal(50, (int)InventoryManager.Singleton.GetPlayerCoins());
+        Assert.NotNull(GameObject.Find("pb_coins_popup_pf(Clone)"));
+    }
+
+    [Fact]
+    public void AnUnpaidPurchaseGivesNothing()
+    {
+        GameServer server = Boot();
+        Goto(MenuManager.Screens.POLAR_CAVE_SCREEN_COINS);
+        int coins = (int)InventoryManager.Singleton.GetPlayerCoins();
+        Tap("coinsA");
+        EngineHost.Run(2f);
+        Assert.Equal(coins, (int)InventoryManager.Singleton.GetPlayerCoins());
+        Assert.False(PlayerPrefs.HasKey("FIRST_PURCHASE"));
+        server.Stop();
+        Assert.Contains(GameRun.Log, line => line.Contains("purchaseProduct coins_small_a (unpaid)"));
+    }
+
+    [Fact]
+    public void ADueDailyCratePaysForConsecutiveDays()
+    {
+        GameServer server = Boot();
+        DateTime today = DateTime.UtcNow.Date;
+        PlayerPrefs.SetString("" + DebugPanel.PREF_KEY.LAST_CONFIRMED_DAILY_CRATE_TIME, today.AddDays(-1).ToString());
+        PlayerPrefs.SetInt("" + DebugPanel.PREF_KEY.CONSECUTIVE_DAYS_THAT_PLAYER_USED_APP, 2);
+        PlayerPrefs.SetInt("" + DebugPanel.PREF_KEY.DAILY_CRATE_HAS_BEEN_AWARDED, 1);
+        DailyCrateStateModifier.SetMostRecentServerTime(today.AddHours(10).ToString("o"), true);
+        Assert.True(DailyCrateState.ShouldGiveDailyCrateToPlayer);
+        int coins = (int)InventoryManager.Singleton.GetPlayerCoins();
+        DailyCrateState.GoToDailyCrateScreen(GameObject.FindWithTag("MenuController").GetComponent<MenuManager>());
+        GameRun.RunUntil(() => MenuManager.ScreenBeingDisplayed == MenuManager.Screens.DAILY_CRATE_SCREEN, 5f);
+        EngineHost.Run(0.5f);
+        for (int i = 0; i < 3; i++) { EngineHost.Tap(640, 360); EngineHost.Run(0.3f); }
+        EngineHost.Run(1.5f);
+        Tap("anyPlaceTap");
+        Tap("anyPlaceTap");
+        server.Stop();
+        Assert.Equal(3, PlayerPrefs.GetInt("" + DebugPanel.PREF_KEY.CONSECUTIVE_DAYS_THAT_PLAYER_USED_APP));
+        Assert.True((int)InventoryManager.Singleton.GetPlayerCoins() >= coins + 300);
+        Assert.False(DailyCrateState.ShouldGiveDailyCrateToPlayer);
+    }
+
+    [Fact]
+    public void TheRatePromptShowsAfterTwentyGames()
+    {
+        GameServer server = Boot();
+        PlayerPrefs.SetInt("CompletedGames", MainMenuArcade.GAMES_BEFORE_RATE_POPUP - 1);
+        Goto(MenuManager.Screens.POLAR_CAVE_SCREEN_BASIC);
+        Goto(MenuManager.Screens.MAIN_MENU);
+        Assert.Null(GameObject.Find("pb_rate_popup_animation(Clone)"));
+        PlayerPrefs.SetInt("CompletedGames", MainMenuArcade.GAMES_BEFORE_RATE_POPUP);
+        Goto(MenuManager.Screens.POLAR_CAVE_SCREEN_BASIC);
+        Goto(MenuManager.Screens.MAIN_MENU);
+        Assert.NotNull(GameObject.Find("pb_rate_popup_animation(Clone)"));
+        Tap("rateButton");
+        server.Stop();
+        Assert.Equal("true", PlayerPrefs.GetString("AppRated"));
+    }
+}
