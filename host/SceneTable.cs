@@ -64,7 +64,11 @@ public static class SceneTable
                 "  tubeMaterialsManager = prefabs/managers/tube_materials_manager_pf");
             Object.Instantiate(Resources.Load("prefabs/editor/pb_level_editor_pf")).name = "LevelEditor";
         });
-        foreach (string scene in new string[] { "pb_arcade_loading_scene", "pb_arcade_bowling_preview_scene", "profile_scene", "pb_10_pin_bowling_scene", "InGame" })
+        EngineHost.AddScene("pb_arcade_bowling_preview_scene", () => {
+            EngineHost.CreateObject("Main Camera", MainCamera);
+            Object.Instantiate(Resources.Load("prefabs/arcade/pb_arcade_level_pf")).name = "ArcadeLevel";
+        });
+        foreach (string scene in new string[] { "pb_arcade_loading_scene", "profile_scene", "pb_10_pin_bowling_scene", "InGame" })
         {
             EngineHost.AddScene(scene, () => EngineHost.CreateObject("Main Camera", MainCamera));
         }

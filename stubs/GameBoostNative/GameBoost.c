@@ -3,7 +3,9 @@
  * library (copied from service/): configs.txt (secure configs, "name|json" a line), app_version.txt
  * (best version, update URL, message, a line each), messages.txt (in-game message images,
  * "event|width|height|backdropARGB|file|action|data" a line; lines of one event make one message) and
- * notifications.txt (pending push notifications, "type|id|title|message|callbackData|json").
+ * notifications.txt (pending push notifications, "type|id|title|message|callbackData|json"). The installed
+ * version is the plug-in's (SetPlatformData) or else the installed package's, GameBoostPackage.txt beside
+ * this library (written by the build from the game's FileVersion).
  * Callbacks: the library queues each one as a record, its fields separated by '\x1f' (name first),
  * and GameBoostCallbackHandler.Update takes them with GameBoost_Unity_PollCallback, the one entry
  * point added to the thirteen the plug-in calls, which carry no callbacks. Single-threaded, as the
@@ -122,6 +124,10 @@ static void contactService(void) {
     while ((line = nextLine(&cursor)))
       if (split(line, fields, 2) == 2) record = append(append(record, fields[0]), fields[1]);
     queue(record);
+    free(text);
+  }
+  if (!*installedVersion && (cursor = text = readServiceFile("../GameBoostPackage.txt"))) {
+    snprintf(installedVersion, sizeof installedVersion, "%s", (line = nextLine(&cursor)) ? line : "");
     free(text);
   }
   if ((cursor = text = readServiceFile("app_version.txt"))) {

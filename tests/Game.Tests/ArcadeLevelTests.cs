@@ -57,6 +57,62 @@ public class ArcadeLevelTests
         Assert.Equal(2, GameObject.FindGameObjectWithTag("LevelController").GetComponent<LevelPropertiesController>().NumberOfShots);
     }
 
+    private static void TapButton(string pName)
+    {
+        EngineHost.Run(1f);
+        Transform button = GameObject.Find(pName).transform;
+        Vector2 center = (button.Find("_hitArea") ?? button).GetComponentInChildren<BELVONIASprite>().GetUnityScreenBounds().center;
+        EngineHost.Tap(center.x, center.y);
+    }
+
+    // Skips the fly-over, plays without a boost, waits for the slingshot and pulls the bear back 180 pixels.
+    private static void Shoot(ArcadeCharacter pBear)
+    {
+        if (MenuManager.ScreenBeingDisplayed == MenuManager.Screens.FLY_OVER_SCREEN)
+        {
+            TapButton("skipButton");
+            EngineHost.Run(2f);
+        }
+        TapButton("playButton");
+        Assert.True(GameRun.RunUntil(() => pBear.ReadyToPullSlingshot, 10f));
+        EngineHost.BeginTouch(0, 640, 310);
+        for (int i = 1; i <= 8; i++)
+        {
+            EngineHost.Run(0.05f);
+            EngineHost.MoveTouch(0, 640, 310 - 180 * i / 8);
+        }
+        EngineHost.EndTouch(0, 640, 130);
+    }
+
+    [Fact]
+    public void AStraightShotKnocksFivePinsAndTheScoreCardSavesOneStar()
+    {
+        GameServer server = BootToLevelSelect();
+        PlayerPrefs.SetString(PlayerPrefsKeys.ONE_OF_EACH_TUBE_AWARDED, "true");
+        TapLevel("Arctic 1");
+        GameRun.RunUntil(() => MenuManager.ScreenBeingDisplayed == MenuManager.Screens.FLY_OVER_SCREEN, 20f);
+        ArcadeBowlingLevelController level = ArcadeBowlingLevelController.GetInstance();
+        Shoot(level.character);
+        Assert.True(GameRun.RunUntil(() => MenuManager.ScreenBeingDisplayed == MenuManager.Screens.ARCADE_RETURN_SCREEN, 15f));
+        Assert.Equal(5, level.CurrentPlayer.CurrentPlayerStats.DroppedPins);
+        // The return cut-scene brings the boost choice of the second and last shot.
+        Assert.True(GameRun.RunUntil(() => MenuManager.ScreenBeingDisplayed == MenuManager.Screens.CHOOSE_BOOST_ARCADE_SCREEN, 15f));
+        Shoot(level.character);
+        bool scoreCard = GameRun.RunUntil(() => MenuManager.ScreenBeingDisplayed == MenuManager.Screens.ARCADE_SCORECARD_SCREEN, 15f);
+        EngineHost.Run(1f);
+        server.Stop();
+        Assert.True(scoreCard, string.Join("\n", GameRun.Log));
+        int score = ArcadeScoreManager.Instance.TotalArcadeScore();
+        Assert.InRange(score, 1, 4999);
+        Assert.Equal("Total score: " + score, GameObject.Find("totalScoreText").GetComponent<BELVONIAText>().Text);
+        Assert.Equal("5/6", GameObject.Find("droppedPinsText").GetComponent<BELVONIAText>().Text);
+        PlayerLevelStatus status = LevelSelectProcessUtils.GetSelectedLevel().LevelStatus;
+        Assert.Equal(1, status.Stars);
+        Assert.Equal(score, status.MaxScoreAchieved);
+        Assert.Contains("stars=\"1\"", PlayerPrefs.GetString("p2-1-levelstatus"));
+        Assert.False(new CurrentPackageInformation(GameProgressManager.ReadPackageInfo("p2")).RegularLevelsInPackage()[1].IsLocked);
+    }
+
     [Fact]
     public void ALevelWithoutTheStarsOfTheOneBeforeStaysLocked()
     {

@@ -1,30 +1,14 @@
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
 // The menus from the main menu: MenuManager's back stack and hide mode, a tap on the main menu's
-// options button, and the control choice read back by MenuManager at the next start.
-public class MenuTests : System.IDisposable
+// options button, the update button offered by a newer version at the service, and the control
+// choice read back by MenuManager at the next start.
+public class MenuTests
 {
-    // MenuManager's statics outlive EngineHost.Reset: they are set back to a first start's before
-    // each boot and after each test, so that other tests waiting for the main menu wait for a new one.
-    private static void ResetMenuStatics()
-    {
-        MenuManager.saveScreen = MenuManager.Screens.MESSAGE_SYSTEM_LOADING;
-        SetStatic("_screenBeingDisplayed", MenuManager.Screens.NO_SCREEN);
-        SetStatic("_screenWaitingForMessagesDownload", MenuManager.Screens.MAIN_MENU);
-        SetStatic("_screenIsWaitingForMessagesDownload", true);
-    }
-
-    public void Dispose()
-    {
-        ResetMenuStatics();
-    }
-
     // Boots through the message-loading screen to the main menu.
     private static MenuManager Boot()
     {
-        ResetMenuStatics();
         SceneTable.Register();
         EngineHost.LoadFirstScene(SceneTable.FIRST_SCENE);
         Assert.True(GameRun.RunUntil(() => MenuManager.ScreenBeingDisplayed == MenuManager.Screens.MAIN_MENU, 60f), string.Join("\n", GameRun.Log));
@@ -33,16 +17,20 @@ public class MenuTests : System.IDisposable
         return GameObject.FindWithTag("MenuController").GetComponent<MenuManager>();
     }
 
-    private static void SetStatic(string pName, object pValue)
-    {
-        typeof(MenuManager).GetField(pName, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, pValue);
-    }
-
     private static void Tap(string pName)
     {
         Vector2 point = ScreenView.CenterOf(pName);
         EngineHost.Tap(point.x, point.y);
         EngineHost.Run(0.5f);
+    }
+
+    // The start message (a gift) is closed untaken once it shows.
+    private static void CloseTheStartMessage()
+    {
+        ValdeFen.GameBoost.InGameMessageHelper message = GameObject.Find("InGameMessageHelper").GetComponent<ValdeFen.GameBoost.InGameMessageHelper>();
+        GameRun.RunUntil(message.IsShowingMessage, 5f);
+        message.CloseMessage();
+        GameRun.RunUntil(() => !message.IsShowingMessage(), 10f);
     }
 
     private static Object MainMenu()
@@ -78,14 +66,33 @@ public class MenuTests : System.IDisposable
         GameRun.Fresh();
         GameServer server = SceneTable.StartServer();
         Boot();
-        // The start message's gift (the first start of the process only) is taken and its result closed.
-        EngineHost.Tap(640, 360);
-        EngineHost.Run(0.5f);
-        if (GameObject.Find("InGameMessageHelper/pb_generic_popup_animation(Clone)") != null) Tap("closeButton");
+        CloseTheStartMessage();
         Tap("optionsButton");
         server.Stop();
         Assert.Equal(MenuManager.Screens.ARCADE_OPTIONS_SCREEN, MenuManager.ScreenBeingDisplayed);
         Assert.Equal("Back", GameObject.Find("pb_arcade_options_menu_animation(Clone)/backButton/text").GetComponent<BELVONIAText>().Text);
+    }
+
+    [Fact]
+    public void AServiceWithANewerVersionOffersTheUpdateButtonWhichOpensItsUrl()
+    {
+        string file = System.IO.Path.Combine(System.AppContext.BaseDirectory, "GameBoostService", "app_version.txt");
+        string shipped = System.IO.File.ReadAllText(file);
+        System.IO.File.WriteAllText(file, "9" + shipped.Substring(shipped.IndexOf('\n')));
+        GameRun.Fresh();
+        GameServer server = SceneTable.StartServer();
+        try
+        {
+            Boot();
+            CloseTheStartMessage();
+            Tap("updateButton");
+        }
+        finally
+        {
+            System.IO.File.WriteAllText(file, shipped);
+            server.Stop();
+        }
+        Assert.Contains(GameRun.Log, line => line.EndsWith("OpenURL: http://127.0.0.1/update"));
     }
 
     [Fact]

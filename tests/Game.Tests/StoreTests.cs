@@ -55,6 +55,7 @@ public class StoreTests
         server.Stop();
         Assert.Equal(50, (int)InventoryManager.Singleton.GetPlayerCoins());
         Assert.NotNull(GameObject.Find("pb_coins_popup_pf(Clone)"));
+        Assert.DoesNotContain(GameRun.Log, line => line.Contains("OnTubeSelected has no receiver") || line.StartsWith("Exception"));
     }
 
     [Fact]
@@ -67,8 +68,15 @@ public class StoreTests
         EngineHost.Run(2f);
         Assert.Equal(coins, (int)InventoryManager.Singleton.GetPlayerCoins());
         Assert.False(PlayerPrefs.HasKey("FIRST_PURCHASE"));
-        server.Stop();
         Assert.Contains(GameRun.Log, line => line.Contains("purchaseProduct coins_small_a (unpaid)"));
+        // A paid purchase (the test's own call) adds its coins once.
+        Tap("closeButton");
+        GoogleIAB.TestSetNextPurchasePaid(true);
+        Tap("coinsA");
+        EngineHost.Run(3f);
+        server.Stop();
+        Assert.Equal(coins + 1000, (int)InventoryManager.Singleton.GetPlayerCoins());
+        Assert.True(PlayerPrefs.HasKey("FIRST_PURCHASE"));
     }
 
     [Fact]
@@ -102,13 +110,15 @@ public class StoreTests
         PlayerPrefs.SetInt("CompletedGames", MainMenuArcade.GAMES_BEFORE_RATE_POPUP - 1);
         Goto(MenuManager.Screens.POLAR_CAVE_SCREEN_BASIC);
         Goto(MenuManager.Screens.MAIN_MENU);
-        Assert.Null(GameObject.Find("pb_rate_popup_animation(Clone)"));
+        Assert.Empty(UnityEngine.Object.FindObjectsOfType(typeof(RateMessage)));
         PlayerPrefs.SetInt("CompletedGames", MainMenuArcade.GAMES_BEFORE_RATE_POPUP);
         Goto(MenuManager.Screens.POLAR_CAVE_SCREEN_BASIC);
         Goto(MenuManager.Screens.MAIN_MENU);
-        Assert.NotNull(GameObject.Find("pb_rate_popup_animation(Clone)"));
+        Assert.NotEmpty(UnityEngine.Object.FindObjectsOfType(typeof(RateMessage)));
         Tap("rateButton");
+        EngineHost.Run(0.5f);
         server.Stop();
         Assert.Equal("true", PlayerPrefs.GetString("AppRated"));
+        Assert.Empty(UnityEngine.Object.FindObjectsOfType(typeof(RateMessage)));
     }
 }

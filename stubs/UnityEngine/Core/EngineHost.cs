@@ -203,6 +203,7 @@ namespace UnityEngine
             RunCoroutines();
             CallOnRunning("LateUpdate");
             GUI.Drawn.Clear();
+            GUI.Fields.Clear();
             CallOnRunning("OnGUI");
             RunDestroyQueue();
             if (_pendingLevel != null)

@@ -116,6 +116,12 @@ namespace UnityEngine
             {
                 return;
             }
+            if (pParent != null && pParent.IsChildOf(this))
+            {
+                // The engine refuses a parent that is the transform itself or one of its children.
+                Debug.LogError("Cannot set the parent of " + name + " to itself or one of its children");
+                return;
+            }
             Vector3 worldPosition = position;
             Quaternion worldRotation = rotation;
             Vector3 worldScale = lossyScale;

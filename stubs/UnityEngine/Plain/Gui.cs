@@ -54,18 +54,24 @@ namespace UnityEngine
             Drawn.Add(new KeyValuePair<Rect, Texture>(pPosition, pImage));
         }
 
+        // The texts the text fields showed in the last frame, for the host's view of the screen.
+        public static readonly List<KeyValuePair<Rect, string>> Fields = new List<KeyValuePair<Rect, string>>();
+
         public static string TextField(Rect pPosition, string pText, int pMaxLength, GUIStyle pStyle)
         {
+            Fields.Add(new KeyValuePair<Rect, string>(pPosition, pText));
             return pText;
         }
 
         public static string TextArea(Rect pPosition, string pText, int pMaxLength, GUIStyle pStyle)
         {
+            Fields.Add(new KeyValuePair<Rect, string>(pPosition, pText));
             return pText;
         }
 
         public static string PasswordField(Rect pPosition, string pPassword, char pMaskChar, int pMaxLength, GUIStyle pStyle)
         {
+            Fields.Add(new KeyValuePair<Rect, string>(pPosition, new string(pMaskChar, pPassword.Length)));
             return pPassword;
         }
     }

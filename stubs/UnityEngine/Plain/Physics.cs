@@ -3,7 +3,7 @@
 // rigidbodies by velocity, gravity and drag, pushes them out of colliders along the shallowest axis (a static
 // collider under them is the ground; two bodies trade their velocities along that axis, weighted by mass),
 // and raises OnCollisionEnter/Stay/Exit and OnTriggerEnter/Stay/Exit for touching pairs;
-// CharacterController.Move stops at non-trigger colliders and raises OnControllerColliderHit; raycasts and
+// CharacterController.Move stops at static non-trigger colliders, shoves free bodies along, and raises OnControllerColliderHit; raycasts and
 // OverlapSphere test collider bounds. Forces change velocity only (no torque); a body at rest on a collider sleeps.
 using System;
 using System.Collections.Generic;
@@ -424,7 +424,7 @@ namespace UnityEngine
             RaiseContactMessages(colliders);
         }
 
-        // Pushes a moving character controller out of the solid colliders it overlaps, against its motion.
+        // Pushes a moving character controller out of the static colliders it overlaps, against its motion, and free bodies out of its way.
         internal static CollisionFlags MoveOut(CharacterController pController, Vector3 pMotion)
         {
             CollisionFlags flags = CollisionFlags.None;
@@ -435,7 +435,18 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                pController.transform.position += push;
+                Rigidbody body = other.attachedRigidbody;
+                if (body != null && !body.isKinematic && Time.deltaTime > 0f)
+                {
+                    // A free body in the way is shoved out, taking the controller's speed; the controller goes on.
+                    body.transform.position -= push;
+                    body.velocity = pMotion / Time.deltaTime;
+                    body.WakeUp();
+                }
+                else
+                {
+                    pController.transform.position += push;
+                }
                 Vector3 normal = push.normalized;
                 flags |= normal.y > 0.5f ? CollisionFlags.Below : normal.y < -0.5f ? CollisionFlags.Above : CollisionFlags.Sides;
                 Send(pController.gameObject, "OnControllerColliderHit", new ControllerColliderHit { _collider = other, _normal = normal, _point = pController.transform.position - normal * pController.radius });
