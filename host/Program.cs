@@ -10,6 +10,7 @@ using UnityEngine;
 //   tap X Y | tap NAME        a tap at a screen point, or on the centre of an object's sprite
 //   drag X1 Y1 X2 Y2          a finger drawn from one point to another
 //   key NAME                  a key pressed and released (Unity's key names: space, escape, a …)
+//   type TEXT                 text typed into the text field last tapped (it replaces its text)
 //   wait N                    N seconds of frames
 //   send OBJECT METHOD [TEXT] what the phone's platform sends the game (UnitySendMessage)
 //   screen                    prints the screen shown and the visible objects
@@ -107,6 +108,10 @@ public static class Program
                 case "key":
                     EngineHost.PressKey(words[1]);
                     EngineHost.ReleaseKey(words[1]);
+                    Frames(0.1f);
+                    break;
+                case "type":
+                    EngineHost.Type(pCommand.Substring(4).Trim());
                     Frames(0.1f);
                     break;
                 case "wait":

@@ -62,6 +62,7 @@ public static class SceneTable
                 "  bundleUnloaderManager = prefabs/managers/bundle_unloader_pf",
                 "  comeBackNotificationsManager = prefabs/managers/cb_notifications_manager_pf",
                 "  tubeMaterialsManager = prefabs/managers/tube_materials_manager_pf");
+            if (GamepadController.Instance == null) EngineHost.CreateObject("GamepadController", "GamepadController");
             Object.Instantiate(Resources.Load("prefabs/editor/pb_level_editor_pf")).name = "LevelEditor";
         });
         EngineHost.AddScene("pb_arcade_bowling_preview_scene", () => {

@@ -32,11 +32,11 @@ public static class ScreenView
         }
         foreach (var drawn in GUI.Drawn)
         {
-            output.AppendFormat("  GUI texture {0} [{1:0},{2:0} {3:0}x{4:0}] (origin top left)\n", drawn.Value == null ? "" : drawn.Value.name, drawn.Key.x, drawn.Key.y, drawn.Key.width, drawn.Key.height);
+            output.AppendFormat("  GUI texture {0} [{1:0},{2:0} {3:0}x{4:0}]\n", drawn.Value == null ? "" : drawn.Value.name, drawn.Key.x, Screen.height - drawn.Key.y - drawn.Key.height, drawn.Key.width, drawn.Key.height);
         }
         foreach (var field in GUI.Fields)
         {
-            output.AppendFormat("  GUI text field \"{0}\" [{1:0},{2:0} {3:0}x{4:0}] (origin top left)\n", field.Value, field.Key.x, field.Key.y, field.Key.width, field.Key.height);
+            output.AppendFormat("  GUI text field \"{0}\" [{1:0},{2:0} {3:0}x{4:0}]\n", field.Value, field.Key.x, Screen.height - field.Key.y - field.Key.height, field.Key.width, field.Key.height);
         }
         Console.Write(output.ToString());
     }

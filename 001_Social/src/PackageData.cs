@@ -348,7 +348,7 @@ public class PackageData
 
             // An empty URL is stored as null, so the checks elsewhere treat the pack as having no
             // bundle.
-            levelURL = levelURL.Equals(String.Empty) ? null : levelURL;
+            levelURL = string.IsNullOrEmpty(levelURL) ? null : levelURL;
 
             pack = new PackageData(id, name, levelURL, levelsVersion, stars, score, isDLC, imageURL);
             pack.MinCompatibleVerison = minVersion;

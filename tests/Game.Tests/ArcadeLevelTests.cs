@@ -14,7 +14,7 @@ public class ArcadeLevelTests
         }
     }
 
-    private static GameServer BootToLevelSelect()
+    internal static GameServer BootToLevelSelect()
     {
         GameRun.Fresh();
         SceneTable.Register();
@@ -30,7 +30,7 @@ public class ArcadeLevelTests
         return server;
     }
 
-    private static void TapLevel(string pName)
+    internal static void TapLevel(string pName)
     {
         foreach (LevelSelectButton button in Object.FindObjectsOfType(typeof(LevelSelectButton)))
         {
@@ -66,7 +66,7 @@ public class ArcadeLevelTests
     }
 
     // Skips the fly-over, plays without a boost, waits for the slingshot and pulls the bear back 180 pixels.
-    private static void Shoot(ArcadeCharacter pBear)
+    private static void Shoot(ArcadeCharacter pBear, int pAimX = 640)
     {
         if (MenuManager.ScreenBeingDisplayed == MenuManager.Screens.FLY_OVER_SCREEN)
         {
@@ -79,9 +79,9 @@ public class ArcadeLevelTests
         for (int i = 1; i <= 8; i++)
         {
             EngineHost.Run(0.05f);
-            EngineHost.MoveTouch(0, 640, 310 - 180 * i / 8);
+            EngineHost.MoveTouch(0, 640 + (pAimX - 640) * i / 8, 310 - 180 * i / 8);
         }
-        EngineHost.EndTouch(0, 640, 130);
+        EngineHost.EndTouch(0, pAimX, 130);
     }
 
     [Fact]
@@ -99,8 +99,7 @@ public class ArcadeLevelTests
         Assert.True(GameRun.RunUntil(() => MenuManager.ScreenBeingDisplayed == MenuManager.Screens.CHOOSE_BOOST_ARCADE_SCREEN, 15f));
         Shoot(level.character);
         bool scoreCard = GameRun.RunUntil(() => MenuManager.ScreenBeingDisplayed == MenuManager.Screens.ARCADE_SCORECARD_SCREEN, 15f);
-        EngineHost.Run(1f);
-        server.Stop();
+        EngineHost.Run(3f);
         Assert.True(scoreCard, string.Join("\n", GameRun.Log));
         int score = ArcadeScoreManager.Instance.TotalArcadeScore();
         Assert.InRange(score, 1, 4999);
@@ -111,6 +110,40 @@ public class ArcadeLevelTests
         Assert.Equal(score, status.MaxScoreAchieved);
         Assert.Contains("stars=\"1\"", PlayerPrefs.GetString("p2-1-levelstatus"));
         Assert.False(new CurrentPackageInformation(GameProgressManager.ReadPackageInfo("p2")).RegularLevelsInPackage()[1].IsLocked);
+        // Restart, enabled once the stars and the pin bar have played, replays the level from its first shot.
+        string saved = PlayerPrefs.GetString("p2-1-levelstatus");
+        TapButton("restartButton");
+        Assert.True(GameRun.RunUntil(() => MenuManager.ScreenBeingDisplayed == MenuManager.Screens.CHOOSE_BOOST_ARCADE_SCREEN, 20f));
+        Shoot(level.character);
+        Assert.True(GameRun.RunUntil(() => MenuManager.ScreenBeingDisplayed == MenuManager.Screens.ARCADE_RETURN_SCREEN, 15f));
+        server.Stop();
+        Assert.Equal(5, level.CurrentPlayer.CurrentPlayerStats.DroppedPins);
+        Assert.Equal(saved, PlayerPrefs.GetString("p2-1-levelstatus"));
+    }
+
+    [Fact]
+    public void AfterAFailureTooFewPinsOfferTheExtraShotThatCoinsBuy()
+    {
+        GameServer server = BootToLevelSelect();
+        PlayerPrefs.SetString(PlayerPrefsKeys.ONE_OF_EACH_TUBE_AWARDED, "true");
+        TapLevel("Arctic 1");
+        GameRun.RunUntil(() => MenuManager.ScreenBeingDisplayed == MenuManager.Screens.FLY_OVER_SCREEN, 20f);
+        ArcadeBowlingLevelController level = ArcadeBowlingLevelController.GetInstance();
+        // The service's configuration asks for one failed game before the offer.
+        ExtraShotGameStateChecker.Instance.Failures = 1;
+        InventoryManager.Singleton.SetCoins(1000);
+        Shoot(level.character, 900);
+        GameRun.RunUntil(() => MenuManager.ScreenBeingDisplayed == MenuManager.Screens.CHOOSE_BOOST_ARCADE_SCREEN, 30f);
+        Shoot(level.character, 900);
+        bool offered = GameRun.RunUntil(() => MenuManager.ScreenBeingDisplayed == MenuManager.Screens.BUY_SHOTS_SCREEN, 15f);
+        Assert.True(offered && level.ShouldShowExtraShot);
+        EngineHost.Run(0.5f);
+        int price = int.Parse(GameObject.Find("extraShotText").GetComponent<BELVONIAText>().Text);
+        TapButton("buyButton");
+        bool oneMore = GameRun.RunUntil(() => MenuManager.ScreenBeingDisplayed == MenuManager.Screens.ARCADE_RETURN_SCREEN, 5f);
+        server.Stop();
+        Assert.True(oneMore);
+        Assert.Equal(1000f - price, InventoryManager.Singleton.GetPlayerCoins());
     }
 
     [Fact]

@@ -205,6 +205,7 @@ namespace UnityEngine
             GUI.Drawn.Clear();
             GUI.Fields.Clear();
             CallOnRunning("OnGUI");
+            GUI._typed = null;
             RunDestroyQueue();
             if (_pendingLevel != null)
             {
@@ -257,6 +258,12 @@ namespace UnityEngine
                     CallMessage(behaviour, "OnApplicationQuit", null, false);
                 }
             }
+        }
+
+        // Text typed on the keyboard: it replaces the text of the GUI text field last pressed.
+        public static void Type(string pText)
+        {
+            GUI._typed = pText;
         }
 
         // What the phone's platform sends a game (UnitySendMessage): a method of an object by name.

@@ -57,20 +57,42 @@ namespace UnityEngine
         // The texts the text fields showed in the last frame, for the host's view of the screen.
         public static readonly List<KeyValuePair<Rect, string>> Fields = new List<KeyValuePair<Rect, string>>();
 
+        // The text field under the last press has the keyboard focus: what the host types
+        // (EngineHost.Type) replaces its text in the next OnGUI pass.
+        internal static string _typed;
+        private static Vector2 _focus = new Vector2(-1f, -1f);
+
+        private static string Edit(Rect pPosition, string pText, int pMaxLength)
+        {
+            if (Input.GetMouseButtonDown(0))
+            {
+                _focus = new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y);
+            }
+            if (_typed != null && pPosition.Contains(_focus))
+            {
+                pText = pMaxLength > 0 && _typed.Length > pMaxLength ? _typed.Substring(0, pMaxLength) : _typed;
+                _typed = null;
+            }
+            return pText;
+        }
+
         public static string TextField(Rect pPosition, string pText, int pMaxLength, GUIStyle pStyle)
         {
+            pText = Edit(pPosition, pText, pMaxLength);
             Fields.Add(new KeyValuePair<Rect, string>(pPosition, pText));
             return pText;
         }
 
         public static string TextArea(Rect pPosition, string pText, int pMaxLength, GUIStyle pStyle)
         {
+            pText = Edit(pPosition, pText, pMaxLength);
             Fields.Add(new KeyValuePair<Rect, string>(pPosition, pText));
             return pText;
         }
 
         public static string PasswordField(Rect pPosition, string pPassword, char pMaskChar, int pMaxLength, GUIStyle pStyle)
         {
+            pPassword = Edit(pPosition, pPassword, pMaxLength);
             Fields.Add(new KeyValuePair<Rect, string>(pPosition, new string(pMaskChar, pPassword.Length)));
             return pPassword;
         }
