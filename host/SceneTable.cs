@@ -68,6 +68,12 @@ public static class SceneTable
         EngineHost.AddScene("pb_arcade_bowling_preview_scene", () => {
             EngineHost.CreateObject("Main Camera", MainCamera);
             Object.Instantiate(Resources.Load("prefabs/arcade/pb_arcade_level_pf")).name = "ArcadeLevel";
+            EngineHost.CreateObject("top_view_look_point", ".tag = TopViewLookPoint", ".position = 0,30,10", "TopViewCameraTarget");
+            EngineHost.CreateObject("TouchScreen Gestures",
+                "> Global Components/Default Pinch",
+                "PinchGestureRecognizer",
+                "> Global Components/Default Tap",
+                "TapGestureRecognizer");
         });
         foreach (string scene in new string[] { "pb_arcade_loading_scene", "profile_scene", "pb_10_pin_bowling_scene", "InGame" })
         {
