@@ -7,8 +7,7 @@ using UnityEngine;
 public class LookPointElement : MonoBehaviour
 {
 	#region Private fields
-	private Renderer[] _renderers;
-	private Color[] _originalColors;
+	private RendererTint _tint = new RendererTint();
 	#endregion
 	
 	/// <summary>
@@ -17,21 +16,6 @@ public class LookPointElement : MonoBehaviour
 	/// </summary>
 	public void ManageColors(string pColor)
 	{
-		if(_renderers == null)
-		{
-			_renderers = GetComponentsInChildren<Renderer>();
-			_originalColors = new Color[_renderers.Length];
-			for(int i = 0; i < _renderers.Length; i++)
-			{
-				_originalColors[i] = _renderers[i].material.color;
-			}
-		}
-		for(int i = 0; i < _renderers.Length; i++)
-		{
-			if(_renderers[i] != null)
-			{
-				_renderers[i].material.color = pColor == "Green" ? Color.green : (pColor == "Red" ? Color.red : _originalColors[i]);
-			}
-		}
+		_tint.Apply(this, pColor == "Green" ? Color.green : (pColor == "Red" ? (Color?)Color.red : null));
 	}
 }

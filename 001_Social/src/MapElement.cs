@@ -13,8 +13,7 @@ public class MapElement : MonoBehaviour
 	
 	#region Private fields
 	private bool _isInvalid;
-	private Renderer[] _renderers;
-	private Color[] _originalColors;
+	private RendererTint _tint = new RendererTint();
 	#endregion
 	
 	/// <summary>
@@ -40,22 +39,7 @@ public class MapElement : MonoBehaviour
 	/// </summary>
 	private void UpdateColors()
 	{
-		if(_renderers == null)
-		{
-			_renderers = GetComponentsInChildren<Renderer>();
-			_originalColors = new Color[_renderers.Length];
-			for(int i = 0; i < _renderers.Length; i++)
-			{
-				_originalColors[i] = _renderers[i].material.color;
-			}
-		}
-		for(int i = 0; i < _renderers.Length; i++)
-		{
-			if(_renderers[i] != null)
-			{
-				_renderers[i].material.color = _isInvalid ? Color.red : (isSelected ? Color.yellow : _originalColors[i]);
-			}
-		}
+		_tint.Apply(this, _isInvalid ? Color.red : (isSelected ? (Color?)Color.yellow : null));
 	}
 	
 	#region Collisions

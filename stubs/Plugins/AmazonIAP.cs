@@ -35,36 +35,16 @@ public class AmazonIAP
 }
 
 // Raises the store's events on a later frame, from the manager the game adds (or a hidden one made when first needed).
-public class AmazonIAPManager : MonoBehaviour
+public class AmazonIAPManager : LaterFrameQueue
 {
     public static event Action itemDataRequestFailedEvent;
     public static event Action<List<string>, List<AmazonItem>> itemDataRequestFinishedEvent;
     public static event Action<AmazonReceipt> purchaseSuccessfulEvent;
     public static event Action<string> purchaseFailedEvent;
 
-    private readonly List<Action> _pending = new List<Action>();
-
     internal static void Post(Action pAction)
     {
-        UnityEngine.Object[] found = FindObjectsOfType(typeof(AmazonIAPManager));
-        AmazonIAPManager manager = found.Length > 0 ? (AmazonIAPManager)found[0] : null;
-        if (manager == null)
-        {
-            GameObject host = new GameObject("AmazonIAPManager");
-            DontDestroyOnLoad(host);
-            manager = host.AddComponent<AmazonIAPManager>();
-        }
-        manager._pending.Add(pAction);
-    }
-
-    private void Update()
-    {
-        Action[] due = _pending.ToArray();
-        _pending.Clear();
-        foreach (Action action in due)
-        {
-            action();
-        }
+        Post<AmazonIAPManager>(pAction);
     }
 
     internal static void RaiseItemDataRequestFinished(List<string> pUnavailableSkus, List<AmazonItem> pItems)

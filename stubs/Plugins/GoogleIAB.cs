@@ -70,7 +70,7 @@ public class GoogleIAB
 }
 
 // Raises the billing events on a later frame, from a hidden object made when first needed.
-public class GoogleIABManager : MonoBehaviour
+public class GoogleIABManager : LaterFrameQueue
 {
     public static event Action billingSupportedEvent;
     public static event Action<string> billingNotSupportedEvent;
@@ -81,29 +81,9 @@ public class GoogleIABManager : MonoBehaviour
     public static event Action<GooglePurchase> consumePurchaseSucceededEvent;
     public static event Action<string> consumePurchaseFailedEvent;
 
-    private readonly List<Action> _pending = new List<Action>();
-
     internal static void Post(Action pAction)
     {
-        UnityEngine.Object[] found = FindObjectsOfType(typeof(GoogleIABManager));
-        GoogleIABManager manager = found.Length > 0 ? (GoogleIABManager)found[0] : null;
-        if (manager == null)
-        {
-            GameObject host = new GameObject("GoogleIABManager");
-            DontDestroyOnLoad(host);
-            manager = host.AddComponent<GoogleIABManager>();
-        }
-        manager._pending.Add(pAction);
-    }
-
-    private void Update()
-    {
-        Action[] due = _pending.ToArray();
-        _pending.Clear();
-        foreach (Action action in due)
-        {
-            action();
-        }
+        Post<GoogleIABManager>(pAction);
     }
 
     internal static void RaiseBillingSupported()

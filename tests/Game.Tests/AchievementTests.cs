@@ -15,9 +15,7 @@ public class AchievementTests
     {
         pFolder = GameRun.Fresh();
         FirstStart();
-        SceneTable.Register();
-        GameServer server = SceneTable.StartServer();
-        EngineHost.LoadFirstScene(SceneTable.FIRST_SCENE);
+        GameServer server = GameRun.Start(SceneTable.FIRST_SCENE);
         Assert.True(GameRun.RunUntil(() => MenuManager.ScreenBeingDisplayed == MenuManager.Screens.MAIN_MENU && Object.FindObjectsOfType(typeof(MainMenuArcade)).Length > 0, 60f));
         EngineHost.Run(1f);
         if (GUI.Drawn.Count > 0)
@@ -41,9 +39,7 @@ public class AchievementTests
 
     private static void Tap(string pName)
     {
-        Vector2 point = ScreenView.CenterOf(pName);
-        EngineHost.Tap(point.x, point.y);
-        EngineHost.Run(0.5f);
+        GameRun.Tap(pName, 0.5f);
     }
 
     // Finishes five levels of a package of five with three stars, as a level's end does, then runs

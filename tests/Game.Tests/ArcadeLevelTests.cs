@@ -17,9 +17,7 @@ public class ArcadeLevelTests
     internal static GameServer BootToLevelSelect()
     {
         GameRun.Fresh();
-        SceneTable.Register();
-        GameServer server = SceneTable.StartServer();
-        EngineHost.LoadFirstScene(SceneTable.FIRST_SCENE);
+        GameServer server = GameRun.Start(SceneTable.FIRST_SCENE);
         GameRun.RunUntil(() => MenuManager.ScreenBeingDisplayed == MenuManager.Screens.MAIN_MENU, 60f);
         MenuManager.comeFromEditor = false;
         UiState.Release();

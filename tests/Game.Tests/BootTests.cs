@@ -9,9 +9,7 @@ public class BootTests
     public void TheGameBootsToTheMainMenu()
     {
         GameRun.Fresh();
-        SceneTable.Register();
-        GameServer server = SceneTable.StartServer();
-        EngineHost.LoadFirstScene(SceneTable.FIRST_SCENE);
+        GameServer server = GameRun.Start(SceneTable.FIRST_SCENE);
 
         bool reached = GameRun.RunUntil(() => MenuManager.ScreenBeingDisplayed == MenuManager.Screens.MAIN_MENU, 60f);
         server.Stop();

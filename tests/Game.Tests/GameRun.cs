@@ -25,6 +25,24 @@ public static class GameRun
         return folder;
     }
 
+    // Starts the game as the start command does: the host's scene table, the server stand-in and
+    // the scene named.
+    public static GameServer Start(string pScene)
+    {
+        SceneTable.Register();
+        GameServer server = SceneTable.StartServer();
+        EngineHost.LoadFirstScene(pScene);
+        return server;
+    }
+
+    // A tap on the centre of a named object, then the seconds of frames that follow it.
+    public static void Tap(string pName, float pSeconds)
+    {
+        Vector2 point = ScreenView.CenterOf(pName);
+        EngineHost.Tap(point.x, point.y);
+        EngineHost.Run(pSeconds);
+    }
+
     // Runs frames until the condition holds, giving downloads a little real time each frame.
     public static bool RunUntil(Func<bool> pCondition, float pSeconds)
     {

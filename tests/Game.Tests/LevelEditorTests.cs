@@ -14,9 +14,7 @@ public class LevelEditorTests
         pMaps = Path.Combine(folder, "EditorMaps");
         Directory.CreateDirectory(pMaps);
         File.WriteAllText(Path.Combine(pMaps, "edited.map"), MAP);
-        SceneTable.Register();
-        pServer = SceneTable.StartServer();
-        EngineHost.LoadFirstScene("pb_level_editor_window_scene");
+        pServer = GameRun.Start("pb_level_editor_window_scene");
         GameRun.RunUntil(() => LevelEditor._camera3d != null && MenuManager.ScreenBeingDisplayed == MenuManager.Screens.LEVEL_EDITOR_SCREEN, 20f);
         LevelEditor editor = GameObject.Find("LevelEditor").GetComponent<LevelEditor>();
         Tap("LevelEditor/file/open_button");
@@ -26,9 +24,7 @@ public class LevelEditorTests
 
     private static void Tap(string pName)
     {
-        Vector2 point = ScreenView.CenterOf(pName);
-        EngineHost.Tap(point.x, point.y);
-        EngineHost.Run(0.2f);
+        GameRun.Tap(pName, 0.2f);
     }
 
     private static void Key(string pName)
@@ -91,9 +87,7 @@ public class LevelEditorTests
     public void ALevelSentByEmailPlaysThroughTheArcadeLoadingScreen()
     {
         GameRun.Fresh();
-        SceneTable.Register();
-        GameServer server = SceneTable.StartServer();
-        EngineHost.LoadFirstScene(SceneTable.FIRST_SCENE);
+        GameServer server = GameRun.Start(SceneTable.FIRST_SCENE);
         GameRun.RunUntil(() => MenuManager.ScreenBeingDisplayed == MenuManager.Screens.MAIN_MENU, 60f);
 
         Assert.True(EngineHost.SendNativeMessage("pb_email_level_manager_pf", "LoadLevelFromEmail", MAP));

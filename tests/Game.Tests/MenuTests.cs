@@ -19,9 +19,7 @@ public class MenuTests
 
     private static void Tap(string pName)
     {
-        Vector2 point = ScreenView.CenterOf(pName);
-        EngineHost.Tap(point.x, point.y);
-        EngineHost.Run(0.5f);
+        GameRun.Tap(pName, 0.5f);
     }
 
     // The start message (a gift) is closed untaken once it shows.

@@ -9,9 +9,7 @@ public class MessagesTests
     {
         GameRun.Fresh();
         MenuManager.saveScreen = MenuManager.Screens.MESSAGE_SYSTEM_LOADING;
-        SceneTable.Register();
-        GameServer server = SceneTable.StartServer();
-        EngineHost.LoadFirstScene(SceneTable.FIRST_SCENE);
+        GameServer server = GameRun.Start(SceneTable.FIRST_SCENE);
         Run(() => InventoryManager.Singleton != null, 60f);
         bool ready = false;
         InventoryManager.Singleton.InventoryReady.Add(() => ready = true);

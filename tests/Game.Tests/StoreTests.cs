@@ -8,9 +8,7 @@ public class StoreTests
     private static GameServer Boot()
     {
         GameRun.Fresh();
-        SceneTable.Register();
-        GameServer server = SceneTable.StartServer();
-        EngineHost.LoadFirstScene(SceneTable.FIRST_SCENE);
+        GameServer server = GameRun.Start(SceneTable.FIRST_SCENE);
         GameRun.RunUntil(() => UnityEngine.Object.FindObjectsOfType(typeof(MainMenuArcade)).Length > 0, 60f);
         EngineHost.Run(1f);
         foreach (ValdeFen.GameBoost.InGameMessageHelper message in UnityEngine.Object.FindObjectsOfType(typeof(ValdeFen.GameBoost.InGameMessageHelper))) message.CloseMessage();
@@ -30,9 +28,7 @@ public class StoreTests
 
     private static void Tap(string pName)
     {
-        Vector2 point = ScreenView.CenterOf(pName);
-        EngineHost.Tap(point.x, point.y);
-        EngineHost.Run(0.3f);
+        GameRun.Tap(pName, 0.3f);
     }
 
     [Fact]
