@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -8,13 +7,10 @@ using Xunit;
 // the banner and listed on the game-center screen.
 public class AchievementTests
 {
-    // Boots to the main menu (MenuManager's statics set back to a first start's, as in MenuTests, and
-    // again at the end) and
-    // closes the in-game message if one shows, as a player does.
+    // Boots to the main menu and closes the in-game message if one shows, as a player does.
     private static GameServer BootToMainMenu(out string pFolder)
     {
         pFolder = GameRun.Fresh();
-        FirstStart();
         GameServer server = GameRun.Start(SceneTable.FIRST_SCENE);
         Assert.True(GameRun.RunUntil(() => MenuManager.ScreenBeingDisplayed == MenuManager.Screens.MAIN_MENU && Object.FindObjectsOfType(typeof(MainMenuArcade)).Length > 0, 60f));
         EngineHost.Run(1f);
@@ -27,14 +23,6 @@ public class AchievementTests
         AchievementManager.Instance.LoadAllAchievements();
         AchievementManager.Instance.LoadPlayerData();
         return server;
-    }
-
-    private static void FirstStart()
-    {
-        MenuManager.saveScreen = MenuManager.Screens.MESSAGE_SYSTEM_LOADING;
-        typeof(MenuManager).GetField("_screenBeingDisplayed", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, MenuManager.Screens.NO_SCREEN);
-        typeof(MenuManager).GetField("_screenWaitingForMessagesDownload", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, MenuManager.Screens.MAIN_MENU);
-        typeof(MenuManager).GetField("_screenIsWaitingForMessagesDownload", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
     }
 
     private static void Tap(string pName)
@@ -90,6 +78,5 @@ public class AchievementTests
         Assert.Equal("100%", listed["Constellations"]);
         Assert.Equal("0% locked", listed["Clear The Decks"]);
         server.Stop();
-        FirstStart();
     }
 }

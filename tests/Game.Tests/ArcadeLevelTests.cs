@@ -4,23 +4,12 @@ using Xunit;
 // Arcade levels: level select with its locks, a level loaded from its file, and the star rules.
 public class ArcadeLevelTests
 {
-    // The UI's static press state outlives EngineHost.Reset (a popup left open by another test holds it).
-    private class UiState : FPLUIComponent
-    {
-        public static void Release()
-        {
-            _isAComponentActive = false;
-            AreAllComponentsDisabled = false;
-        }
-    }
-
     internal static GameServer BootToLevelSelect()
     {
         GameRun.Fresh();
         GameServer server = GameRun.Start(SceneTable.FIRST_SCENE);
         GameRun.RunUntil(() => MenuManager.ScreenBeingDisplayed == MenuManager.Screens.MAIN_MENU, 60f);
         MenuManager.comeFromEditor = false;
-        UiState.Release();
         PolarBowlerArcadeLoadingScreen.currentTypeOfLoading = PolarBowlerArcadeLoadingScreen.LoadType.LEVEL_SELECT_LOAD;
         GameObject.FindGameObjectWithTag("MenuController").GetComponent<MenuManager>().Goto(MenuManager.Screens.ARCADE_LOADING_SCREEN);
         GameRun.RunUntil(() => MenuManager.ScreenBeingDisplayed == MenuManager.Screens.LEVEL_SELECT, 10f);

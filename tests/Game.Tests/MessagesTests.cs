@@ -8,7 +8,6 @@ public class MessagesTests
     private static GameServer Boot()
     {
         GameRun.Fresh();
-        MenuManager.saveScreen = MenuManager.Screens.MESSAGE_SYSTEM_LOADING;
         GameServer server = GameRun.Start(SceneTable.FIRST_SCENE);
         Run(() => InventoryManager.Singleton != null, 60f);
         bool ready = false;
@@ -16,13 +15,6 @@ public class MessagesTests
         Run(() => ready, 60f);
         Run(() => false, 1.5f);
         return server;
-    }
-
-    // The menu's saved screen is static: later boots in this process start from the main menu, as after the start.
-    private static void Stop(GameServer pServer)
-    {
-        pServer.Stop();
-        MenuManager.saveScreen = MenuManager.Screens.MAIN_MENU;
     }
 
     // Frames with a little more real time than GameRun gives, for the server's and the images' downloads.
@@ -35,7 +27,7 @@ public class MessagesTests
     public void TheServiceConfigsTurnTheExtraShotOfferOnAndSetItsPrice()
     {
         GameServer server = Boot();
-        Stop(server);
+        server.Stop();
         Assert.True(ExtraShotConfigurationReader.IsExtraShotActive());
         Assert.Equal(1, ExtraShotConfigurationReader.GetFailuresRequiredForExtraShot());
         Assert.Equal(500, PlayerPrefs.GetInt("" + DebugPanel.PREF_KEY.EXTRA_SHOT_PRICE));
@@ -55,7 +47,7 @@ public class MessagesTests
         EngineHost.Tap(image.x + image.width * 0.25f, image.y + image.height * 0.2f);
         Run(() => MenuManager.ScreenBeingDisplayed == MenuManager.Screens.POLAR_CAVE_SCREEN_TUBES, 5f);
         Screens reached = MenuManager.ScreenBeingDisplayed;
-        Stop(server);
+        server.Stop();
         Assert.Equal(MenuManager.Screens.POLAR_CAVE_SCREEN_TUBES, reached);
     }
 
@@ -69,7 +61,7 @@ public class MessagesTests
         EngineHost.PressMouseButton(0, 640f, 360f);
         EngineHost.ReleaseMouseButton(0, 640f, 360f);
         Run(() => GameObject.Find("InGameMessageHelper/pb_generic_popup_animation(Clone)") != null, 5f);
-        Stop(server);
+        server.Stop();
         Assert.Equal(coins + 100, (int)InventoryManager.Singleton.GetPlayerCoins());
     }
 }

@@ -15,7 +15,7 @@ public class PackagesTests : DLCPackageDataHandler
         _listed = data;
     }
 
-    // The managers are process-wide; a fresh engine and fresh PlayerPrefs need them new.
+    // The saved bundle versions are read again from PlayerPrefs, as at the next launch.
     private static void Forget(System.Type pType, string pField)
     {
         pType.GetField(pField, System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
@@ -25,9 +25,6 @@ public class PackagesTests : DLCPackageDataHandler
     public void APackageDownloadedFromTheServerReachesItsListenerAndIsSavedAsDownloaded()
     {
         GameRun.Fresh();
-        Forget(typeof(DownloadablePackagesManager), "_instance");
-        Forget(typeof(AssetBundleDownloader), "_savedBundles");
-        Forget(typeof(AssetBundleDownloader), "_loadedBundles");
         GameServer server = SceneTable.StartServer();
         DownloadablePackagesManager.Instance.RequestDLCPackagesData(this);
         new GameStateModifierMessageFactory().MessageFromData("sc-bundle-configuration", FPLMiniJsonExtensions.hashtableFromJson(PACKAGES));

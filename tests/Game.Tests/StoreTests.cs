@@ -13,9 +13,6 @@ public class StoreTests
         EngineHost.Run(1f);
         foreach (ValdeFen.GameBoost.InGameMessageHelper message in UnityEngine.Object.FindObjectsOfType(typeof(ValdeFen.GameBoost.InGameMessageHelper))) message.CloseMessage();
         EngineHost.Run(0.5f);
-        // Game statics kept from an earlier test in this process: the UI lock and the inventory's load event.
-        FPLUIComponent.AreAllComponentsDisabled = false;
-        if (InventoryManager.Singleton.BoostsInfo == null) GameEventObservable.Instance.NotifyObserversOfGameEvent(GameEventObservable.GAME_EVENTS.MESSAGES_LOADED);
         return server;
     }
 
