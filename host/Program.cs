@@ -10,6 +10,8 @@ using UnityEngine;
 //   tap X Y | tap NAME        a tap at a screen point, or on the centre of an object's sprite
 //   drag X1 Y1 X2 Y2          a finger drawn from one point to another
 //   key NAME                  a key pressed and released (Unity's key names: space, escape, a …)
+//   hold NAME | release NAME  a key pressed and held down, or let go (left ctrl, left shift …)
+//   press X Y | press NAME    a finger put down and held until the line lift
 //   type TEXT                 text typed into the text field last tapped (it replaces its text)
 //   wait N                    N seconds of frames
 //   send OBJECT METHOD [TEXT] what the phone's platform sends the game (UnitySendMessage)
@@ -80,6 +82,8 @@ public static class Program
         }
     }
 
+    private static Vector2 _pressed;
+
     private static float Number(string pText)
     {
         return float.Parse(pText, CultureInfo.InvariantCulture);
@@ -102,12 +106,29 @@ public static class Program
                     EngineHost.Tap(point.x, point.y);
                     Frames(0.2f);
                     break;
+                case "press":
+                    _pressed = words.Length == 3 ? new Vector2(Number(words[1]), Number(words[2])) : ScreenView.CenterOf(pCommand.Substring(6).Trim());
+                    EngineHost.BeginTouch(0, _pressed.x, _pressed.y);
+                    Frames(0.1f);
+                    break;
+                case "lift":
+                    EngineHost.EndTouch(0, _pressed.x, _pressed.y);
+                    Frames(0.1f);
+                    break;
                 case "drag":
                     Drag(Number(words[1]), Number(words[2]), Number(words[3]), Number(words[4]));
                     break;
                 case "key":
                     EngineHost.PressKey(words[1]);
                     EngineHost.ReleaseKey(words[1]);
+                    Frames(0.1f);
+                    break;
+                case "hold":
+                    EngineHost.PressKey(pCommand.Substring(4).Trim());
+                    Frames(0.1f);
+                    break;
+                case "release":
+                    EngineHost.ReleaseKey(pCommand.Substring(7).Trim());
                     Frames(0.1f);
                     break;
                 case "type":

@@ -44,7 +44,7 @@ public class ArcadeLevelTests
         Assert.Equal(2, GameObject.FindGameObjectWithTag("LevelController").GetComponent<LevelPropertiesController>().NumberOfShots);
     }
 
-    private static void TapButton(string pName)
+    internal static void TapButton(string pName)
     {
         EngineHost.Run(1f);
         Transform button = GameObject.Find(pName).transform;
@@ -53,7 +53,7 @@ public class ArcadeLevelTests
     }
 
     // Skips the fly-over, plays without a boost, waits for the slingshot and pulls the bear back 180 pixels.
-    private static void Shoot(ArcadeCharacter pBear, int pAimX = 640)
+    internal static void Shoot(ArcadeCharacter pBear, int pAimX = 640)
     {
         if (MenuManager.ScreenBeingDisplayed == MenuManager.Screens.FLY_OVER_SCREEN)
         {
@@ -72,7 +72,7 @@ public class ArcadeLevelTests
     }
 
     [Fact]
-    public void AStraightShotKnocksFivePinsAndTheScoreCardSavesOneStar()
+    public void AStraightShotKnocksAllSixPinsAndTheScoreCardSavesThreeStars()
     {
         GameServer server = BootToLevelSelect();
         PlayerPrefs.SetString(PlayerPrefsKeys.ONE_OF_EACH_TUBE_AWARDED, "true");
@@ -80,32 +80,27 @@ public class ArcadeLevelTests
         GameRun.RunUntil(() => MenuManager.ScreenBeingDisplayed == MenuManager.Screens.FLY_OVER_SCREEN, 20f);
         ArcadeBowlingLevelController level = ArcadeBowlingLevelController.GetInstance();
         Shoot(level.character);
-        Assert.True(GameRun.RunUntil(() => MenuManager.ScreenBeingDisplayed == MenuManager.Screens.ARCADE_RETURN_SCREEN, 15f));
-        Assert.Equal(5, level.CurrentPlayer.CurrentPlayerStats.DroppedPins);
-        // The return cut-scene brings the boost choice of the second and last shot.
-        Assert.True(GameRun.RunUntil(() => MenuManager.ScreenBeingDisplayed == MenuManager.Screens.CHOOSE_BOOST_ARCADE_SCREEN, 15f));
-        Shoot(level.character);
+        // All pins down ends the level on the first of its two shots.
         bool scoreCard = GameRun.RunUntil(() => MenuManager.ScreenBeingDisplayed == MenuManager.Screens.ARCADE_SCORECARD_SCREEN, 15f);
         EngineHost.Run(3f);
         Assert.True(scoreCard, string.Join("\n", GameRun.Log));
+        Assert.Equal(6, level.CurrentPlayer.CurrentPlayerStats.DroppedPins);
         int score = ArcadeScoreManager.Instance.TotalArcadeScore();
-        Assert.InRange(score, 1, 4999);
+        Assert.InRange(score, 9000, int.MaxValue);
         Assert.Equal("Total score: " + score, GameObject.Find("totalScoreText").GetComponent<BELVONIAText>().Text);
-        Assert.Equal("5/6", GameObject.Find("droppedPinsText").GetComponent<BELVONIAText>().Text);
+        Assert.Equal("6/6", GameObject.Find("droppedPinsText").GetComponent<BELVONIAText>().Text);
         PlayerLevelStatus status = LevelSelectProcessUtils.GetSelectedLevel().LevelStatus;
-        Assert.Equal(1, status.Stars);
+        Assert.Equal(3, status.Stars);
         Assert.Equal(score, status.MaxScoreAchieved);
-        Assert.Contains("stars=\"1\"", PlayerPrefs.GetString("p2-1-levelstatus"));
+        Assert.Contains("stars=\"3\"", PlayerPrefs.GetString("p2-1-levelstatus"));
+        // A finished game counts toward the rate prompt.
+        Assert.Equal(1, PlayerPrefs.GetInt("CompletedGames"));
         Assert.False(new CurrentPackageInformation(GameProgressManager.ReadPackageInfo("p2")).RegularLevelsInPackage()[1].IsLocked);
         // Restart, enabled once the stars and the pin bar have played, replays the level from its first shot.
-        string saved = PlayerPrefs.GetString("p2-1-levelstatus");
         TapButton("restartButton");
         Assert.True(GameRun.RunUntil(() => MenuManager.ScreenBeingDisplayed == MenuManager.Screens.CHOOSE_BOOST_ARCADE_SCREEN, 20f));
-        Shoot(level.character);
-        Assert.True(GameRun.RunUntil(() => MenuManager.ScreenBeingDisplayed == MenuManager.Screens.ARCADE_RETURN_SCREEN, 15f));
         server.Stop();
-        Assert.Equal(5, level.CurrentPlayer.CurrentPlayerStats.DroppedPins);
-        Assert.Equal(saved, PlayerPrefs.GetString("p2-1-levelstatus"));
+        Assert.Equal(6, System.Array.FindAll(GameObject.FindGameObjectsWithTag("Pin"), pin => !pin.GetComponent<ArcadePin>().IsDown).Length);
     }
 
     [Fact]

@@ -35,6 +35,19 @@ public static class GameRun
         return server;
     }
 
+    // A first launch to the main menu, with the in-game message's gift taken and its result closed.
+    public static GameServer BootToMainMenu()
+    {
+        Fresh();
+        GameServer server = Start(SceneTable.FIRST_SCENE);
+        Assert.True(RunUntil(() => UnityEngine.Object.FindObjectsOfType(typeof(MainMenuArcade)).Length > 0, 60f));
+        Assert.True(RunUntil(() => GUI.Drawn.Count > 0, 10f));
+        EngineHost.Tap(640, 360);
+        EngineHost.Run(0.5f);
+        Tap("closeButton", 0.5f);
+        return server;
+    }
+
     // A tap on the centre of a named object, then the seconds of frames that follow it.
     public static void Tap(string pName, float pSeconds)
     {

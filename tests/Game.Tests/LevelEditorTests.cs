@@ -45,18 +45,49 @@ public class LevelEditorTests
         Tap("pb_editor_rock_pf");
         EngineHost.Tap(500f, 400f);
         EngineHost.Run(0.2f);
+        // The new rock and the map's rock, shift-selected, grouped with ctrl+g.
+        Key("q");
+        EngineHost.PressKey("left shift");
+        EngineHost.Tap(508f, 396f);
+        EngineHost.Run(0.2f);
+        EngineHost.Tap(712f, 480f);
+        EngineHost.Run(0.2f);
+        EngineHost.ReleaseKey("left shift");
+        EngineHost.PressKey("left ctrl");
+        EngineHost.Run(0.1f);
+        Key("g");
+        EngineHost.ReleaseKey("left ctrl");
+        Key("return");
+        // A stroke of the paint tool, and a parameter typed into the parameters popup.
+        Key("b");
+        EngineHost.BeginTouch(0, 640f, 360f);
+        EngineHost.Run(0.2f);
+        EngineHost.EndTouch(0, 640f, 360f);
+        EngineHost.Run(0.1f);
+        Tap("LevelEditor/params_button");
+        Tap("LevelEditor/popups/parameters/options/p_text_item/text_field");
+        EngineHost.Type("6");
+        EngineHost.Run(0.1f);
+        Tap("LevelEditor/popups/parameters/close_button");
+        Color[] painted = editor.paintController.GetTerrainColors();
         Tap("LevelEditor/file/save_button");
         Key("return");
         string saved = File.ReadAllText(Path.Combine(maps, "edited.map"));
 
+        editor.paintController.ResetTerrain();
         Tap("LevelEditor/file/open_button");
         Key("return");
-        Assert.Equal(4, editor.mapGameObjects.Count);
+        Assert.Equal(3, editor.mapGameObjects.Count);
+        Assert.Equal(painted, editor.paintController.GetTerrainColors());
         Tap("LevelEditor/file/save_button");
         Key("return");
         server.Stop();
-        Assert.Contains("<m_e e_i=\"r\" r=\"0,0,0\" p=\"-5.5,0.5,1.5\" />", saved);
-        Assert.Equal(saved, File.ReadAllText(Path.Combine(maps, "edited.map")));
+        Assert.Contains("<g n=\"group1\" gi=\"1\"><m_e e_i=\"r\" r=\"0,0,0\" p=\"-5.5,0.5,1.5\" /><m_e e_i=\"r\" r=\"0,45,0\" p=\"3,0,5\" /></g>", saved);
+        Assert.Contains("<p n=\"Shots\" v=\"6\" />", saved);
+        Assert.Contains("n_d_c=\"4\" s=\"91\"", saved);
+        // Read back, only a pin group keeps its id (CommandController.ExtractGroupInfo).
+        Assert.Equal(saved.Replace(" gi=\"1\"", ""), File.ReadAllText(Path.Combine(maps, "edited.map")));
+        Assert.True(File.Exists(Path.Combine(Application.dataPath, "EditorGroups/group1.grp")));
         Assert.True(File.Exists(Path.Combine(Application.dataPath, "EditorGroups/rock_pair.grp")));
     }
 

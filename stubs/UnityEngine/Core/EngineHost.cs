@@ -196,6 +196,8 @@ namespace UnityEngine
                 Time._deltaTime = Time.fixedDeltaTime;
                 CallOnRunning("FixedUpdate");
                 PhysicsStep();
+                // As the engine does after each fixed step: what FixedUpdate created starts before the Updates.
+                RunStarts();
                 Time._deltaTime = deltaTime;
             }
             CallOnRunning("Update");
