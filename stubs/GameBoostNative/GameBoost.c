@@ -2,7 +2,8 @@
  * Plain: no network; the service's answers are the files of the GameBoostService folder beside this
  * library (copied from service/): configs.txt (secure configs, "name|json" a line), app_version.txt
  * (best version, update URL, message, a line each), messages.txt (in-game message images,
- * "event|width|height|backdropARGB|file|action|data" a line; lines of one event make one message) and
+ * "event|width|height|backdropARGB|file|action|data" a line; lines of one event make one message, shown
+ * once to a player: the events shown are kept in GameBoostShownMessages.txt in the session's folder) and
  * notifications.txt (pending push notifications, "type|id|title|message|callbackData|json"). The installed
  * version is the plug-in's (SetPlatformData) or else the installed package's, GameBoostPackage.txt beside
  * this library (written by the build from the game's FileVersion).
@@ -38,6 +39,7 @@ static Image images[MAX_IMAGES];
 static char *actions[MAX_IMAGES], *datas[MAX_IMAGES];
 static Message message = { images, 0 };
 static int messageShown;
+static char sessionDirectory[1024];
 static Callback *queueHead, *queueTail;
 static char *polled;
 
@@ -160,6 +162,7 @@ int GameBoost_Unity_BeginSession(const char *directory, int directoryLength, con
   if (begun) return ALREADY_BEGUN;
   if (access(directory, W_OK) != 0) return FILE_ACCESS_ERROR;
   begun = 1;
+  snprintf(sessionDirectory, sizeof sessionDirectory, "%s", directory);
   contactService();
   return SUCCESS;
 }
@@ -183,6 +186,22 @@ int GameBoost_Unity_EndSession(void) {
   return SUCCESS;
 }
 
+/* Whether the event's message was shown to this player before; else it is recorded as shown now. */
+static int shownBefore(const char *event) {
+  char path[1100], line[256];
+  snprintf(path, sizeof path, "%s/GameBoostShownMessages.txt", sessionDirectory);
+  FILE *file = fopen(path, "a+");
+  if (!file) return 0;
+  int found = 0;
+  while (!found && fgets(line, sizeof line, file)) {
+    line[strcspn(line, "\r\n")] = 0;
+    found = strcmp(line, event) == 0;
+  }
+  if (!found) fprintf(file, "%s\n", event);
+  fclose(file);
+  return found;
+}
+
 /* The message the service has for the event (it replaces any shown one): its images, NULL when none. */
 Message *GameBoost_InGameMessaging_GetMessageForEvent(const char *event, int eventLength) {
   if (!begun || !event) return NULL;
@@ -200,6 +219,7 @@ Message *GameBoost_InGameMessaging_GetMessageForEvent(const char *event, int eve
     datas[message.imageCount++] = strdup(fields[6]);
   }
   free(text);
+  if (message.imageCount > 0 && shownBefore(event)) clearMessage();
   messageShown = message.imageCount > 0;
   return messageShown ? &message : NULL;
 }
