@@ -89,6 +89,12 @@ public static class Program
         return float.Parse(pText, CultureInfo.InvariantCulture);
     }
 
+    // The point a line names after its command: X Y, or the centre of the named object's sprite.
+    private static Vector2 Point(string[] pWords, string pCommand)
+    {
+        return pWords.Length == 3 ? new Vector2(Number(pWords[1]), Number(pWords[2])) : ScreenView.CenterOf(pCommand.Substring(pWords[0].Length).Trim());
+    }
+
     private static bool Execute(string pCommand)
     {
         string[] words = pCommand.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
@@ -101,13 +107,13 @@ public static class Program
             switch (words[0])
             {
                 case "tap":
-                    Vector2 point = words.Length == 3 ? new Vector2(Number(words[1]), Number(words[2])) : ScreenView.CenterOf(pCommand.Substring(4).Trim());
+                    Vector2 point = Point(words, pCommand);
                     Console.WriteLine("> tap " + point.x + " " + point.y);
                     EngineHost.Tap(point.x, point.y);
                     Frames(0.2f);
                     break;
                 case "press":
-                    _pressed = words.Length == 3 ? new Vector2(Number(words[1]), Number(words[2])) : ScreenView.CenterOf(pCommand.Substring(6).Trim());
+                    _pressed = Point(words, pCommand);
                     EngineHost.BeginTouch(0, _pressed.x, _pressed.y);
                     Frames(0.1f);
                     break;

@@ -10,10 +10,7 @@ public class AchievementTests
     public void APerfectFirstShotUnlocksPerfectShotWhichIsSavedBanneredAndListedOnTheGameCenterScreen()
     {
         GameServer server = GameRun.BootToMainMenu();
-        PolarBowlerArcadeLoadingScreen.currentTypeOfLoading = PolarBowlerArcadeLoadingScreen.LoadType.LEVEL_SELECT_LOAD;
-        GameObject.FindGameObjectWithTag("MenuController").GetComponent<MenuManager>().Goto(MenuManager.Screens.ARCADE_LOADING_SCREEN);
-        GameRun.RunUntil(() => MenuManager.ScreenBeingDisplayed == MenuManager.Screens.LEVEL_SELECT, 10f);
-        EngineHost.Run(1f);
+        ArcadeLevelTests.GotoLevelSelect();
         PlayerPrefs.SetString(PlayerPrefsKeys.ONE_OF_EACH_TUBE_AWARDED, "true");
         ArcadeLevelTests.TapLevel("Arctic 1");
         Assert.True(GameRun.RunUntil(() => MenuManager.ScreenBeingDisplayed == MenuManager.Screens.FLY_OVER_SCREEN, 20f));

@@ -9,12 +9,18 @@ public class ArcadeLevelTests
         GameRun.Fresh();
         GameServer server = GameRun.Start(SceneTable.FIRST_SCENE);
         GameRun.RunUntil(() => MenuManager.ScreenBeingDisplayed == MenuManager.Screens.MAIN_MENU, 60f);
+        GotoLevelSelect();
+        return server;
+    }
+
+    // From the main menu through the loading screen to level select, as Play does once the tutorial is over.
+    internal static void GotoLevelSelect()
+    {
         MenuManager.comeFromEditor = false;
         PolarBowlerArcadeLoadingScreen.currentTypeOfLoading = PolarBowlerArcadeLoadingScreen.LoadType.LEVEL_SELECT_LOAD;
         GameObject.FindGameObjectWithTag("MenuController").GetComponent<MenuManager>().Goto(MenuManager.Screens.ARCADE_LOADING_SCREEN);
         GameRun.RunUntil(() => MenuManager.ScreenBeingDisplayed == MenuManager.Screens.LEVEL_SELECT, 10f);
         EngineHost.Run(1f);
-        return server;
     }
 
     internal static void TapLevel(string pName)
@@ -62,6 +68,12 @@ public class ArcadeLevelTests
         }
         TapButton("playButton");
         Assert.True(GameRun.RunUntil(() => pBear.ReadyToPullSlingshot, 10f));
+        Pull(pAimX);
+    }
+
+    // A finger pulls the bear back 180 pixels from the slingshot, toward pAimX, and lets go.
+    internal static void Pull(int pAimX = 640)
+    {
         EngineHost.BeginTouch(0, 640, 310);
         for (int i = 1; i <= 8; i++)
         {

@@ -35,13 +35,7 @@ public class BoostTests
         EngineHost.Run(0.5f);
         Tap(GameObject.Find("playButton").transform);
         Assert.True(GameRun.RunUntil(() => bear.ReadyToPullSlingshot, 10f), string.Join("\n", GameRun.Log));
-        EngineHost.BeginTouch(0, 640, 310);
-        for (int i = 1; i <= 8; i++)
-        {
-            EngineHost.Run(0.05f);
-            EngineHost.MoveTouch(0, 640, 310 - 180 * i / 8);
-        }
-        EngineHost.EndTouch(0, 640, 130);
+        ArcadeLevelTests.Pull();
         EngineHost.Run(pPress);
         Vector2 button = GameObject.Find("powerUpButton").GetComponent<BELVONIASprite>().GetUnityScreenBounds().center;
         EngineHost.BeginTouch(1, button.x, button.y);

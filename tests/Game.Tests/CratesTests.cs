@@ -18,25 +18,14 @@ public class CratesTests
         PlayerPrefs.SetString(PlayerPrefsKeys.ONE_OF_EACH_TUBE_AWARDED, "true");
         // Arctic 1 played with one star unlocks Arctic 2, whose file holds a crate ahead of the bear.
         PlayerPackageStatusManager.Instance.PlayerPackageStatusForPackageWithId("p2").PlayerCompletedLevelWithStatus(new PlayerLevelStatus("p2-level-6", 1, false, 2000, 5));
-        GameObject.FindGameObjectWithTag("MenuController").GetComponent<MenuManager>().Goto(MenuManager.Screens.ARCADE_LOADING_SCREEN);
-        GameRun.RunUntil(() => MenuManager.ScreenBeingDisplayed == MenuManager.Screens.LEVEL_SELECT, 10f);
-        EngineHost.Run(1f);
+        ArcadeLevelTests.GotoLevelSelect();
         ArcadeLevelTests.TapLevel("Arctic 2");
         Assert.True(GameRun.RunUntil(() => MenuManager.ScreenBeingDisplayed == MenuManager.Screens.FLY_OVER_SCREEN, 20f));
         Assert.Single(GameObject.FindGameObjectsWithTag("Crater"));
         InventoryManager.Singleton.SetBoostAmount(Character.POWERUPS_TYPE.SPEED_POWERUP, 0);
         int coins = (int)InventoryManager.Singleton.GetPlayerCoins();
         ArcadeCharacter bear = ArcadeBowlingLevelController.GetInstance().character;
-        GameRun.Tap("skipButton", 2f);
-        GameRun.Tap("playButton", 1f);
-        Assert.True(GameRun.RunUntil(() => bear.ReadyToPullSlingshot, 10f));
-        EngineHost.BeginTouch(0, 640, 310);
-        for (int i = 1; i <= 8; i++)
-        {
-            EngineHost.Run(0.05f);
-            EngineHost.MoveTouch(0, 640, 310 - 180 * i / 8);
-        }
-        EngineHost.EndTouch(0, 640, 130);
+        ArcadeLevelTests.Shoot(bear);
         Assert.True(GameRun.RunUntil(() => MenuManager.ScreenBeingDisplayed == MenuManager.Screens.ARCADE_CRATES_SCREEN, 15f));
         EngineHost.Run(1f);
         for (int i = 0; i < 3; i++)
