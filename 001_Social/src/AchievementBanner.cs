@@ -21,7 +21,7 @@ public class AchievementBanner : MonoBehaviour
 	
 	public void SetAchievementIcon(string label)
 	{
-		// Needs a child named "bar" with an BELVONIAAnimatedSprite; the label is passed to GotoAndStop.
+		// Needs a child named "bar" with a BELVONIAAnimatedSprite; the label is passed to GotoAndStop.
 		GameObject icon = bannerAnimation.transform.FindChild("bar").gameObject;
 		BELVONIAAnimatedSprite bar = icon.GetComponent<BELVONIAAnimatedSprite>();
 		bar.GotoAndStop(label);

@@ -83,7 +83,7 @@ public class ArcadeScoreCardMenuScreen : PolarBowlerMenuScreen
 				
 		UnlockBoosts();
 		
-		GameCenterWrapperFactory.GetInstanceForCurrentDevice().ReportLeaderboardScore(Definitions.ANDROID_POLAR_SCORE_LEADERBOARD_ID, ArcadeScoreManager.Instance.TotalArcadeScore());
+		GameCenterWrapperFactory.GetInstanceForCurrentDevice().ReportLeaderboardScore("???", ArcadeScoreManager.Instance.TotalArcadeScore());
 		
 		ShowTutorialUnlockBanners();
 		

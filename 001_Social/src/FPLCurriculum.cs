@@ -1,5 +1,5 @@
 /// <summary>
-/// The curriculum a question belongs to; nothing of it is read yet.
+/// The curriculum a question belongs to; nothing of it is read.
 /// </summary>
 public class FPLCurriculum
 {

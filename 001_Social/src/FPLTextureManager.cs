@@ -78,7 +78,7 @@ public class FPLTextureManager
     }
 
 	/// <summary>
-	/// Generates an BELVONIATexture from a texture material
+	/// Generates a BELVONIATexture from a texture material
 	/// </summary>
 	/// <param name="textureMaterial">Material with the source image</param>
 	/// <param name="isTextureFromResources">True if the texture was assigned from resources (set to false if it is game specific)</param>

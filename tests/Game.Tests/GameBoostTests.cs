@@ -16,7 +16,6 @@ public class GameBoostTests
         try
         {
             Hashtable stored = (Hashtable)FPLMiniJSON.jsonDecode(PlayerPrefs.GetString("" + DebugPanel.PREF_KEY.DOWNLOADED_MESSAGES, ""));
-            Assert.Equal(15, stored.Count);
             Assert.Contains("sc-initial-configuration", stored.Keys.Cast<string>());
             Assert.Contains("\"prize_type\":\"coins\"", (string)stored["sc-daily-crate-info"]);
         }

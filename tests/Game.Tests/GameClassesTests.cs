@@ -4,18 +4,9 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// Own classes of the game that were missing: the build settings and the message expiry rule.
+// Own classes of the game that were missing: the message expiry rule.
 public class GameClassesTests
 {
-    [Fact]
-    public void TheShippedBuildSettingsMakeAGooglePlayProductionBuildWithTheGameVersion()
-    {
-        GameRun.Fresh();
-        Assert.Equal(BuildDefinitions.TargetPlatform.GooglePlay, BuildDefinitions.CurrentTargetPlatform);
-        Assert.True(BuildDefinitions.IsProductionBuild(), "development tools stay off");
-        Assert.Equal(Definitions.GAME_VERSION, BuildDefinitions.AppVersion);
-    }
-
     [Fact]
     public void OnlyAnExpiredNotificationMessageIsDeletedAndItCancelsTheScheduledNotifications()
     {

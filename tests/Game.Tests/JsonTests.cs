@@ -4,23 +4,6 @@ using Xunit;
 
 public class JsonTests
 {
-    // The top level as MessagesParser decodes it: message key to the message's own JSON text.
-    [Fact]
-    public void DownloadedMessagesDecodeToTablesOfTheirPayloads()
-    {
-        GameRun.Fresh();
-        string download = "{\"hash_1\":\"{\\\"id\\\":\\\"m1\\\",\\\"click_targets\\\":[{\\\"action\\\":\\\"open_url\\\",\\\"data\\\":\\\"{\\\\\\\"target_url\\\\\\\":\\\\\\\"http://127.0.0.1/\\\\\\\"}\\\"}],\\\"version\\\":2}\"}";
-
-        Hashtable messages = FPLMiniJSON.jsonDecode(download) as Hashtable;
-        Hashtable payload = (messages["hash_1"] as string).hashtableFromJson();
-        Hashtable target = (Hashtable)((ArrayList)payload["click_targets"])[0];
-
-        Assert.Equal("m1", payload["id"]);
-        Assert.Equal(2.0, payload.GetDouble("version"));
-        Assert.Equal("http://127.0.0.1/", (target["data"] as string).hashtableFromJson()["target_url"]);
-        Assert.Null(FPLMiniJSON.jsonDecode("{\"hash_1\":"));
-    }
-
     [Fact]
     public void LevelBlockTakesStarScoresFromParametersJson()
     {

@@ -65,6 +65,7 @@ public class MenuTests
         GameServer server = SceneTable.StartServer();
         Boot();
         CloseTheStartMessage();
+        Assert.False(((MainMenuArcade)MainMenu()).updateButton.enabled, "the service offers the installed version");
         Tap("optionsButton");
         server.Stop();
         Assert.Equal(MenuManager.Screens.ARCADE_OPTIONS_SCREEN, MenuManager.ScreenBeingDisplayed);

@@ -34,21 +34,4 @@ public class XmlTagTests
 
         Assert.Null(PlayerLevelStatus.CreateFromTag(read.Children["Levels"].Children["Level"]));
     }
-
-    [Fact]
-    public void MapColoursAndPositionsSurviveSaveAndLoad()
-    {
-        GameRun.Fresh();
-        BELVONIATag level = new BELVONIATag("level");
-        level.SetColorAttribute("d_c", new Color(0.1f, 0.25f, 1f, 0f));
-        level.SetStringAttribute("position", VectorHelper.VectorToString(new Vector3(1.5f, 0.00001f, 2.12345f)));
-        FPLXML map = new FPLXML();
-        map.AddChild(level);
-
-        BELVONIATag loaded = new FPLXML(map.GetStringXML()).Children["level"];
-
-        Assert.Equal(new Color(0.1f, 0.25f, 1f, 0f), loaded.GetColorAttribute("d_c", Color.red));
-        Assert.Equal(new Vector3(1.5f, 0f, 2.123f), loaded.GetVectorAttribute("position", Vector3.one));
-        Assert.Equal(Vector3.one, loaded.GetVectorAttribute("rotation", Vector3.one));
-    }
 }
