@@ -117,7 +117,7 @@ public class ControlsSelectionScreen : PolarBowlerMenuScreen
 			
 			if(_menuController!=null)
 			{
-				_menuController.Goto(MenuManager.Screens.ARCADE_OPTIONS_SCREEN, null);
+				_menuController.GoBack();
 			}
 			else
 			{

@@ -321,7 +321,7 @@ public class DebugScreen : PolarBowlerMenuScreen
 		// With no menu controller the screen is taken to be hosted by the level editor, and
 		// leaving closes the editor's debug window instead of changing screens.
 		if (_menuController != null) {
-			_menuController.Goto( MenuManager.Screens.ARCADE_OPTIONS_SCREEN, null );
+			_menuController.GoBack();
 		}else {
 			// Throws if no object has the LevelEditor tag, since FindGameObjectWithTag then
 			// returns null before GetComponent is reached.

@@ -2,8 +2,8 @@ using UnityEngine;
 using Xunit;
 
 // The menus from the main menu: MenuManager's back stack and hide mode, a tap on the main menu's
-// options button, the update button offered by a newer version at the service, and the control
-// choice read back by MenuManager at the next start.
+// options button and the back steps from its controls, the update button offered by a newer
+// version at the service, and the control choice read back by MenuManager at the next start.
 public class MenuTests
 {
     // Boots through the message-loading screen to the main menu.
@@ -59,7 +59,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void TheOptionsButtonOfTheMainMenuOpensTheOptionsInEnglish()
+    public void TheOptionsButtonOfTheMainMenuOpensTheOptionsInEnglishAndBackFromControlsStepsBackHome()
     {
         GameRun.Fresh();
         GameServer server = SceneTable.StartServer();
@@ -67,9 +67,14 @@ public class MenuTests
         CloseTheStartMessage();
         Assert.False(((MainMenuArcade)MainMenu()).updateButton.enabled, "the service offers the installed version");
         Tap("optionsButton");
-        server.Stop();
         Assert.Equal(MenuManager.Screens.ARCADE_OPTIONS_SCREEN, MenuManager.ScreenBeingDisplayed);
         Assert.Equal("Back", GameObject.Find("pb_arcade_options_menu_animation(Clone)/backButton/text").GetComponent<BELVONIAText>().Text);
+        Tap("controlsButton");
+        Tap("ui_control_selection_screen_pf(Clone)/backButton");
+        Assert.Equal(MenuManager.Screens.ARCADE_OPTIONS_SCREEN, MenuManager.ScreenBeingDisplayed);
+        Tap("pb_arcade_options_menu_animation(Clone)/backButton");
+        server.Stop();
+        Assert.Equal(MenuManager.Screens.MAIN_MENU, MenuManager.ScreenBeingDisplayed);
     }
 
     [Fact]
