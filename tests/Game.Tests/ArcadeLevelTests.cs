@@ -45,6 +45,8 @@ public class ArcadeLevelTests
         bool flyOver = GameRun.RunUntil(() => MenuManager.ScreenBeingDisplayed == MenuManager.Screens.FLY_OVER_SCREEN, 20f);
         server.Stop();
         Assert.True(flyOver, string.Join("\n", GameRun.Log));
+        // Nothing on the way through level select throws.
+        Assert.DoesNotContain(GameRun.Log, line => line.StartsWith("Exception"));
         Assert.Equal("pb_arcade_bowling_preview_scene", Application.loadedLevelName);
         Assert.Equal(6, GameObject.FindGameObjectsWithTag("Pin").Length);
         Assert.Equal(2, GameObject.FindGameObjectWithTag("LevelController").GetComponent<LevelPropertiesController>().NumberOfShots);

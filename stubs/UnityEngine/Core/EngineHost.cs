@@ -294,7 +294,7 @@ namespace UnityEngine
                 startedAny = false;
                 foreach (MonoBehaviour behaviour in _behaviours.ToArray())
                 {
-                    if (!behaviour._started && behaviour._awoken && behaviour.IsRunning())
+                    if (!behaviour._started && behaviour._awoken && behaviour.IsRunning() && !DestroyDue(behaviour))
                     {
                         behaviour._started = true;
                         startedAny = true;
@@ -471,6 +471,23 @@ namespace UnityEngine
         internal static void QueueDestroy(Object pTarget, float pDueTime)
         {
             _destroyQueue.Add(new DestroyEntry { Target = pTarget, DueTime = pDueTime });
+        }
+
+        // Whether a Destroy of the behaviour or of its object falls due at the end of this frame: as in
+        // the engine, a behaviour destroyed before its Start is never started, nor updated.
+        private static bool DestroyDue(MonoBehaviour pBehaviour)
+        {
+            foreach (DestroyEntry entry in _destroyQueue)
+            {
+                for (Transform transform = pBehaviour.transform; entry.DueTime <= Time._time && transform != null; transform = transform._parent)
+                {
+                    if (entry.Target == (object)pBehaviour || entry.Target == (object)transform.gameObject)
+                    {
+                        return true;
+                    }
+                }
+            }
+            return false;
         }
 
         private static void RunDestroyQueue()
