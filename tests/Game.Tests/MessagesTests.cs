@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 // The message system: the GameBoost service's configs applied at the start, a UI message from the
-// server with its click targets, and an in-game message's gift.
+// server with its click targets, and an in-game message's gift and shop.
 public class MessagesTests
 {
     private static GameServer Boot()
@@ -55,13 +55,44 @@ public class MessagesTests
     public void TheStartMessagesGiftAddsItsCoins()
     {
         GameServer server = Boot();
-        InGameMessageManager.Instance.NotifyEvent(InGameEvents.APP_START, null);
-        Run(() => false, 1.5f);
         int coins = (int)InventoryManager.Singleton.GetPlayerCoins();
-        EngineHost.PressMouseButton(0, 640f, 360f);
-        EngineHost.ReleaseMouseButton(0, 640f, 360f);
+        TapTheStartMessage();
         Run(() => GameObject.Find("InGameMessageHelper/pb_generic_popup_animation(Clone)") != null, 5f);
         server.Stop();
         Assert.Equal(coins + 100, (int)InventoryManager.Singleton.GetPlayerCoins());
+    }
+
+    [Fact]
+    public void AStartMessagesShopOpensTheTubeStoreOnItsTubeAndBackReturnsToTheMenu()
+    {
+        string file = System.IO.Path.Combine(System.AppContext.BaseDirectory, "GameBoostService", "messages.txt");
+        string shipped = System.IO.File.ReadAllText(file);
+        System.IO.File.WriteAllText(file, shipped.Replace("GIFT|{\"type\":\"coins\",\"amount\":\"100\"}", "SHOP|{\"type\":\"tubes\",\"id\":\"MAGNET\"}"));
+        GameServer server = Boot();
+        try
+        {
+            TapTheStartMessage();
+            Run(() => GameObject.Find("polar_cave_popup_animation(Clone)") != null, 5f);
+            EngineHost.Run(0.5f);
+            Assert.Equal("Magnet", GameObject.Find("polar_cave_popup_animation(Clone)/boostNameLabel").GetComponent<BELVONIAText>().Text);
+            GameRun.Tap("polar_cave_popup_animation(Clone)/backButton", 0.5f);
+        }
+        finally
+        {
+            System.IO.File.WriteAllText(file, shipped);
+            server.Stop();
+        }
+        Assert.Null(GameObject.Find("polar_cave_popup_animation(Clone)"));
+        Assert.Equal(0f, GameObject.FindWithTag("MainCamera").transform.position.x);
+        Assert.True(GameObject.Find("pb_arcade_main_menu_animation(Clone)/_sprite").GetComponent<Renderer>().enabled);
+        Assert.DoesNotContain(GameRun.Log, line => line.Contains("Bad Data") || line.StartsWith("Exception"));
+    }
+
+    private static void TapTheStartMessage()
+    {
+        InGameMessageManager.Instance.NotifyEvent(InGameEvents.APP_START, null);
+        Run(() => false, 1.5f);
+        EngineHost.PressMouseButton(0, 640f, 360f);
+        EngineHost.ReleaseMouseButton(0, 640f, 360f);
     }
 }
