@@ -60,6 +60,7 @@ public class EmailLevelManager : PolarBowlerMenuScreen
         currentData = pData;
         PolarBowlerArcadeLoadingScreen.currentTypeOfLoading = PolarBowlerArcadeLoadingScreen.LoadType.MAIL_LOAD;
         MenuManager.currentIngame = MenuManager.Ingames.ARCADE;
+        MenuManager.comeFromEditor = true;
 
         MenuManager menuManager = GameObject.FindGameObjectWithTag("MenuController").GetComponent<MenuManager>();
         menuManager.Goto(MenuManager.Screens.ARCADE_LOADING_SCREEN);

@@ -122,9 +122,19 @@ public class LevelEditorTests
         GameRun.RunUntil(() => MenuManager.ScreenBeingDisplayed == MenuManager.Screens.MAIN_MENU, 60f);
 
         Assert.True(EngineHost.SendNativeMessage("pb_email_level_manager_pf", "LoadLevelFromEmail", MAP));
-        bool played = GameRun.RunUntil(() => Application.loadedLevelName == "pb_arcade_bowling_preview_scene", 20f);
-        server.Stop();
+        bool played = GameRun.RunUntil(() => MenuManager.ScreenBeingDisplayed == MenuManager.Screens.FLY_OVER_SCREEN, 20f);
         Assert.True(played, string.Join("\n", GameRun.Log));
         Assert.Equal(PolarBowlerArcadeLoadingScreen.LoadType.MAIL_LOAD, PolarBowlerArcadeLoadingScreen.currentTypeOfLoading);
+        // The level built from the map's items: the bear's pose, and its one pin among the level's objects.
+        LevelPropertiesController controller = GameObject.FindGameObjectWithTag("LevelController").GetComponent<LevelPropertiesController>();
+        Assert.Equal(new Vector3(0f, 0f, -20f), controller.BearPosition);
+        Assert.Equal(Quaternion.identity, controller.BearRotation);
+        Assert.Equal(new Vector3(0f, 0f, 20f), Assert.Single(controller.levelObjectsParent.GetComponentsInChildren<ArcadePin>()).transform.position);
+        ArcadeLevelTests.Shoot(ArcadeBowlingLevelController.GetInstance().character);
+        bool scoreCard = GameRun.RunUntil(() => MenuManager.ScreenBeingDisplayed == MenuManager.Screens.ARCADE_SCORECARD_SCREEN, 15f);
+        EngineHost.Run(3f);
+        server.Stop();
+        Assert.True(scoreCard, string.Join("\n", GameRun.Log.FindAll(l => l.StartsWith("Exception"))));
+        Assert.Equal("1/1", GameObject.Find("droppedPinsText").GetComponent<BELVONIAText>().Text);
     }
 }
