@@ -31,7 +31,7 @@ public class GenericPopUpController : MonoBehaviour
                 _popup.FinishClosing();
             }
         }
-	    else if (_popup.PopupAnimation && _popup.PopupAnimation.GetCurrentLabel() == _popup.IdleLabel()
+	    else if (_popup.PopupAnimation.GetCurrentLabel() == _popup.IdleLabel()
             && !_didNotifyPopupOfIdleState)
 	    {
 	        // Set before the call so idle is reported only once per controller.

@@ -147,6 +147,9 @@ public class ArcadeLevelTests
         TapLevel("Arctic 2");
         EngineHost.Run(2f);
         server.Stop();
+        // The more-stars pop-up tells how many stars the level needs.
+        Assert.Equal("Level locked", GameObject.Find("pb_popup/pop_up/header_text_ref/text").GetComponent<BELVONIAText>().Text);
+        Assert.Equal("You need 1 stars to unlock this level", GameObject.Find("pb_popup/pop_up/subtitle_text_ref/text").GetComponent<BELVONIAText>().Text);
         Assert.Equal(MenuManager.Screens.LEVEL_SELECT, MenuManager.ScreenBeingDisplayed);
         Assert.Equal("pb_main_menu_scene", Application.loadedLevelName);
         Assert.NotEqual("Arctic 2", LevelSelectProcessUtils.GetSelectedLevel() == null ? null : LevelSelectProcessUtils.GetSelectedLevel().Name);
