@@ -135,7 +135,9 @@ public class ActionEventManager : MonoBehaviour {
 		// An empty set still answers with a zero centre, zero score and the empty flag set to
 		// true.
 		if (_objectToScore.Count <= 0) {
-			_callback(this, _greatestScorePosition, _greatestScore, null, true);
+			if (_callback != null) {
+				_callback(this, _greatestScorePosition, _greatestScore, null, true);
+			}
 		}
 		else {
 			foreach (GameObject obj in objects) {
