@@ -316,8 +316,8 @@ public class AnyPlaceSlider : ControlScheme
             this._sensitivity = DEFAULT_STEER_POWER;
         }
 
-        // DeactivateControls never clears _controlsAdded, so once EnableSlider has run the drag
-        // handlers are not added again here after they were removed.
+        // Skipped while the drag handlers added by EnableSlider are still attached; DeactivateControls
+        // clears _controlsAdded, so they are added again here after they were removed.
         if (!this._controlsAdded)
         {
             FingerGestures.OnFingerDragBegin += this.FingerGesturesOnFingerDragBegin;
@@ -347,6 +347,7 @@ public class AnyPlaceSlider : ControlScheme
 
         // Cleared so the next ActivateControls adds the down and up handlers again.
         this._gestureWereAdded = false;
+        this._controlsAdded = false;
         FingerGestures.OnFingerDragBegin -= this.FingerGesturesOnFingerDragBegin;
         FingerGestures.OnFingerDragMove -= this.FingerGesturesOnFingerDragMove;
         FingerGestures.OnFingerDragEnd -= this.FingerGesturesOnFingerDragEnd;
