@@ -777,7 +777,7 @@ public class ArcadeBowlingLevelLoader : MonoBehaviour {
 					
 					// The bear is not registered as a prop; only its pose is handed to the
 					// controller.
-					if(elementToAdd.name != "arctic_bear_editor_pf")
+					if(pEditorPrefabName != "arctic_bear_editor_pf")
 					{
 						if(pEditorPrefabName == "pb_editor_crate_pf")
 						{
