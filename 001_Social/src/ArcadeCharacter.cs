@@ -1026,7 +1026,7 @@ public class ArcadeCharacter : Character
             {
                 wingColliders.ActivateColliders(true);
             }
-            else if (wingColliders.CollidersAreActive)
+            else if (IsGrounded && wingColliders.CollidersAreActive)
             {
                 wingColliders.ActivateColliders(false);
             }
@@ -2257,6 +2257,7 @@ public class ArcadeCharacter : Character
                 ArcadeScoreManager.Instance.ReportLanding();
                 _checkRampToRampJump = false;
                 _currentRampInUse = null;
+                return;
             }
         }
         else
