@@ -552,8 +552,11 @@ public class ArcadePin : MonoBehaviour, ActionEvent
                     break;
 
                     case Character.POWERUPS_TYPE.LAB_VIALS:
-                        labVialsRange.GetComponent<MeshRenderer>().enabled = false;
-                        labVialsRange.SetActiveRecursively(false);
+                        if (labVialsRange)
+                        {
+                            labVialsRange.GetComponent<MeshRenderer>().enabled = false;
+                            labVialsRange.SetActiveRecursively(false);
+                        }
                     break;
                 }
             }
