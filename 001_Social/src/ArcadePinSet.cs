@@ -48,9 +48,8 @@ public class ArcadePinSet : MonoBehaviour
     }
 
     /// <summary>
-    /// Fallen pins are removed from the list while _pinsDown grows. IsComplete compares against the
-    /// shrinking count, so the set can report complete before every original pin is down, e.g. with
-    /// 4 pins it does so after the second. The flag keeps the report to one.
+    /// Fallen pins are removed from the list while _pinsDown grows. IsComplete reports the set
+    /// complete once every pin has left the list. The flag keeps the report to one.
     /// </summary>
     public void PinIsDown(ArcadePin pPin)
     {
@@ -113,7 +112,7 @@ public class ArcadePinSet : MonoBehaviour
     
 	public bool IsComplete()
 	{
-		return _pinsDown >= _pins.Count;
+		return _pins.Count == 0;
 	}
 
     public bool HasTargetedPins()
