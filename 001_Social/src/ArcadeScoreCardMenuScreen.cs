@@ -175,7 +175,7 @@ public class ArcadeScoreCardMenuScreen : PolarBowlerMenuScreen
 		// cancelled or failed pop-up.
 		if (pSender.ResponseType == NextLevelPopUpHelper.RESPONSE_TYPE.NEXT_LEVEL_SUCCESS)
 		{
-			_shouldLoadNextLevel = true;
+			_shouldLoadNextLevel = pSender.NextLevel != null;
 			LoadNextLevel(pSender.NextLevel);
 		}
 		else
