@@ -42,6 +42,10 @@ public class ArcadeScoreCardStarBehaviour : MonoBehaviour {
 				}
 				
 				if (currentStar == 3) {
+					if (BeforeThirdStar != null) {
+						BeforeThirdStar();
+						BeforeThirdStar = null;
+					}
 				}
 				
 				// starAnimations is indexed from zero, so it needs three entries for three stars.
@@ -49,12 +53,9 @@ public class ArcadeScoreCardStarBehaviour : MonoBehaviour {
 			}
 		}
 		
-		// Both events fire once and are cleared, so handlers must be added again before the next
+		// Both events are cleared after each call, so handlers must be added again before the next
 		// call.
-		if (BeforeThirdStar != null) {
-			BeforeThirdStar();
-			BeforeThirdStar = null;
-		}
+		BeforeThirdStar = null;
 		
 		AnimationEnded = true;
 		if (StarAnimationsFinished != null) {
