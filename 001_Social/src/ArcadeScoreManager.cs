@@ -387,6 +387,8 @@ public class ArcadeScoreManager
 			if(shotIndex >= 0 && shotIndex < _perShotValues.Count )
 			{
 				_perShotValues[shotIndex].BoostScore += score;
+				_totalScore += score;
+				_currentBoostScoreNotification.PointsToAdd = _perShotValues[shotIndex].BoostScore;
 				_currentBoostScoreNotification.SetNotificationText(_perShotValues[shotIndex].BoostScore.ToString());
 
 				Debug.LogWarning("ADDING: " + score);
