@@ -393,11 +393,17 @@ public class ArcadeTutorialManager : MonoBehaviour {
 		LevelSelectProcessUtils.SelectPackage( pkgData );
 		
 		CurrentPackageInformation pg = new CurrentPackageInformation();
-		// Resumes at the saved tutorial level index, which defaults to 0. A null level is only
-		// logged, and reading IsTutorialLevel on it will throw.
+		// Resumes at the saved tutorial level index, which defaults to 0. If that index has no
+		// level, index 0 is used; if the package has no level at all, it is logged and nothing loads.
 		LevelData firstLevel = pg.FirstLevelInPackage(PlayerPrefs.GetInt(PlayerPrefsKeys.CURRENT_TUTORIAL_LEVEL, 0));
-		if ( firstLevel == null && LogManager.AllowsLog() ) {
-			Debug.LogError("Got a package with no levels! Error");
+		if ( firstLevel == null ) {
+			firstLevel = pg.FirstLevelInPackage(0);
+		}
+		if ( firstLevel == null ) {
+			if ( LogManager.AllowsLog() ) {
+				Debug.LogError("Got a package with no levels! Error");
+			}
+			return;
 		}
 		
 		LevelSelectProcessUtils.SelectLevel( firstLevel) ;
