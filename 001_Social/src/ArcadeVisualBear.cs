@@ -306,9 +306,9 @@ public class ArcadeVisualBear : MonoBehaviour
 	public void CancelRotateBack()
 	{
 		iTween.Stop(gameObject);
-		// StopAllCoroutines stops every coroutine on this component, not only RotateBackTo. A
-		// pending PlayAnimations body swap or TurnOffFX shutdown is dropped too.
-		StopAllCoroutines();
+		// Advancing the id makes any running RotateBackTo loop exit on its next frame, while
+		// other coroutines on this component keep running.
+		_currentRotationId ++;
 	}
 	
 	/// <summary>
