@@ -238,10 +238,8 @@ public class AssetBundleDownloader : MonoBehaviour
 
         if (!_downloading && _pendingRequests.Count > 0)
         {
-            _downloading = true;
-
             Pair<string, int> pair = _pendingRequests.Dequeue();
-            StartCoroutine(StartAsyncDownload(pair.First, pair.Second));    
+            DownloadOrCacheAssetBundle(pair.First, pair.Second);
         }
     }
 
