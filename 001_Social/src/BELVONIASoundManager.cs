@@ -73,9 +73,9 @@ public class BELVONIASoundManager : MonoBehaviour {
 			return PlayerPrefs.HasKey(MUSIC_MUTED_KEY);
 		}
 		set {
-			// Compares against the static field, which starts false each run, so setting false on
-			// a saved mute does not clear the key.
-			if(_isMuted != value) {
+			// Compares against the static field and the persisted key, so setting false on a saved
+			// mute clears it.
+			if(_isMuted != value || IsMuted != value) {
 				SetMuted(value);
 			}
 		}
@@ -90,7 +90,7 @@ public class BELVONIASoundManager : MonoBehaviour {
 			return PlayerPrefs.HasKey(BG_MUSIC_MUTED_KEY);
 		}
 		set {
-			if(_isMusicMuted != value) {
+			if(_isMusicMuted != value || IsMusicMuted != value) {
 				SetMusicMuted(value);
 			}
 		}
