@@ -206,11 +206,11 @@ public class BELVONIAText : MonoBehaviour
 		                BELVONIAFont.BELVONIAFontChar charInfo = _font.chars[c];
 
 						totalWidth += charInfo.p1.x - charInfo.p0.x;
-						allowedCuts++;
 					}
+					allowedCuts++;
 
-					// Unknown characters add no width and are not counted, so the cut index can
-					// fall short of the true position.
+					// Unknown characters and newlines add no width but are still counted, so the
+					// cut index matches the true position.
 					if (totalWidth > limitingDistance) {
 						limitExceeded = true;
 					}
@@ -227,7 +227,7 @@ public class BELVONIAText : MonoBehaviour
 
 			if (containerSprite && containerSprite.Texture != null) {
 				Bounds containerBounds = containerSprite.GetWorldBounds();
-				wrapDistance = containerBounds.size.x;
+				wrapDistance = containerBounds.max.x;
 			}
 
 			// Four vertices and six indices per character, including newlines and unknown
@@ -242,7 +242,9 @@ public class BELVONIAText : MonoBehaviour
 
 			// The pivot is measured from the truncated text, so the ellipsis is part of the
 			// anchoring width.
-			Vector2 pivot = CalculateAnchor(newText);
+			char[] laidOutText = newText.ToCharArray();
+			foreach (int breakIndex in _newLineIndexes) laidOutText[breakIndex] = '\n';
+			Vector2 pivot = CalculateAnchor(new string(laidOutText));
 
 			float x = 0;
 			float y = 0;
@@ -277,8 +279,8 @@ public class BELVONIAText : MonoBehaviour
 						_vertices[i * 4 + 3] = v3;
 
 
-						// Compares the glyph's right edge in world space against the container
-						// width as a world x value; lastSpaceIndex of 0 disables wrapping before
+						// Compares the glyph's right edge in world space against the container's
+						// right edge in world space; lastSpaceIndex of 0 disables wrapping before
 						// the first space.
 						if (wrapDistance != float.MaxValue && lastSpaceIndex != 0 && wrapOnSpace) {
 							Vector3 globalVertPosition = transform.TransformPoint(v3);
