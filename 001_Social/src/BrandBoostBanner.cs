@@ -44,11 +44,11 @@ public class BrandBoostBanner : MonoBehaviour {
 
     public void Hide(bool immediate = false) {
         
-        if(GetComponent<FPLUIAnchor>()) {
+        if(immediate && GetComponent<FPLUIAnchor>()) {
             
             FPLUIAnchor anchor = GetComponent<FPLUIAnchor>();
-            // This deactivates the banner object itself. After that, activeSelf is false and the
-            // outro coroutine never starts.
+            // For an immediate hide this deactivates the banner object itself. After that, activeSelf
+            // is false and the outro coroutine does not start.
             anchor.gameObject.SetActiveRecursively(false);
         }
 
