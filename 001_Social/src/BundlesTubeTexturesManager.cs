@@ -43,9 +43,9 @@ public class BundlesTubeTexturesManager : TubeTexturesManager
 	
 	public override void PrepareTexturesOfType (Character.POWERUPS_TYPE pNewPowerType)
 	{
-		// A type with no stored bundle starts a download. A stored bundle is applied at once
-		// unless a download for that type is still pending.
-		if( !_bundleContainer.Contains( pNewPowerType ) )
+		// A type with no stored bundle starts a download unless one is already pending. A stored
+		// bundle is applied at once unless a download for that type is still pending.
+		if( !_bundleContainer.Contains( pNewPowerType ) && !_currentDownloads.Contains( pNewPowerType ) )
 		{
 			_currentDownloads.Add( pNewPowerType );
 			GameObject downloaderObj = (GameObject)GameObject.Instantiate( _simpleDownloaderPrefab );
