@@ -12,7 +12,8 @@ public class CallbackWithTime : MonoBehaviour
 		
 	void FixedUpdate ()
 	{
-		foreach(Pair<float,OnTimeFinished> p in _callbacks) {
+		for (int i = 0; i < _callbacks.Count; i++) {
+			Pair<float,OnTimeFinished> p = _callbacks[i];
 			if (p.Second != null && p.First < Time.time) {
 				p.Second(this);
 				// Cleared instead of removed so the list is not changed while being iterated.
