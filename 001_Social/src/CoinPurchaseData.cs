@@ -62,7 +62,7 @@ public class CoinPurchaseData : IEquatable<CoinPurchaseData>
         return b != null && storeId == b.storeId;
     }
 
-    public int GetHashCode()
+    public override int GetHashCode()
     {
         return storeId.GetHashCode ();
     }
