@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Xml;
 using UnityEngine;
 
@@ -143,7 +144,7 @@ public class BELVONIATag
 
 	public void SetColorAttribute(string pName, Color pValue)
 	{
-		Attributes[pName] = pValue.r + "," + pValue.g + "," + pValue.b + "," + pValue.a;
+		Attributes[pName] = pValue.r.ToString(CultureInfo.InvariantCulture) + "," + pValue.g.ToString(CultureInfo.InvariantCulture) + "," + pValue.b.ToString(CultureInfo.InvariantCulture) + "," + pValue.a.ToString(CultureInfo.InvariantCulture);
 	}
 
 	/// <summary>
@@ -198,7 +199,7 @@ public class BELVONIATag
 		float[] values = new float[pCount];
 		for (int i = 0; i < pCount; i++)
 		{
-			if (!float.TryParse(parts[i], out values[i])) return null;
+			if (!float.TryParse(parts[i], NumberStyles.Float, CultureInfo.InvariantCulture, out values[i])) return null;
 		}
 		return values;
 	}

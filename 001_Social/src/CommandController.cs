@@ -385,8 +385,8 @@ public class CommandController {
         _elementsGroupTag.ChildrenList["map_element"] = elementsGroupList;
         group.AddChild(_elementsGroupTag);
 
-        // Groups are appended to one shared document that is kept across calls, so each save also
-        // writes the groups built earlier.
+        // Each group is written into a fresh document, so a save holds only the group built here.
+        _xmlFPLGroupDoc = new FPLXML();
         _xmlFPLGroupDoc.AddChild(group);
 
         return isPin;
@@ -493,9 +493,9 @@ public class CommandController {
         float y             = LevelEditor._camera3d.transform.position.y;
         float z             = LevelEditor._camera3d.transform.position.z;
         
-        // The position is written as "x,y,z" using the current culture's float format, and
+        // The position is written with VectorHelper, like the element positions, and
         // GetVectorAttribute parses it back.
-        level.Attributes[LevelXMLDefinitions.CAMERA_3D_POSITION]      = (x + "," + y + "," + z).ToString();
+        level.Attributes[LevelXMLDefinitions.CAMERA_3D_POSITION]      = VectorHelper.VectorToString(new Vector3(x, y, z));
         level.Attributes[LevelXMLDefinitions.CAMERA_3D_ZOOM]          = LevelEditor._camera3d.orthographicSize.ToString();
 
         BELVONIATag elements             = new BELVONIATag(LevelXMLDefinitions.ELEMENTS);

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 
 public class VectorHelper
@@ -24,9 +25,9 @@ public class VectorHelper
 		Vector3 result = ReducePrecisionOfVector (pArray);
 		
 		// Up to three decimals with trailing zeros dropped: (1.5, 0, 2.12345) gives "1.5,0,2.123".
-		return 		String.Format ("{0:0.###}", result.x) + "," +
-					String.Format ("{0:0.###}", result.y) + "," +
-					String.Format ("{0:0.###}", result.z);
+		return 		String.Format (CultureInfo.InvariantCulture, "{0:0.###}", result.x) + "," +
+					String.Format (CultureInfo.InvariantCulture, "{0:0.###}", result.y) + "," +
+					String.Format (CultureInfo.InvariantCulture, "{0:0.###}", result.z);
 	}
 	
 }
