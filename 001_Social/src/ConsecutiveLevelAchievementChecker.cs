@@ -14,7 +14,7 @@ public class ConsecutiveLevelAchievementChecker
 		// This class is not a MonoBehaviour, so a temporary GameObject hosts the coroutine and is
 		// destroyed at the end.
 		GameObject go = new GameObject("consecutive_level_achievement_checker");
-		MonoBehaviour mono = go.AddComponent<MonoBehaviour>();
+		MonoBehaviour mono = go.AddComponent<CoroutineHost>();
         mono.StartCoroutine(CheckAchievement(go, pPackageInfo));
 	}
 	
@@ -69,6 +69,10 @@ public class ConsecutiveLevelAchievementChecker
         AchievementManager.Instance.RegisterAchievementProgress("Clear_The_Decks", progressPerfection);
 
 		GameObject.Destroy(pCaller);
+	}
+
+	private class CoroutineHost : MonoBehaviour
+	{
 	}
 
 }
