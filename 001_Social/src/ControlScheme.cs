@@ -135,6 +135,7 @@ public class ControlScheme : MonoBehaviour
 				// Selects the frame named after the current boost, so its boostName must match a
 				// frame of the animated sprite.
 				visualPowerUpButton.GotoAndStop(levelController.CurrentBoost.boostName);
+				MenuManager.SetVisible(this.visualPowerUpButton.gameObject, pActive);
 			}
 		}
 		else
