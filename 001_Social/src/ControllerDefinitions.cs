@@ -623,7 +623,8 @@ public class MOGAControllerReader : ControllerReader
 		this._buttonIndexToKeyCode.Add(0, MogaManager.p1ButtonX);
         this._buttonIndexToKeyCode.Add(1, MogaManager.p1ButtonA);
         this._buttonIndexToKeyCode.Add(2, MogaManager.p1ButtonB);
-		// Index 3 (Y) and index 8 (Back) are not mapped, so those buttons always read false on
+		this._buttonIndexToKeyCode.Add(3, MogaManager.p1ButtonY);
+		// Index 8 (Back) is not mapped, so that button always reads false on
 		// this reader.
 		this._buttonIndexToKeyCode.Add(4, MogaManager.p1ButtonL1);
 		this._buttonIndexToKeyCode.Add(5, MogaManager.p1ButtonR1);

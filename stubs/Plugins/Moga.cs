@@ -35,6 +35,7 @@ public class Moga_ControllerManager : MonoBehaviour
     public KeyCode p1ButtonX = KeyCode.JoystickButton0;
     public KeyCode p1ButtonA = KeyCode.JoystickButton1;
     public KeyCode p1ButtonB = KeyCode.JoystickButton2;
+    public KeyCode p1ButtonY = KeyCode.JoystickButton3;
     public KeyCode p1ButtonL1 = KeyCode.JoystickButton4;
     public KeyCode p1ButtonR1 = KeyCode.JoystickButton5;
     public KeyCode p1ButtonL2 = KeyCode.JoystickButton6;
