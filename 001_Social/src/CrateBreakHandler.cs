@@ -28,8 +28,7 @@ public class CrateBreakHandler
 		ResetState();
 		_shouldListenForTaps = false;
 		
-		// Subscriptions are only removed in the finalizer, so the handler keeps receiving input
-		// until it is garbage collected, and the static event keeps it reachable.
+		// Subscriptions are removed in StopHandlingCrate, once the crate has been handled.
 		FingerGestures.OnFingerDown += HandleCrateTap;
 		GamepadController.Instance.SetDelegate(JoystickButtons.BUTTON_A, new GamepadController.ButtonDelegate(DoButtonwork));
 	}
@@ -83,8 +82,9 @@ public class CrateBreakHandler
 	/// </summary>
 	public void StopHandlingCrate ()
 	{
-		// Callbacks are cleared but tap listening stays on, so later taps still count silently up
-		// to the maximum.
+		// Callbacks are cleared and input subscriptions are removed.
+		FingerGestures.OnFingerDown -= HandleCrateTap;
+		GamepadController.Instance.RemoveDelegate(JoystickButtons.BUTTON_A, new GamepadController.ButtonDelegate(DoButtonwork));
 		_prizeGiver = null;
 		_crateDidBreakCallback = null;
 		_crateWasTappedCallback = null;
