@@ -170,9 +170,10 @@ public class CrateBreakUIComponent : MonoBehaviour
 		if( endAnimationPoint != null )
 			iTween.MoveTo( _currentCrate.prizeContainer.gameObject, iTween.Hash( "position", endAnimationPoint.transform.position, "time", 1f, "oncomplete", "OnCompleteAnimation", "oncompletetarget", gameObject ) );
 		
-		// Called straight away whether or not the move animation runs; when endAnimationPoint is
-		// set, iTween calls OnCompleteAnimation again when the move ends.
-		OnCompleteAnimation();
+		// Called straight away only when the move animation does not run; when endAnimationPoint is
+		// set, iTween calls OnCompleteAnimation when the move ends.
+		if( endAnimationPoint == null )
+			OnCompleteAnimation();
 	}
 	
 	void OnCompleteAnimation()

@@ -34,6 +34,8 @@ public class CratesTests
             EngineHost.Run(0.5f);
         }
         string prize = GameObject.Find("prizeText").GetComponent<BELVONIAText>().Text;
+        // The prize moves to the end point for a second; then the play button shows.
+        EngineHost.Run(1f);
         GameRun.Tap("playButton", 1f);
         bool returned = GameRun.RunUntil(() => MenuManager.ScreenBeingDisplayed == MenuManager.Screens.ARCADE_RETURN_SCREEN, 5f);
         server.Stop();
