@@ -114,7 +114,8 @@ public class CratePopup :  FPLUIPopup
 			// Per-crate mode: closing the popup saves into this crate's CrateProperties.
 			_isGlobalChange = false;
 			//check if the crate had prev settings and set them
-			if(obj.GetComponent<CrateProperties>() != null){
+			crateProperties = obj.GetComponent<CrateProperties>();
+			if(crateProperties != null){
 				crateProperties = obj.GetComponent<CrateProperties>();
 				if(crateProperties.UseProbability){
 					activateProbabilityCheckbox.IsChecked = true;
@@ -135,7 +136,7 @@ public class CratePopup :  FPLUIPopup
 			foreach(ParameterItem parameter in crateParameters){
 				// Only names already stored on the crate are loaded; the others keep the values
 				// they got in Show.
-				if(crateProperties.ParameterValues.ContainsKey(parameter.ParameterName))	
+				if(crateProperties != null && crateProperties.ParameterValues.ContainsKey(parameter.ParameterName))	
 					parameter.ParameterValue =  crateProperties.ParameterValues[parameter.ParameterName];
 			}
 						
