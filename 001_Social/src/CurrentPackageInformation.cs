@@ -10,11 +10,14 @@ public class CurrentPackageInformation
 	
 	private List<LevelBlock> _blocksInPackage;
 	
+	private PackageData _package;
+	
 	/// <summary>
 	/// Initializes a new instance of the <see cref="CurrentPackageInformation"/> class.
 	/// </summary>
 	public CurrentPackageInformation()
 	{
+		_package = LevelSelectProcessUtils.GetSelectedPackage();
 		if(LevelSelectProcessUtils.GetSelectedPackage() != null)
         {
             _blocksInPackage = LevelInfoLoader.LoadAllLevelsFromPackage(LevelSelectProcessUtils.GetSelectedPackage());
@@ -32,6 +35,7 @@ public class CurrentPackageInformation
 
     public CurrentPackageInformation(PackageData pData)
     {
+        this._package = pData;
         this._blocksInPackage = LevelInfoLoader.LoadAllLevelsFromPackage(pData);
     }
     /// <summary>
@@ -61,10 +65,14 @@ public class CurrentPackageInformation
         // A block with no previous block is always unlocked; later blocks need a star on every
         // level of the previous block and enough stars in the whole package.
         bool returnValue = true;
-        PackageData selectedPackage = LevelSelectProcessUtils.GetSelectedPackage();
-        PlayerPackageStatus playerPackageStatus = 
-            PlayerPackageStatusManager.Instance.PlayerPackageStatusForPackageWithId(selectedPackage.Id);
-        int received = playerPackageStatus.AmountOfEarnedStarsInPackage();
+        PackageData selectedPackage = _package;
+        int received = 0;
+        if(selectedPackage != null)
+        {
+            PlayerPackageStatus playerPackageStatus = 
+                PlayerPackageStatusManager.Instance.PlayerPackageStatusForPackageWithId(selectedPackage.Id);
+            received = playerPackageStatus.AmountOfEarnedStarsInPackage();
+        }
         // Sums the requirements of the blocks before this one and of this block itself is
         // excluded, e.g. requirements 0, 10, 12 give 10 for the third block.
         int total = 0;
