@@ -87,7 +87,7 @@ public class DateHelper
 
                 // The day is clamped to the month length, so an event on the 31st lands on the
                 // 30th of a 30-day month.
-                if (pMoveDate.Day > pBaseDate.Day)
+                if (pMoveDate.Day >= pBaseDate.Day)
                 {
                     lMovedDate = new DateTime(pBaseDate.Year, pBaseDate.Month, Math.Min(pMoveDate.Day, DateTime.DaysInMonth(pBaseDate.Year, pBaseDate.Month)), pMoveDate.Hour, pMoveDate.Minute, pMoveDate.Second);
                 }
