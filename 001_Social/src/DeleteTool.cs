@@ -23,7 +23,8 @@ public class DeleteTool : Tool {
 
         // Fires on key release even when nothing is selected.
         if (Input.GetKeyUp(KeyCode.Delete) && (!_windowOpen))
-            endDelete();
+            if (endDelete != null)
+                endDelete();
     }
 
     public void SetSelectedGameObject(GameObject pObject)
