@@ -58,9 +58,9 @@ public class ExtendedFlycam : MonoBehaviour
 		}
 		else if (Input.GetKey (KeyCode.LeftControl)||Input.GetKey(KeyCode.RightControl))
 		{
-			transform.position += transform.forward * (normalMoveSpeed * slowMoveFactor) * (Input.GetAxis("Mouse ScrollWheel")*5) * Time.deltaTime;
-			transform.position += transform.forward * (normalMoveSpeed * slowMoveFactor) * Input.GetAxis("Vertical") * Time.deltaTime;
-			transform.position += transform.right * (normalMoveSpeed * slowMoveFactor) * Input.GetAxis("Horizontal") * Time.deltaTime;
+			transform.position += transform.forward * (normalMoveSpeed / slowMoveFactor) * (Input.GetAxis("Mouse ScrollWheel")*5) * Time.deltaTime;
+			transform.position += transform.forward * (normalMoveSpeed / slowMoveFactor) * Input.GetAxis("Vertical") * Time.deltaTime;
+			transform.position += transform.right * (normalMoveSpeed / slowMoveFactor) * Input.GetAxis("Horizontal") * Time.deltaTime;
 		}
 		else
 		{
