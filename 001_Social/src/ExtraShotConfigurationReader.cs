@@ -120,9 +120,9 @@ public class ExtraShotConfigurationReader
                 if (configHash.ContainsKey(key))
                 {
                     string configString = configHash[key].ToString();
-                    // Only the exact lowercase text "true" counts as true; any other value, such
-                    // as "True" or 1, reads as false.
-                    value = configString.Equals("true") ? true : false;
+                    // Only the text "true", in any letter case, counts as true; any other value,
+                    // such as 1, reads as false.
+                    value = configString.Equals("true", StringComparison.OrdinalIgnoreCase) ? true : false;
                 }
             }
         }
