@@ -115,11 +115,14 @@ public class FPLUICheckBox : FPLUITap
 
 	public void Refresh()
 	{
-		// Only a checked box is redrawn here; an unchecked box keeps whatever label its sprite
-		// last showed.
+		// Redraws the label that matches the stored checked or unchecked state.
 		if( this._isChecked == true )
 		{
 			this._animatedSprite.GotoAndPlay( this._isChecked ? CHECKED_LABEL_NAME : UNCHECKED_LABEL_NAME );
+		}
+		else
+		{
+			this._animatedSprite.GotoAndPlay( UNCHECKED_LABEL_NAME );
 		}
 	}
 
