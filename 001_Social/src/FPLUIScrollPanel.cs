@@ -195,7 +195,8 @@ public class FPLUIScrollPanel : FPLUIComponent, SelectableComponent, FPLIHorizon
 
 	protected float GetScrollingSize()
 	{
-		return GetContentSize() - VisibleAreaSize();
+		float size = GetContentSize() - VisibleAreaSize();
+		return (orientation != Orientation.Vertical) ? (0f - size) : size;
 	}
 
 	protected float VisibleAreaSize()
@@ -210,8 +211,8 @@ public class FPLUIScrollPanel : FPLUIComponent, SelectableComponent, FPLIHorizon
 			Bounds worldBounds = _scrollItems[0].GetWorldBounds();
 			Bounds worldBounds2 = _scrollItems[_scrollItems.Count - 1].GetWorldBounds();
 			// Measured from the outer edge of the first item to the outer edge of the last. This
-			// relies on the current layout order and is positive only for a vertical list.
-			return (orientation != Orientation.Vertical) ? (FPLUIUtils.GetMaxX(worldBounds) - FPLUIUtils.GetMinX(worldBounds2)) : (FPLUIUtils.GetMaxY(worldBounds) - FPLUIUtils.GetMinY(worldBounds2));
+			// relies on the current layout order and is positive for both orientations.
+			return (orientation != Orientation.Vertical) ? (FPLUIUtils.GetMaxX(worldBounds2) - FPLUIUtils.GetMinX(worldBounds)) : (FPLUIUtils.GetMaxY(worldBounds) - FPLUIUtils.GetMinY(worldBounds2));
 		}
 		return 0f;
 	}
@@ -356,12 +357,12 @@ public class FPLUIScrollPanel : FPLUIComponent, SelectableComponent, FPLIHorizon
 				{
 					case SelectableComponentNavigator.ComponentKey.KEY_RIGHT:
 					{
-						SetScrollingOffset(Mathf.Max(0, _scrollingOffset - INCREMENT_SPEED * dt));
+						SetScrollingOffset(Mathf.Max(GetScrollingSize(), _scrollingOffset - INCREMENT_SPEED * dt));
 						break;
 					}
 					case SelectableComponentNavigator.ComponentKey.KEY_LEFT:
 					{
-						SetScrollingOffset(Mathf.Min(GetScrollingSize(), _scrollingOffset + INCREMENT_SPEED * dt));
+						SetScrollingOffset(Mathf.Min(0f, _scrollingOffset + INCREMENT_SPEED * dt));
 						break;
 					}
 				}
