@@ -21,7 +21,7 @@ public class FPLUISwipe : FPLUIComponent {
 	public SwipeDirections detectSwipeDirection	= SwipeDirections.All;
 	
 	private OnSwipeDeletage _onSwipe;
-	private bool IsActive = true;
+	private bool IsActive = false;
 	private SwipeDirections _lastDetectedSwipe;
 	
 	// Properties
@@ -64,6 +64,7 @@ public class FPLUISwipe : FPLUIComponent {
 					// again in a new gesture.
 					_lastDetectedSwipe 	= SwipeDirections.None;
 					_swipeStartPosition = Input.mousePosition;
+					IsActive = true;
 					Activate();
 				}
 			} else {
@@ -71,8 +72,10 @@ public class FPLUISwipe : FPLUIComponent {
 				if(mouseUp) {
 					if(CheckSwipe(Input.mousePosition, minSwipeDistance)) {
 						NotifyOnSwipeEvent();
+						IsActive = false;
 						Deactivate();
 					} else {
+						IsActive = false;
 						Deactivate();
 					}
 				} else if (CheckSwipe(Input.mousePosition, detectOnDragDistance)) {
