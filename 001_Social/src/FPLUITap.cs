@@ -42,10 +42,11 @@ public class FPLUITap : FPLUIComponent, SelectableComponent {
 	public bool useScalingFactor = true;
 
 	/// <summary>
-	/// Exit scales back down only when the scale differs from this value, so a button whose normal
-	/// scale isn't one will be divided again on every Exit.
+	/// Enter enlarges the button only when its scale is not above this value; Exit scales back down
+	/// only after Enter has enlarged it.
 	/// </summary>
 	protected Vector3 _normalButtonScale = new Vector3(1f, 1f, 1f);
+	private bool _scaledByEnter = false;
 	public float INCREASE_SCALE_FACTOR = 1.2f;
 	
 	//
@@ -196,6 +197,7 @@ public class FPLUITap : FPLUIComponent, SelectableComponent {
 		if (transform.localScale.x <= _normalButtonScale.x && transform.localScale.y <= _normalButtonScale.y) {
 			if (useScalingFactor && GamepadController.Instance.AreControllersConnected()) {
 				transform.localScale = transform.localScale * INCREASE_SCALE_FACTOR;
+				_scaledByEnter = true;
 				
 				if (transform.localPosition.z <= 0) {
 					Vector3 localPosition = transform.localPosition;
@@ -227,15 +229,18 @@ public class FPLUITap : FPLUIComponent, SelectableComponent {
 	
 	public virtual void Exit() {
 		if (transform.localScale != _normalButtonScale && GamepadController.Instance.AreControllersConnected()) {
-			// Dividing undoes Enter's multiply. With the default 1.2, a scale of 1.2 goes back to
-			// 1.
-			transform.localScale /= INCREASE_SCALE_FACTOR;
-			
-			if (transform.localPosition.z < 0)
-			{
-				Vector3 localPosition = transform.localPosition;
-				localPosition.z = localPosition.z + 0.2f;
-				transform.localPosition = localPosition;
+			if (_scaledByEnter) {
+				_scaledByEnter = false;
+				// Dividing undoes Enter's multiply. With the default 1.2, a scale of 1.2 goes back to
+				// 1.
+				transform.localScale /= INCREASE_SCALE_FACTOR;
+				
+				if (transform.localPosition.z < 0)
+				{
+					Vector3 localPosition = transform.localPosition;
+					localPosition.z = localPosition.z + 0.2f;
+					transform.localPosition = localPosition;
+				}
 			}
 				UnHighlightButton();
 		}
