@@ -85,11 +85,12 @@ public class FPLUIUtils {
 	public static void ChangeSpriteMaterial(BELVONIASprite sprite, string materialName, bool isTextureFromResources) {	
 		// The loaded material is copied into a new Material before use, so the sprite never edits
 		// the shared resource.
-		Material material = new Material((Resources.Load(materialName)) as Material);
+		Material material = (Resources.Load(materialName)) as Material;
 		if(!material) {
 			if(LogManager.AllowsLog()) Debug.LogError("Error: Material wasn't found at " + materialName);
 			return;
 		}
+		material = new Material(material);
 		
 		// The index is reset before assigning the new texture so the sprite reads from the first
 		// entry of the new texture.
@@ -301,9 +302,9 @@ public class FPLUIUtils {
 		}
 		else
 		{
-			// ".." returns the grandparent right away and ignores any segments after it, so "../x"
-			// resolves to the grandparent and never looks for x.
-			return parent.parent;
+			// ".." moves up one level and resolves any segments after it from there, so "../x"
+			// finds the sibling x.
+			return hierarchy.Count > 0 ? FindChildRecursively(hierarchy, parent.parent) : parent.parent;
 		}
 		
 		return null;
@@ -315,10 +316,10 @@ public class FPLUIUtils {
 		List<string> children = new List<string>(hierarchy);
 		children.RemoveAt(0);
 		
-		// The first segment must name an active object in the scene. A single-segment path leaves
-		// an empty list, which makes the hierarchy[0] read fail.
+		// The first segment must name an active object in the scene. A single-segment path returns
+		// that object itself.
 		GameObject gameObject = GameObject.Find(gameObjectName);
-		return FindChildRecursively(children, gameObject.transform);
+		return children.Count > 0 ? FindChildRecursively(children, gameObject.transform) : gameObject.transform;
 	}
 	#endregion
 	
