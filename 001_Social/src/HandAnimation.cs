@@ -37,7 +37,7 @@ public class HandAnimation : MonoBehaviour
     void Update()
     {
         // If the tween component is gone, the loop is rebuilt from the hand's current position.
-        if (GetComponent<iTween>() == null)
+        if (handAnimation.GetComponent<iTween>() == null)
         {
             Start();
         }
