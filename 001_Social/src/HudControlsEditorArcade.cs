@@ -475,7 +475,7 @@ public class HudControlsEditorArcade : HudControlsScreen
     }
 
     public void OnApplicationPause( bool focus ) {
-        if( !focus ) {
+        if( focus ) {
             // The pause screen opens one frame later through GotoPause rather than inside the
             // pause callback itself.
             StartCoroutine( GotoPause() );
