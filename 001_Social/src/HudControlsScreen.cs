@@ -240,14 +240,14 @@ public class HudControlsScreen : PolarBowlerMenuScreen {
         }
         else if(selectedControl == ControlsScheme.TILT) {
             // Thresholds pick a look point: above 0.4 uses index 2, above 0.2 index 1, above 0
-            // index 0, otherwise the last point. Tilt reads the tap control's multiplier here.
-            if (_tapControl.GetBasicMultiplier() > 0.4f) {
+            // index 0, otherwise the last point. Tilt reads the tilt control's multiplier here.
+            if (_tiltControl.GetBasicMultiplier() > 0.4f) {
                 return lookPoints[2].position;
             }
-            else if (_tapControl.GetBasicMultiplier() > 0.2f) {
+            else if (_tiltControl.GetBasicMultiplier() > 0.2f) {
                 return lookPoints[1].position;
             }
-            else if (_tapControl.GetBasicMultiplier() > 0) {
+            else if (_tiltControl.GetBasicMultiplier() > 0) {
                 return lookPoints[0].position;
             }
             else {
@@ -255,15 +255,15 @@ public class HudControlsScreen : PolarBowlerMenuScreen {
             }
         }
         else if(selectedControl == ControlsScheme.SLIDE || selectedControl == ControlsScheme.ANY_PLACE_SLIDE) {
-            // Both slide schemes read the slider, and only the first test uses the basic
+            // Both slide schemes read the selected scheme, and only the first test uses the basic
             // multiplier; the others use GetMultiplier.
-            if (_sliderControl.GetBasicMultiplier() > 0.4f) {
+            if (_selectedControlScheme.GetBasicMultiplier() > 0.4f) {
                 return lookPoints[2].position;
             }
-            else if (_sliderControl.GetMultiplier() > 0.2f) {
+            else if (_selectedControlScheme.GetMultiplier() > 0.2f) {
                 return lookPoints[1].position;
             }
-            else if (_sliderControl.GetMultiplier() > 0) {
+            else if (_selectedControlScheme.GetMultiplier() > 0) {
                 return lookPoints[0].position;
             }
             else {
