@@ -14,18 +14,21 @@ public class IdCallbackWithTime : MonoBehaviour
 	
 	void FixedUpdate ()
 	{
-		// Expired ids are collected and removed after the loop, since a Dictionary cannot change
-		// during enumeration.
+		// Expired ids are collected in the loop and removed before their callbacks run after it,
+		// since a Dictionary cannot change during enumeration.
 		_deleteList.Clear();
 		foreach(int id in _callbacks.Keys) {
 			Pair<float, OnTimeFinished> p = _callbacks[id];
 			if (p.Second != null && p.First < Time.time) {
-				p.Second(this);
 				_deleteList.Add(id);
 			}
 		}
 		foreach(int id in _deleteList) {
-			_callbacks.Remove(id);
+			Pair<float, OnTimeFinished> p;
+			if (_callbacks.TryGetValue(id, out p) && p.Second != null && p.First < Time.time) {
+				_callbacks.Remove(id);
+				p.Second(this);
+			}
 		}
 	}
 		
