@@ -25,6 +25,7 @@ public class IntegerArraySaver
             }
             catch (System.Exception e)
             {
+                lReturnArray = null;
                 if (LogManager.AllowsLog()) Debug.LogError("Error retreiving int array from Player Prefs! " + e.ToString());
             }
         }
