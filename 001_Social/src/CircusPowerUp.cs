@@ -54,6 +54,7 @@ public class CircusPowerUp : Boost
 		GameEventObservable.Instance.RemoveObserver (new GameEventObservable.GameEventOcurred (GameEventOcurred));
 		
 		ArcadeCharacterObservable.Instance.RemoveObserver (new ArcadeCharacterObservable.CharacterEventOcurred (CharacterEvent));
+		GameEventObservable.Instance.RemoveObserver (new GameEventObservable.GameEventOcurred (OnLaunch));
 	}
 	
 	private void CharacterEvent (string pEventId)

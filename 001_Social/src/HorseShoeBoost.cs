@@ -54,6 +54,8 @@ public class HorseShoeBoost : Boost
 	
 	public void OnDestroy ()
 	{
+		GameEventObservable.Instance.RemoveObserver (new GameEventObservable.GameEventOcurred (GameEventOcurred));
+		GameEventObservable.Instance.RemoveObserver (new GameEventObservable.GameEventOcurred (OnLaunch));
 		if (_targetPin != null) {
 			_targetPin.StopHint (Character.POWERUPS_TYPE.SNOWBALL_GUN);
 		}

@@ -73,6 +73,8 @@ public class LabVialsBoost : Boost
 	private void OnDestroy()
 	{
 		GameEventObservable.Instance.RemoveObserver(GameEventOcurred);
+		ArcadeCharacterObservable.Instance.RemoveObserver(CharacterEventOcurred);
+		GameEventObservable.Instance.RemoveObserver(OnLaunch);
 	}
 
 	public override void PlayIdleSFX()

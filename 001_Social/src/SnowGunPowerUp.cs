@@ -77,6 +77,12 @@ public class SnowGunPowerUp : Boost
 		displayOptions.ShowAfterFirstPin = true;
 	}
 	
+	private void OnDestroy()
+	{
+		GameEventObservable.Instance.RemoveObserver(GameEventOcurred);
+		GameEventObservable.Instance.RemoveObserver(OnLaunch);
+	}
+	
 	public override void PlayIdleSFX()
 	{
 		// for this boost the idle channel gets played while targeting in the fixedUpdate of this powerup
