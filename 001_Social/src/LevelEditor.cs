@@ -688,7 +688,7 @@ public class LevelEditor : MonoBehaviour
 		{
 			if(groupButton && !groupButton.IsDisable && !_browser.windowOpen)
 			{
-				_browser.SaveGroup("",_groupsSavePath, groupGameObjects, this);
+				OnGroupButtonClick(groupButton);
 			}
 		}
 		else if(_currentTool != null && _currentTool.ToString() == "PaintTool")
@@ -1424,6 +1424,9 @@ public class LevelEditor : MonoBehaviour
 		RotateTool.groupObjectSelectedEvent -= OnGroupElementSelected;
 		
 		ItemsTool.OnPrefabCreated -= OnNewPrefabCreated;
+		
+		DeleteTool.removeFromMapElements -= OnDeleteToolSelected;
+		DeleteTool.endDelete -= OnDeleteFinished;
 	}
 	
 	private void OnCratesButtonClick(FPLUIButton sender)
@@ -1488,6 +1491,11 @@ public class LevelEditor : MonoBehaviour
 		showBearCameraButton.IsDisable = pValue;
 		drawTrailsButton.IsDisable = pValue;
 		trailsViewerButton.IsDisable = pValue;
+		if(!pValue)
+		{
+			CheckForBearInScene();
+			trailsViewerButton.IsDisable = _pathmanager.trailsList.Count == 0;
+		}
 	}
 	
 	private void OpenFlyPanel()
