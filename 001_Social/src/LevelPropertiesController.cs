@@ -107,10 +107,13 @@ public class LevelPropertiesController : MonoBehaviour {
     }
 
     /// <summary>
-    /// This auto-property is separate from _pins, so AddProp and RemoveProp never change it and it
-    /// starts as null.
+    /// Backed by _pins, so it lists the pieces that AddProp and RemoveProp track as pins.
     /// </summary>
-    public List<GameObject> Pins { get; set; }
+    public List<GameObject> Pins
+    {
+        get { return _pins; }
+        set { _pins = value; }
+    }
 
     public List<GameObject> Crates
     {
