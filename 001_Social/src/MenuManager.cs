@@ -508,9 +508,9 @@ public class MenuManager : MonoBehaviour
             {
                 if (_hideModeActive)
                 {
-                    // Here the hidden screen is keyed by PreviousScreenId, while the deferred path
-                    // in Update keys it by _trueLastScreen.
-                    HideScene(_currentScreen, PreviousScreenId);
+                    // Keyed by _trueLastScreen, which is the screen being left, as in the deferred
+                    // path in Update.
+                    HideScene(_currentScreen, _trueLastScreen);
                 }
                 else
                 {
