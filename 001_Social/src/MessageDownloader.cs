@@ -71,6 +71,7 @@ public class MessageDownloader
             }
             // Here messages come from the stored JSON, "{}" when none is stored, and no message
             // request is sent.
+            _isDownloadingMessages = false;
             OnMessagesJSONReady(PlayerPrefs.GetString("" + DebugPanel.PREF_KEY.DOWNLOADED_MESSAGES, "{}"));
         }
         else
