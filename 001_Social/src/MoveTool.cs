@@ -177,9 +177,9 @@ public class MoveTool : Tool
                 pos.y = hit.point.y;
                 _dragginOutsideTerrain = false;
             }
-            else if (Debug.isDebugBuild)
+            else
             {
-                if (LogManager.AllowsLog())
+                if (Debug.isDebugBuild && LogManager.AllowsLog())
                 {
                     Debug.LogWarning("No collision with the terrain detected... Behavior may be erratic");
                 }
