@@ -73,6 +73,7 @@ public class NextLevelPopUpHelper
             int missingStars = this._nextLevel.StarsToUnlock;
             popUp = new NeedMoreStarsPopUp(BELVONIALocalizer.LocalizeText("Txt_146"), string.Format(BELVONIALocalizer.LocalizeText("Txt_147"), missingStars));
             displayPopUpOnIfClause = true;
+            this._responseType = RESPONSE_TYPE.MISSING_STARS;
             displayedPopUp = true;
         }
 
