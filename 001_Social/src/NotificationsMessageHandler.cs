@@ -34,7 +34,7 @@ public class NotificationsMessageHandler : MessageHandler
 	public override void DeleteExpiredMessages() 
 	{
 		// If any message has expired, every notification is cancelled. Messages that have not
-		// expired are kept, but their notifications are not rescheduled here.
+		// expired are kept, and their notifications are scheduled again.
 		bool shouldCancelAllNotifications = false;
 		foreach( PBNotificationForUserMessage message in _messages ) 
 		{
@@ -49,6 +49,10 @@ public class NotificationsMessageHandler : MessageHandler
 		{
 			CancelAllNotifications();
 			_messages.RemoveAll( message => message.ShouldBeDeleted );
+			foreach( PBNotificationForUserMessage message in _messages )
+			{
+				message.ScheduleLocalNotifications();
+			}
 		}
 	}
 	
