@@ -23,7 +23,7 @@ public static class PBExtensions
 		if(table.ContainsKey(parameterName)) 
 		{
 			object o = table[parameterName];
-			Debug.Log("AT: Type: "+o.GetType() );
+			Debug.Log("AT: Type: "+(o == null ? "null" : o.GetType().ToString()) );
 			return (string)o;
 		}
 		return defaultValue;
