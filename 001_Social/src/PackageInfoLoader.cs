@@ -128,7 +128,7 @@ public class PackageInfoLoader
             PackageData pack = PackageData.CreateFromTag(tag);
 
             // Pack "p2" uses the base assets factory rather than one loaded from a bundle.
-            if (pack.Id == "p2")
+            if (pack != null && pack.Id == "p2")
             {
                 pack.ResourceFactory = BaseAssetsManager.Instance.BaseAssetsFactory;
             }
