@@ -265,8 +265,12 @@ public class PackageSelectScreen : PolarBowlerMenuScreen
 		}
 		UpdateStarsText();
 		ActiviyIndicator.StopActivityIndicator(true);		
-		// Throws if cancelling has already destroyed the bar and cleared _updateControl.
-		Destroy(_updateControl.gameObject);
+		// Skipped if cancelling has already destroyed the bar and cleared _updateControl.
+		if (_updateControl)
+		{
+			Destroy(_updateControl.gameObject);
+			_updateControl = null;
+		}
 	}	
 	
 	private void OnDownloadProgress (float progress)
