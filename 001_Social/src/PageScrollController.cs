@@ -644,6 +644,8 @@ public class PageScrollController : MonoBehaviour
 				// Moving the container to minus the page's local x puts that page at the
 				// container's origin.
 				desired.x *= -1;
+				desired.y = transform.position.y;
+				desired.z = transform.position.z;
 	            
                 // An instant move is used once and then cleared; it is only a faster 0.5 s tween.
                 if (_isInstantMove)
