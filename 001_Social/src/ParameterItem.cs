@@ -61,9 +61,9 @@ public class ParameterItem
 	}
 	
 	/// <summary>
-	/// The getter reads the live control for text and checkbox items. Multi-option items return the
-	/// stored option text instead. CheckBoxItemPlusValue, unknown types, or a missing control yield
-	/// null, and that null overwrites the stored value.
+	/// The getter reads the live control for text and checkbox items, CheckBoxItemPlusValue included.
+	/// Multi-option items return the stored option text instead. Unknown types or a missing control
+	/// yield null, and that null overwrites the stored value.
 	/// </summary>
 	public virtual object ParameterValue
 	{
@@ -98,6 +98,11 @@ public class ParameterItem
 					}
 					break;
 					case ParameterItemType.CheckBoxItemPlusValue:
+						FPLUICheckBox plusValueCheckControl = _parameterControl.transform.FindChild("check_box").gameObject.GetComponent<FPLUICheckBox>();
+						if(plusValueCheckControl != null)
+						{
+							localParameterValue = plusValueCheckControl.IsChecked;
+						}
 						break;
 					default:
 						break;
