@@ -20,10 +20,11 @@ public class ParameterPopupItem : FPLUIScrollItem
 		get{ return base.IsVisible; }
 		set
 		{
-			// Showing the item only reapplies the checkbox's current state, while hiding goes to
-			// the base setter.
+			// Showing the item goes to the base setter and reapplies the checkbox's current state,
+			// while hiding goes to the base setter.
 			if(value)
 			{
+				base.IsVisible = value;
 				if(_checkBox!=null)
 				{
 					_checkBox.SetCheckboxState(_checkBox.IsChecked);
