@@ -75,6 +75,7 @@ public class CratePopup :  FPLUIPopup
 			
 			//Get parameter controls
 			foreach(ParameterItem parameter in crateParameters) {
+				if(parameter == null) continue;
 				// Each control is moved under the panel; its local scale goes back to one so the
 				// panel's scale does not change its size.
 				parameter.ParameterControl.transform.parent = optionsPanel.transform;
@@ -136,7 +137,7 @@ public class CratePopup :  FPLUIPopup
 			foreach(ParameterItem parameter in crateParameters){
 				// Only names already stored on the crate are loaded; the others keep the values
 				// they got in Show.
-				if(crateProperties != null && crateProperties.ParameterValues.ContainsKey(parameter.ParameterName))	
+				if(parameter != null && crateProperties != null && crateProperties.ParameterValues.ContainsKey(parameter.ParameterName))	
 					parameter.ParameterValue =  crateProperties.ParameterValues[parameter.ParameterName];
 			}
 						
@@ -156,7 +157,7 @@ public class CratePopup :  FPLUIPopup
 			int k = 0;
 			foreach(ParameterItem parameter in crateParameters){
 				//coloca el la defaultValue del tag en el valor de parametro
-				parameter.ParameterValue = bool.Parse(boxes[k].Attributes["defaultValue"]);
+				if(parameter != null) parameter.ParameterValue = bool.Parse(boxes[k].Attributes["defaultValue"]);
 				k++;
 			}
 			
@@ -182,7 +183,7 @@ public class CratePopup :  FPLUIPopup
 				crateProperties.Probability = apareancePercentajeInput.Text;
 				
 				foreach(ParameterItem parameter in crateParameters)
-					crateProperties.ParameterValues[parameter.ParameterName] = parameter.ParameterValue;
+					if(parameter != null) crateProperties.ParameterValues[parameter.ParameterName] = parameter.ParameterValue;
 
 			}
 		}
@@ -204,7 +205,7 @@ public class CratePopup :  FPLUIPopup
 				foreach(ParameterItem parameter in crateParameters){
                     // bool.ToString writes "True" or "False", which bool.Parse in
                     // SetGlobalParameters reads back.
-                    _levelEditior.GlobalCheckboxes[j].Attributes["defaultValue"] = parameter.ParameterValue.ToString();
+                    if(parameter != null) _levelEditior.GlobalCheckboxes[j].Attributes["defaultValue"] = parameter.ParameterValue.ToString();
 					j++;
 				}
 			}

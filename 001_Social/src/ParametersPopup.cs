@@ -68,6 +68,7 @@ public class ParametersPopup : FPLUIPopup
 		
 		ParametersParser localParser = new ParametersParser();
 		mapParameters = localParser.extractParameters(parametersDescription);
+		mapParameters.RemoveAll(p => p == null);
 		foreach(ParameterItem theParameter in mapParameters)
 		{
 			// Set this item to the scroll panel
