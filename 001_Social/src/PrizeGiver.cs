@@ -56,8 +56,8 @@ public class PrizeGiver
 
 	public void ClearPossiblePrizes ( )
 	{
-		// Only the list is cleared; the set of names stays, so a name added before cannot be added
-		// again afterwards.
+		// Both the list and the set of names are cleared, so any name can be added again afterwards.
+		_currentPrizes.Clear();
 		_possiblePrizes.Clear();
 	}
 
