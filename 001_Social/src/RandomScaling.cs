@@ -28,12 +28,24 @@ public class RandomScaling : MonoBehaviour {
 			}
 		}	
 		
-		// Checked every physics step. The object and its children are active only while x scale is
+		// Checked every physics step. The object is shown and its children are active only while x scale is
 		// at least 0.4.
 		if(transform.localScale.x < 0.4f)
-			gameObject.SetActiveRecursively(false);
+			SetShown(false);
 		else
-			gameObject.SetActiveRecursively(true);
+			SetShown(true);
+	}
+	
+	private void SetShown(bool shown)
+	{
+		foreach(Transform child in transform)
+			child.gameObject.SetActiveRecursively(shown);
+		Renderer rend = GetComponent<Renderer>();
+		if(rend != null)
+			rend.enabled = shown;
+		Collider col = GetComponent<Collider>();
+		if(col != null)
+			col.enabled = shown;
 	}
 	
 	public void StartScaling()
