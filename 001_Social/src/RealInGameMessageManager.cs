@@ -124,6 +124,10 @@ public class RealInGameMessageManager : InGameMessageManager
 		if(MenuManager.ScreenBeingDisplayed != _screenInWhichEventWasFired || _timeOut)
 		{
 			OnMessageClosed();
+			if(!_timeOut)
+			{
+				CallMsgClosedCallback();
+			}
 		}
 	}
 
@@ -254,6 +258,10 @@ public class RealInGameMessageManager : InGameMessageManager
 				InventoryManager.Singleton.AddCoins(numCoins);
 				StartCoroutine(ShowPopupCoroutine(BELVONIALocalizer.LocalizeText("Txt_213")+ " " + numCoins + " " + BELVONIALocalizer.LocalizeText("Txt_18"), true));
 			}
+			else
+			{
+				CallMsgClosedCallback();
+			}
 			
 		}
 		catch
@@ -339,10 +347,7 @@ public class RealInGameMessageManager : InGameMessageManager
 			}
 			catch
 			{
-				CallMsgClosedCallback();
-				
 				Debug.LogError("Bad data in SHOP message");
-				return;
 			}
 		}
 		EnableUI();
