@@ -129,7 +129,7 @@ public class ReturnBearArcade : MonoBehaviour {
 		_bearControllerObject.transform.parent = this.bear.transform;
 		_bearControllerObject.transform.localRotation = Quaternion.identity;
 		_bearControllerObject.transform.position = bearPosition.transform.position;
-		// Turns off every child not tagged SpecialEffect, including the root itself, before the
+		// Turns off every child tagged SpecialEffect before the
 		// cutscene props are shown again.
 		HideSpecialEfects(_bearControllerObject);
 		ShowCutsceneProps(_bearControllerObject);
@@ -317,7 +317,7 @@ public class ReturnBearArcade : MonoBehaviour {
 
 	public static void HideSpecialEfects(GameObject go) {
 		foreach (Transform trans in go.GetComponentsInChildren<Transform>(true)) {
-			if (trans.tag != "SpecialEffect") {
+			if (trans.tag == "SpecialEffect") {
 				trans.gameObject.SetActiveRecursively(false);
 			}
 		}
