@@ -258,6 +258,7 @@ public class SelectableComponentNavigator
 	{
 		direction.Normalize();
 		IEnumerable<ComponentAndDotProduct> enumerable = from c in _components
+			where (c.Visible as bool?).GetValueOrDefault()
 			select new
 			{
 				Component = c,
@@ -291,7 +292,7 @@ public class SelectableComponentNavigator
 	private SelectableComponent FindComponentInFringe(Vector2 center, Vector2 direction, float fringeWidth)
 	{
 		List<SelectableComponent> list = (from comp in _components
-			where Vector2.Dot(direction, comp.Center - center) > 0f && InStrip(center, comp.Center, direction, fringeWidth)
+			where (comp.Visible as bool?).GetValueOrDefault() && Vector2.Dot(direction, comp.Center - center) > 0f && InStrip(center, comp.Center, direction, fringeWidth)
 			select comp).ToList();
 		list.Sort(delegate (SelectableComponent a, SelectableComponent b)
 		{
@@ -417,6 +418,7 @@ public class SelectableComponentNavigator
 		}
 		else if (_isComponentSelected)
 		{
+			_isComponentSelected = false;
 			_focusedComponent.Deselect();
 		}
 	}
