@@ -96,6 +96,11 @@ public class SpeedPoweUp : Boost
 	{
 		GetArcadeCharacter().visualBear.PlayStatusAnimations(BearProperties.EFFECT_STATUS.DONE);
 		DeactivatePower ();
+		if (_jetIdleChannel != null)
+		{
+			_jetIdleChannel.Stop();
+			_jetIdleChannel = null;
+		}
 		DeactivateAnimation ();
 		callback.CancelCallbacks ();
 		base.PowerEnded ();
