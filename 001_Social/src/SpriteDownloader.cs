@@ -15,8 +15,8 @@ public class SpriteDownloader
 	/// </summary>
 	public static void DownloadOrCacheSprite(string url, OnSpriteDownloadComplete onComplete)
 	{
-		// Only one callback is held, so a second request before the first finishes replaces it and
-		// the first caller is never told.
+		// Only one callback is held, so each completion restores its own caller's callback before
+		// notifying.
 		_downloadCompleteCallback = onComplete;
 
 
@@ -27,9 +27,9 @@ public class SpriteDownloader
 
 		// If cache exist, load it
 		if (MessageImageCache.Instance.isStored(cacheId)) {
-			MessageImageCache.Instance.loadTexture(cacheId, OnImageCacheComplete);
+			MessageImageCache.Instance.loadTexture(cacheId, texture => { _downloadCompleteCallback = onComplete; OnImageCacheComplete(texture); });
 		} else {
-			BELVONIAWebRequestManager.Instance.StartWebResquest(url,OnImageDownloadComplete);//then start downloading
+			BELVONIAWebRequestManager.Instance.StartWebResquest(url, sender => { _downloadCompleteCallback = onComplete; OnImageDownloadComplete(sender); });//then start downloading
 		}
 
 	}
