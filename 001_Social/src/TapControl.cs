@@ -101,6 +101,14 @@ public class TapControl : ControlScheme
 		
 		_controlsActivated = false;
 		
+		if (_leftDownButtonPressed) visualSteerLeft.Color = _originalLeftColor;
+		if (_rightDownButtonPressed) visualSteerRight.Color = _originalRightColor;
+		_leftDownButtonPressed = false;
+		_rightDownButtonPressed = false;
+		_leftDownButtonFingerIndex = -1;
+		_rigthDownButtonFingerIndex = -1;
+		_orientation = 0;
+		
 		_usingGamePad = false;
 
         SetVisible(false);
@@ -380,6 +388,7 @@ public class TapControl : ControlScheme
 			{
 	            _leftDownButtonPressed = true;
 	            _leftDownButtonFingerIndex = fingerIndex;
+	            _usingGamePad = false;
 	            _orientation = -1;
 	            visualSteerLeft.Color = DEFAULT_PRESSED_COLOR;
 			}
@@ -387,6 +396,7 @@ public class TapControl : ControlScheme
 			{
 				_rightDownButtonPressed = true;
 	            _rigthDownButtonFingerIndex = fingerIndex;
+	            _usingGamePad = false;
 	            _orientation = 1;
 	            visualSteerRight.Color = DEFAULT_PRESSED_COLOR;
 			}

@@ -83,6 +83,8 @@ public class TapRotationControl : MonoBehaviour {
 	public void  DeactivateControls() {
 		_controlsActivated = false;
 		_usingGamePad = false;
+		DeactivateLeftButton();
+		DeactivateRightButton();
 		SetVisible(false);
 		_orientation = 0;
 	}
