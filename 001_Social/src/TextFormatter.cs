@@ -92,6 +92,10 @@ public class TextFormatter  {
 			
 			if(currentLineWidth >= paddingWidth)
 			{
+				if(wordchars == 0)
+				{
+					wordchars = charCount - 1;
+				}
 				float paddingforline = paddingWidth - currentWordWidth;
 				preparedText = preparedText + justify(new String(textChars, startChar,wordchars),paddingforline) + "\n";
 				
