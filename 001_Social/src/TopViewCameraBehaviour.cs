@@ -89,6 +89,12 @@ public class TopViewCameraBehaviour : CameraBehaviour, ITopViewControlsObserver
 				_cameraControlSource.AddObserver (this);
 			}
 		} else {
+			GameObject screenObject = GameObject.FindGameObjectWithTag ("TopCameraViewScreen");
+			TopViewCameraScreen screen = screenObject != null ? screenObject.GetComponent<TopViewCameraScreen> () : null;
+			if (screen != null) {
+				_cameraControlSource = screen;
+				_cameraControlSource.AddObserver (this);
+			}
 		}
 
 		_inputManager = GameObject.Find ("input_manager_pf").GetComponent<DigitalInputManager> ();
