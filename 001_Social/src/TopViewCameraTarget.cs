@@ -105,14 +105,14 @@ public class TopViewCameraTarget : MonoBehaviour
     }
 
     /// <summary>
-    /// Signed angle from the start rotation. The sign comes from which reference rotation is
-    /// closer. The parameter is not read.
+    /// Signed angle from the start rotation. The sign comes from the direction of the yaw change
+    /// since the start. The parameter is not read.
     /// </summary>
     public float AngleBetweenInitialAndCurrentRotation(float pYRotation)
     {
         float angleWithLeftMaximumRotation = Quaternion.Angle(transform.rotation, _leftMaximumRotationGameObject.transform.rotation);
         float angleWithRightMaximumRotation = Quaternion.Angle(gameObject.transform.rotation, _rightMaximumRotationGameObject.transform.rotation);
-        float sign = (angleWithLeftMaximumRotation > angleWithRightMaximumRotation) ? -1 : 1;
+        float sign = (Mathf.DeltaAngle(_initialRotation.eulerAngles.y, gameObject.transform.eulerAngles.y) < 0) ? -1 : 1;
 
         return sign*Quaternion.Angle(gameObject.transform.rotation, _initialRotation);
     }
