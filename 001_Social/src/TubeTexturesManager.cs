@@ -57,7 +57,10 @@ public abstract class TubeTexturesManager
 			if( _materialsManager == null )
 			{
 				GameObject withTag = GameObject.FindGameObjectWithTag( "TubeMaterialManager" );
-				_materialsManager = withTag.GetComponent<TubeMaterialsManager>();
+				if( withTag != null )
+				{
+					_materialsManager = withTag.GetComponent<TubeMaterialsManager>();
+				}
 			}
 			return _materialsManager;
 		}
