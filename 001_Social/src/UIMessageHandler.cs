@@ -225,15 +225,16 @@ public class UIMessageHandler : MessageHandler
 				BELVONIATexture spriteTexture = sprite.Texture;
 				BELVONIASpriteDefinition spriteDefinition = null;
 				
-				// With no sprite definitions the value stays null, and the size read on the next
-				// lines then fails.
+				// With no sprite definitions the value stays null, and the whole texture's size is used.
 				if (spriteTexture.sprites.Count > 0)
 				{
 					spriteDefinition = spriteTexture.sprites[0];
 				}
 	
 				sprite.gameObject.name = "ui_message_sprite";
-				Vector3 imageSize = new Vector3(spriteDefinition.textureRect.width, spriteDefinition.textureRect.height, 0f);
+				Vector3 imageSize = (spriteDefinition != null)
+					? new Vector3(spriteDefinition.textureRect.width, spriteDefinition.textureRect.height, 0f)
+					: new Vector3(spriteTexture.material.mainTexture.width, spriteTexture.material.mainTexture.height, 0f);
 				_activeMessage.SetImageSize(imageSize);
 				
 				_activeMessage.UpdateClickAreas( sprite.GetUnityScreenBounds() ); 
