@@ -204,6 +204,7 @@ public class UIMessagesScreen : PolarBowlerMenuScreen, UIMessageListener
         // Acts only on resume, and only when Start showed a message and a URL was opened from one.
         if(!pauseStatus && _messageShown && _openedUrl)
         {
+            _openedUrl = false;
             _menuController.GoBack();
         }
     }
