@@ -133,9 +133,9 @@ public class UIUtils
 					pUIButton.IsDisable = false;
 				}
 			}
-			// Recursion goes through EnableRecursive, so only direct children get the NoChange
-			// path, and deeper levels have IsDisable cleared.
-			EnableRecursive(item);
+			// Recursion goes through EnableRecursiveNoColor, so every level gets the NoChange
+			// path, matching DisableRecursiveNoColor.
+			EnableRecursiveNoColor(item);
 		}
 	}
 	
