@@ -458,12 +458,11 @@ public class UnicornPowerUp : Boost
 	
 	private Vector3 RandomExplosionPositionForQuadrant(int pX, int pZ, int pDimension)
 	{
-		// This is the cell's centre interpolated between min and max. With the +0.5 on both
-		// weights they sum to 2*dimension+1, so the point lies further out than a plain average of
-		// the bounds would give.
-		Vector3 returnValue = new Vector3(((pDimension - pX + 0.5f) * _minX + (pX + 0.5f) * _maxX)/pDimension, 
+		// This is the cell's centre interpolated between min and max. The two weights sum to
+		// dimension, so the point stays inside the bounds.
+		Vector3 returnValue = new Vector3(((pDimension - pX - 0.5f) * _minX + (pX + 0.5f) * _maxX)/pDimension, 
 										0.1f, 
-										((pDimension - pZ + 0.5f) * _minZ + (pZ + 0.5f) * _maxZ)/pDimension);
+										((pDimension - pZ - 0.5f) * _minZ + (pZ + 0.5f) * _maxZ)/pDimension);
 		
 		// The random jitter of up to 3 units can push a point into a neighbouring cell; y is reset
 		// below.
