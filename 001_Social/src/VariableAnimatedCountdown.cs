@@ -71,7 +71,7 @@ public class VariableAnimatedCountdown : MonoBehaviour
 			//Inicializa la animacion con el timepo inicial especificado
 			_currentCountDown = _initialCountdown;
 			
-			_currentTimeText.Text = _currentCountDown.ToString();
+			SetCountDownText( _currentCountDown.ToString() );
         	_baseAnimation.GotoAndPlay( COUNTDOWN_ACTIVE_LABEL );
 			_countdownActive = true;
 		}
