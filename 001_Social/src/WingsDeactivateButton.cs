@@ -7,6 +7,8 @@ public class WingsDeactivateButton : MonoBehaviour
 	
 	private ArcadeCharacter _character;
 	
+	private bool _started;
+	
 	private void Start()
 	{
 		_character = GameObject.FindGameObjectWithTag("Player").GetComponent<ArcadeCharacter>();
@@ -16,6 +18,13 @@ public class WingsDeactivateButton : MonoBehaviour
 		// have registered the button.
 		StartCoroutine( UnsubscribeButtons() );
 		GamepadController.Instance.SetDelegate(JoystickButtons.BUTTON_X, GamepadButtonPressed);
+		_started = true;
+	}
+	
+	private void OnEnable()
+	{
+		if(_started)
+			GamepadController.Instance.SetDelegate(JoystickButtons.BUTTON_X, GamepadButtonPressed);
 	}
 	
 	private IEnumerator UnsubscribeButtons()
@@ -63,8 +72,7 @@ public class WingsDeactivateButton : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// The gamepad delegate is removed on disable, but Start registers it only once, so after a
-	/// disable and re-enable X no longer works.
+	/// The gamepad delegate is removed on disable and registered again on enable.
 	/// </summary>
 	private void OnDisable()
 	{
