@@ -53,9 +53,8 @@ public class ZoomTool : Tool   {
 		
 					if(Input.GetKey (KeyCode.LeftAlt) || Input.GetKey (KeyCode.RightAlt))
 					{
-						// Click-zoom changes are not clamped here; they stay in range only when
-						// mode 0 runs later.
-						LevelEditor._camera3d.orthographicSize += _zoomForze;
+						// Click-zoom changes are clamped to the same range as scroll zoom.
+						LevelEditor._camera3d.orthographicSize = Mathf.Clamp(LevelEditor._camera3d.orthographicSize + _zoomForze, orthographicSizeMin, orthographicSizeMax);
 					}
 					
 					else
@@ -67,7 +66,7 @@ public class ZoomTool : Tool   {
 						// Zooming in needs the click to hit a collider on any layer.
 						if (Physics.Raycast(ray, out hit, 10000.0f))
 						{
-							LevelEditor._camera3d.orthographicSize -= _zoomForze;
+							LevelEditor._camera3d.orthographicSize = Mathf.Clamp(LevelEditor._camera3d.orthographicSize - _zoomForze, orthographicSizeMin, orthographicSizeMax);
 						}	
 					}
 					
