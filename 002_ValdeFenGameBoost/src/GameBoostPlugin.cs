@@ -228,8 +228,8 @@ namespace ValdeFen.GameBoost
       }
 
       Int32 isMac = 0;
-      // The flag passed to native init is set for both editor platforms, not only macOS.
-      if (Application.platform == RuntimePlatform.OSXEditor || Application.platform == RuntimePlatform.WindowsEditor) {
+      // The flag passed to native init is set for the macOS editor and the macOS player.
+      if (Application.platform == RuntimePlatform.OSXEditor || Application.platform == RuntimePlatform.OSXPlayer) {
         isMac = 1;
       }
 
