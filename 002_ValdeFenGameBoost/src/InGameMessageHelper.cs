@@ -151,7 +151,17 @@ namespace ValdeFen.GameBoost {
     private void InternalClose() {
       messageImageIndex = -1;
       
+      if (messageTextures != null) {
+        foreach (Texture2D texture in messageTextures) {
+          if (texture != null) {
+            Destroy(texture);
+          }
+        }
+      }
       messageTextures = null;
+      if (messageBackdropTexture != null) {
+        Destroy(messageBackdropTexture);
+      }
       messageBackdropTexture = null;
       messageImages = null;
 
@@ -268,7 +278,7 @@ namespace ValdeFen.GameBoost {
         for (int i = 0; i != Input.touchCount; ++i) {
           // Every touch present in a frame is sent as a click, so a held touch is sent again each
           // frame. Coordinates are in source image pixels.
-          internalClick(messageImageIndex, (int)((Input.touches[i].position.x - messageRect.x) / messageScale), (int)((Input.touches[i].position.y - messageRect.y) / messageScale));
+          internalClick(messageImageIndex, (int)((Input.touches[i].position.x - messageRect.x) / messageScale), (int)((Screen.height - 1 - Input.touches[i].position.y - messageRect.y) / messageScale));
         }
 
         // Handle mouse input.
