@@ -180,4 +180,23 @@ public class ArcadeLevelTests
             Assert.Equal(cases[i, 2], player.CurrentPlayerStats.AccomplishedGoals.Count);
         }
     }
+
+    [Fact]
+    public void TheGameSuspendedDuringALevelOpensThePauseScreen()
+    {
+        GameServer server = BootToLevelSelect();
+        PlayerPrefs.SetString(PlayerPrefsKeys.ONE_OF_EACH_TUBE_AWARDED, "true");
+        TapLevel("Arctic 1");
+        GameRun.RunUntil(() => MenuManager.ScreenBeingDisplayed == MenuManager.Screens.FLY_OVER_SCREEN, 20f);
+        TapButton("skipButton");
+        EngineHost.Run(2f);
+        TapButton("playButton");
+        GameRun.RunUntil(() => MenuManager.ScreenBeingDisplayed == MenuManager.Screens.INGAME_EDITOR_SCREEN, 10f);
+        EngineHost.Run(1f);
+        Assert.Equal(MenuManager.Screens.INGAME_EDITOR_SCREEN, MenuManager.ScreenBeingDisplayed);
+        EngineHost.SendApplicationPause(true);
+        bool paused = GameRun.RunUntil(() => MenuManager.ScreenBeingDisplayed == MenuManager.Screens.EDITOR_PAUSE_SCREEN, 5f);
+        server.Stop();
+        Assert.True(paused);
+    }
 }

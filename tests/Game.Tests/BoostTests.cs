@@ -128,4 +128,19 @@ public class BoostTests
         Assert.Equal(1, InventoryManager.Singleton.GetBoostAmount(Character.POWERUPS_TYPE.SPEED_POWERUP));
         Assert.Equal(Character.POWERUPS_TYPE.SPEED_POWERUP, BoostManager.Singleton.SelectedBoostId);
     }
+
+    [Fact]
+    public void APinSetIsCompleteOnlyOnceEveryPinIsDown()
+    {
+        GameRun.Fresh();
+        ArcadePinSet set = new GameObject("set").AddComponent<ArcadePinSet>();
+        ArcadePin[] pins = Enumerable.Range(0, 4).Select(i => new GameObject("pin" + i).AddComponent<ArcadePin>()).ToArray();
+        set.Pins.AddRange(pins);
+        set.PinIsDown(pins[0]);
+        set.PinIsDown(pins[1]);
+        Assert.False(set.IsComplete());
+        set.PinIsDown(pins[2]);
+        set.PinIsDown(pins[3]);
+        Assert.True(set.IsComplete());
+    }
 }

@@ -88,6 +88,42 @@ public class MessagesTests
         Assert.DoesNotContain(GameRun.Log, line => line.Contains("Bad Data") || line.StartsWith("Exception"));
     }
 
+    [Fact]
+    public void AStartMessagesShopForAnUnknownTubeLeavesTheMenuAsItWas()
+    {
+        string file = System.IO.Path.Combine(System.AppContext.BaseDirectory, "GameBoostService", "messages.txt");
+        string shipped = System.IO.File.ReadAllText(file);
+        System.IO.File.WriteAllText(file, shipped.Replace("GIFT|{\"type\":\"coins\",\"amount\":\"100\"}", "SHOP|{\"type\":\"tubes\",\"id\":\"HAT\"}"));
+        GameServer server = Boot();
+        try
+        {
+            TapTheStartMessage();
+            Run(() => false, 1f);
+            if (GameObject.Find("polar_cave_popup_animation(Clone)") != null)
+            {
+                GameRun.Tap("polar_cave_popup_animation(Clone)/backButton", 0.5f);
+            }
+        }
+        finally
+        {
+            System.IO.File.WriteAllText(file, shipped);
+            server.Stop();
+        }
+        Assert.Contains(GameRun.Log, line => line.Contains("Bad data in SHOP message"));
+        Assert.Equal(0f, GameObject.FindWithTag("MainCamera").transform.position.x);
+        Assert.True(GameObject.Find("pb_arcade_main_menu_animation(Clone)/_sprite").GetComponent<Renderer>().enabled);
+    }
+
+    [Fact]
+    public void AMessagesDownloadAfterTheStartsOneFinishes()
+    {
+        GameServer server = Boot();
+        MessageSystem.Instance.BeginMessagesDownload(false);
+        bool finished = Run(() => MessageSystem.Instance.DownloadFinished, 10f);
+        server.Stop();
+        Assert.True(finished);
+    }
+
     private static void TapTheStartMessage()
     {
         InGameMessageManager.Instance.NotifyEvent(InGameEvents.APP_START, null);

@@ -21,4 +21,14 @@ public class SoundTests
 		Assert.False(explode.IsPlaying);
 		Assert.Same(explode, manager.PlaySound("sounds/arcade/sfx/sound_pins_single_hit_1"));
 	}
+
+	[Fact]
+	public void AMuteSavedInAnEarlierRunIsClearedWhenSetToFalse()
+	{
+		GameRun.Fresh();
+		PlayerPrefs.SetString("MusicMuted", "true");
+		BELVONIASoundManager manager = new GameObject("BELVONIASoundManager").AddComponent<BELVONIASoundManager>();
+		manager.IsMuted = false;
+		Assert.False(manager.IsMuted);
+	}
 }

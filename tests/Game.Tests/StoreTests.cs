@@ -114,4 +114,14 @@ public class StoreTests
         Assert.Equal("true", PlayerPrefs.GetString("AppRated"));
         Assert.Empty(UnityEngine.Object.FindObjectsOfType(typeof(RateMessage)));
     }
+
+    [Fact]
+    public void ADescriptionWithAWordWiderThanTheLineIsSplitAcrossLines()
+    {
+        GameRun.Fresh();
+        string description = "Fires a " + new string('x', 60) + " far away";
+        System.Threading.Tasks.Task<string> format = System.Threading.Tasks.Task.Run(() => TextFormatter.FormatDescriptionText(description));
+        Assert.True(format.Wait(5000));
+        Assert.Equal(description.Replace(" ", ""), format.Result.Replace(" ", "").Replace("\n", ""));
+    }
 }
