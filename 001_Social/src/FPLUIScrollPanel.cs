@@ -170,25 +170,25 @@ public class FPLUIScrollPanel : FPLUIComponent, SelectableComponent, FPLIHorizon
 		_scrollingOffset = ((HasContentToScroll) ? offset : 0f);
 		if (_scrollItems.Count > 0)
 		{
-			FPLUIScrollItem fPLUIScrollItem = _scrollItems[0];
+			FPLUIScrollItem firstItem = _scrollItems[0];
 			// The first item is centred half its size inside the top edge (vertical) or left edge
 			// (horizontal), then shifted by the offset.
-			float num = ((orientation == Orientation.Vertical) ? (GetMaxY() - fPLUIScrollItem.GetWorldBounds().size.y / 2f) : (GetMinX() + fPLUIScrollItem.GetWorldBounds().size.x / 2f)) + _scrollingOffset;
-			float num2 = ((orientation != Orientation.Vertical) ? GetMaxX() : GetMaxY());
-			float num3 = ((orientation != Orientation.Vertical) ? GetMinX() : GetMinY());
+			float itemPosition = ((orientation == Orientation.Vertical) ? (GetMaxY() - firstItem.GetWorldBounds().size.y / 2f) : (GetMinX() + firstItem.GetWorldBounds().size.x / 2f)) + _scrollingOffset;
+			float visibleMax = ((orientation != Orientation.Vertical) ? GetMaxX() : GetMaxY());
+			float visibleMin = ((orientation != Orientation.Vertical) ? GetMinX() : GetMinY());
 			foreach (FPLUIScrollItem scrollItem in _scrollItems)
 			{
-				scrollItem.transform.position = ((orientation == Orientation.Vertical) ? new Vector3(_hitArea.gameObject.transform.position.x, num, scrollItem.transform.position.z) : new Vector3(num, base.transform.position.y, scrollItem.transform.position.z));
+				scrollItem.transform.position = ((orientation == Orientation.Vertical) ? new Vector3(_hitArea.gameObject.transform.position.x, itemPosition, scrollItem.transform.position.z) : new Vector3(itemPosition, base.transform.position.y, scrollItem.transform.position.z));
 				Bounds worldBounds = scrollItem.GetWorldBounds();
 				// An item counts as visible if any part overlaps the hit area. Its bounds are read
 				// after moving it, and reading them reactivates it, so the visibility set here is
 				// what remains.
-				bool isVisible = ((orientation == Orientation.Vertical) ? (worldBounds.center.y + worldBounds.size.y / 2f > num3 && worldBounds.center.y - worldBounds.size.y / 2f < num2) : (worldBounds.center.x + worldBounds.size.x / 2f > num3 && worldBounds.center.x - worldBounds.size.x / 2f < num2));
+				bool isVisible = ((orientation == Orientation.Vertical) ? (worldBounds.center.y + worldBounds.size.y / 2f > visibleMin && worldBounds.center.y - worldBounds.size.y / 2f < visibleMax) : (worldBounds.center.x + worldBounds.size.x / 2f > visibleMin && worldBounds.center.x - worldBounds.size.x / 2f < visibleMax));
 				scrollItem.IsVisible = isVisible;
 				// Vertical layouts step downward and horizontal ones step right, each by item size
 				// plus itemsDistance.
-				float num4 = ((orientation == Orientation.Vertical) ? (0f - (worldBounds.size.y + itemsDistance)) : (worldBounds.size.x + itemsDistance));
-				num += num4;
+				float step = ((orientation == Orientation.Vertical) ? (0f - (worldBounds.size.y + itemsDistance)) : (worldBounds.size.x + itemsDistance));
+				itemPosition += step;
 			}
 		}
 	}
@@ -208,11 +208,11 @@ public class FPLUIScrollPanel : FPLUIComponent, SelectableComponent, FPLIHorizon
 	{
 		if (_scrollItems.Count > 0)
 		{
-			Bounds worldBounds = _scrollItems[0].GetWorldBounds();
-			Bounds worldBounds2 = _scrollItems[_scrollItems.Count - 1].GetWorldBounds();
+			Bounds firstBounds = _scrollItems[0].GetWorldBounds();
+			Bounds lastBounds = _scrollItems[_scrollItems.Count - 1].GetWorldBounds();
 			// Measured from the outer edge of the first item to the outer edge of the last. This
 			// relies on the current layout order and is positive for both orientations.
-			return (orientation != Orientation.Vertical) ? (FPLUIUtils.GetMaxX(worldBounds2) - FPLUIUtils.GetMinX(worldBounds)) : (FPLUIUtils.GetMaxY(worldBounds) - FPLUIUtils.GetMinY(worldBounds2));
+			return (orientation != Orientation.Vertical) ? (FPLUIUtils.GetMaxX(lastBounds) - FPLUIUtils.GetMinX(firstBounds)) : (FPLUIUtils.GetMaxY(firstBounds) - FPLUIUtils.GetMinY(lastBounds));
 		}
 		return 0f;
 	}
@@ -267,27 +267,27 @@ public class FPLUIScrollPanel : FPLUIComponent, SelectableComponent, FPLIHorizon
 				_isDragging = true;
 				_lastMousePosition = FPLUIUtils.GetMousePosition();
 			}
-			Vector2 vector = FPLUIUtils.GetMousePosition();
-			if (_isDragging && _lastMousePosition != vector)
+			Vector2 mousePosition = FPLUIUtils.GetMousePosition();
+			if (_isDragging && _lastMousePosition != mousePosition)
 			{
 				FPLUIComponent.AreAllComponentsDisabled = true;
 				Activate();
-				Vector2 vector2 = _lastMousePosition - vector;
-				float num = _scrollingOffset + ((orientation != Orientation.Vertical) ? (0f - vector2.x) : (0f - vector2.y));
+				Vector2 dragDelta = _lastMousePosition - mousePosition;
+				float offset = _scrollingOffset + ((orientation != Orientation.Vertical) ? (0f - dragDelta.x) : (0f - dragDelta.y));
 				// The clamp sign differs by orientation: vertical offsets are kept from going
 				// below zero and horizontal offsets from going above it.
-				if ((orientation != Orientation.Vertical) ? (num > 0f) : (num < 0f))
+				if ((orientation != Orientation.Vertical) ? (offset > 0f) : (offset < 0f))
 				{
-					num = 0f;
+					offset = 0f;
 				}
 				float scrollingSize = GetScrollingSize();
-				if ((orientation != Orientation.Vertical) ? (num < scrollingSize) : (num > scrollingSize))
+				if ((orientation != Orientation.Vertical) ? (offset < scrollingSize) : (offset > scrollingSize))
 				{
-					num = scrollingSize;
+					offset = scrollingSize;
 				}
-				SetScrollingOffset(num);
+				SetScrollingOffset(offset);
 			}
-			_lastMousePosition = vector;
+			_lastMousePosition = mousePosition;
 		}
 	}
 
