@@ -251,9 +251,9 @@ public class FPLUISlider : FPLUIComponent, SelectableComponent
 	{
 		// Limits are the hit area edges inset by half the knob size, keeping the knob fully inside
 		// the track. Both axes are clamped, but only the one matching the orientation is applied.
-		float num = Mathf.Min(Mathf.Max(position.x, this.GetMinX()), this.GetMaxX());
-		float num2 = Mathf.Min(Mathf.Max(position.y, this.GetMinY()), this.GetMaxY());
-		position = ((this.orientation != FPLUISlider.Orientation.Vertical) ? new Vector3(num, this._scrollSprite.transform.position.y, this._scrollSprite.transform.position.z) : new Vector3(this._scrollSprite.transform.position.x, num2, this._scrollSprite.transform.position.z));
+		float clampedX = Mathf.Min(Mathf.Max(position.x, this.GetMinX()), this.GetMaxX());
+		float clampedY = Mathf.Min(Mathf.Max(position.y, this.GetMinY()), this.GetMaxY());
+		position = ((this.orientation != FPLUISlider.Orientation.Vertical) ? new Vector3(clampedX, this._scrollSprite.transform.position.y, this._scrollSprite.transform.position.z) : new Vector3(this._scrollSprite.transform.position.x, clampedY, this._scrollSprite.transform.position.z));
 		this._scrollSprite.transform.position = position;
 		// The percentage divides by the track length, so a knob as wide or tall as the hit area
 		// divides by zero.
@@ -352,27 +352,27 @@ public class FPLUISlider : FPLUIComponent, SelectableComponent
 		{
 			// The step is frame-rate based: 3 per second of held key, e.g. 0.05 per frame at 60
 			// fps. A near-zero delta (paused time) falls back to 0.05 so keys still move the knob.
-			float num = (!(Time.deltaTime <= 0.001f)) ? Time.deltaTime : 0.05f;
+			float dt = (!(Time.deltaTime <= 0.001f)) ? Time.deltaTime : 0.05f;
 			if (this.orientation == FPLUISlider.Orientation.Horizontal)
 			{
 				if (pKey == SelectableComponentNavigator.ComponentKey.KEY_RIGHT)
 				{
-					this.ScrollPercentage += 3f * num;
+					this.ScrollPercentage += FPLUISlider.INCREMENT_SPEED * dt;
 				}
 				else if (pKey == SelectableComponentNavigator.ComponentKey.KEY_LEFT)
 				{
-					this.ScrollPercentage -= 3f * num;
+					this.ScrollPercentage -= FPLUISlider.INCREMENT_SPEED * dt;
 				}
 			}
 			else if (this.orientation == FPLUISlider.Orientation.Vertical)
 			{
 				if (pKey == SelectableComponentNavigator.ComponentKey.KEY_UP)
 				{
-					this.ScrollPercentage += 3f * num;
+					this.ScrollPercentage += FPLUISlider.INCREMENT_SPEED * dt;
 				}
 				else if (pKey == SelectableComponentNavigator.ComponentKey.KEY_DOWN)
 				{
-					this.ScrollPercentage -= 3f * num;
+					this.ScrollPercentage -= FPLUISlider.INCREMENT_SPEED * dt;
 				}
 			}
 		}
