@@ -125,9 +125,9 @@ public class FPLUITextInput : FPLUIComponent
 			// The rectangle starts at the sprite's top-left corner in world space: centre minus
 			// half the scaled width, plus half the scaled height.
 			Vector2 worldPoint = new Vector2(this._sprite.transform.position.x - size.x / 2f, this._sprite.transform.position.y + size.y / 2f);
-			Vector3 vector = FPLUIUtils.WorldPointToScreenPoint(worldPoint);
-			Vector3 vector2 = FPLUIUtils.WordSizeToScreenSize(size);
-			Rect position = new Rect(vector.x, vector.y, vector2.x, vector2.y);
+			Vector3 screenPoint = FPLUIUtils.WorldPointToScreenPoint(worldPoint);
+			Vector3 screenSize = FPLUIUtils.WordSizeToScreenSize(size);
+			Rect position = new Rect(screenPoint.x, screenPoint.y, screenSize.x, screenSize.y);
 			if (this._guiSkin != null)
 			{
 				GUI.skin = this._guiSkin;
