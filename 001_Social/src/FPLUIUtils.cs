@@ -44,10 +44,10 @@ public class FPLUIUtils {
 		// Treats the size as a point and subtracts half the screen, so the result is only a size
 		// when the camera is centred on the origin. For example, a projected point of (600, 400)
 		// on an 800 x 600 screen gives (200, 100).
-		Vector3 worldSize2 = camera.WorldToScreenPoint(worldSize);
+		Vector3 screenPoint = camera.WorldToScreenPoint(worldSize);
 		// Screen.width / 2 is integer division, so an odd width loses half a pixel: 801 / 2 is
 		// 400.
-		return new Vector2(worldSize2.x - Screen.width / 2, worldSize2.y - Screen.height / 2);
+		return new Vector2(screenPoint.x - Screen.width / 2, screenPoint.y - Screen.height / 2);
 	}
 	
 	public static Vector2 GetWorldMousePosition() {
