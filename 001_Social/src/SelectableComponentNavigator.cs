@@ -102,7 +102,7 @@ public class SelectableComponentNavigator
 			_components.Add(pComponent);
 		}
 		// A new subscriber takes focus whenever the current focus is missing, destroyed or hidden.
-		if (ComponentIsDestroyed(_focusedComponent) || !(_focusedComponent.Visible as bool?).GetValueOrDefault())
+		if (ComponentIsDestroyed(_focusedComponent) || !_focusedComponent.Visible)
 		{
 			EnterComponent(pComponent);
 		}
@@ -148,7 +148,7 @@ public class SelectableComponentNavigator
 	{
 		// Takes the first visible live entry in list order other than the current focus, so
 		// subscription order decides the fallback.
-		SelectableComponent selectableComponent = _components.Find((SelectableComponent x) => !ComponentIsDestroyed(x) && x != _focusedComponent && (x.Visible as bool?).GetValueOrDefault());
+		SelectableComponent selectableComponent = _components.Find((SelectableComponent x) => !ComponentIsDestroyed(x) && x != _focusedComponent && x.Visible);
 		if (!ComponentIsDestroyed(selectableComponent))
 		{
 			EnterComponent(selectableComponent);
@@ -258,7 +258,7 @@ public class SelectableComponentNavigator
 	{
 		direction.Normalize();
 		IEnumerable<ComponentAndDotProduct> enumerable = from c in _components
-			where (c.Visible as bool?).GetValueOrDefault()
+			where c.Visible
 			select new
 			{
 				Component = c,
@@ -269,18 +269,17 @@ public class SelectableComponentNavigator
 				SComponent = x.Component,
 				DotProduct = Vector2.Dot(direction, x.Direction)
 			};
-		float directionTolerance2 = directionTolerance;
 		List<ComponentAndDotProduct> list = (from compAndProduct in enumerable
-			where compAndProduct.DotProduct > directionTolerance2
+			where compAndProduct.DotProduct > directionTolerance
 			select compAndProduct).ToList();
 		// Candidates whose cosines differ by less than 0.001 count as equally aligned and are
 		// ordered by distance; otherwise the better aligned one wins.
 		list.Sort(delegate (ComponentAndDotProduct a, ComponentAndDotProduct b)
 		{
-			float f = Vector2.Distance(a.SComponent.Center, center);
-			float y = Vector2.Distance(b.SComponent.Center, center);
-			float num = Mathf.Abs(a.DotProduct - b.DotProduct);
-			return (!(num < 0.001f)) ? b.DotProduct.CompareTo(a.DotProduct) : f.CompareTo(y);
+			float distanceA = Vector2.Distance(a.SComponent.Center, center);
+			float distanceB = Vector2.Distance(b.SComponent.Center, center);
+			float dotDifference = Mathf.Abs(a.DotProduct - b.DotProduct);
+			return (!(dotDifference < 0.001f)) ? b.DotProduct.CompareTo(a.DotProduct) : distanceA.CompareTo(distanceB);
 		});
 		if (list.Count > 0)
 		{
@@ -292,13 +291,13 @@ public class SelectableComponentNavigator
 	private SelectableComponent FindComponentInFringe(Vector2 center, Vector2 direction, float fringeWidth)
 	{
 		List<SelectableComponent> list = (from comp in _components
-			where (comp.Visible as bool?).GetValueOrDefault() && Vector2.Dot(direction, comp.Center - center) > 0f && InStrip(center, comp.Center, direction, fringeWidth)
+			where comp.Visible && Vector2.Dot(direction, comp.Center - center) > 0f && InStrip(center, comp.Center, direction, fringeWidth)
 			select comp).ToList();
 		list.Sort(delegate (SelectableComponent a, SelectableComponent b)
 		{
-			float x = Vector2.Distance(a.Center, center);
-			float y = Vector2.Distance(b.Center, center);
-			return x.CompareTo(y);
+			float distanceA = Vector2.Distance(a.Center, center);
+			float distanceB = Vector2.Distance(b.Center, center);
+			return distanceA.CompareTo(distanceB);
 		});
 		if (list.Count > 0)
 		{
@@ -322,15 +321,15 @@ public class SelectableComponentNavigator
 
 	private SelectableComponent FindClosestComponent(List<SelectableComponent> comps, Vector2 center)
 	{
-		float num = 3.40282347E+38f;
+		float closestDistance = float.MaxValue;
 		SelectableComponent result = null;
 		foreach (SelectableComponent comp in comps)
 		{
-			float num2 = Vector2.Distance(comp.Center, center);
-			if (num2 < num)
+			float distance = Vector2.Distance(comp.Center, center);
+			if (distance < closestDistance)
 			{
 				result = comp;
-				num = num2;
+				closestDistance = distance;
 			}
 		}
 		return result;
@@ -339,11 +338,11 @@ public class SelectableComponentNavigator
 	private void SetUp()
 	{
 		_components = new List<SelectableComponent>();
-		_tieDifference = 1.5f;
+		_tieDifference = DEFAULT_TIE_DIFFERENCE;
 		// Runs before any component exists; with a null focus and the navigator disabled, this
 		// call has no effect.
 		EnterComponent(_focusedComponent);
-		if ((bool)GamepadController.Instance)
+		if (GamepadController.Instance)
 		{
 			GamepadController.Instance.SetAxisSlowDelegate(JoystickAxis.AXIS_HORIZONTAL_NEGATIVE, MoveLeft);
 			GamepadController.Instance.SetAxisSlowDelegate(JoystickAxis.AXIS_HORIZONTAL_POSITIVE, MoveRight);
@@ -366,7 +365,7 @@ public class SelectableComponentNavigator
 	{
 		if (Enabled && (GamepadController.Instance != null) && GamepadController.Instance.AreControllersConnected())
 		{
-			if (!ComponentIsDestroyed(component) && (component.Visible as bool?).GetValueOrDefault())
+			if (!ComponentIsDestroyed(component) && component.Visible)
 			{
 				if (_focusedComponent != component)
 				{
@@ -388,7 +387,7 @@ public class SelectableComponentNavigator
 		{
 			return;
 		}
-		if (ComponentIsDestroyed(_focusedComponent) || !(_focusedComponent.Visible as bool?).GetValueOrDefault())
+		if (ComponentIsDestroyed(_focusedComponent) || !_focusedComponent.Visible)
 		{
 			ExitSelectedComponent();
 			FindNewFocus();
@@ -406,12 +405,12 @@ public class SelectableComponentNavigator
 		}
 		// Components without a selected state get Select called but never stay in selected mode,
 		// so directions keep moving focus.
-		_isComponentSelected = (_isComponentSelected && (_focusedComponent.HasSelectedState as bool?).GetValueOrDefault());
+		_isComponentSelected = (_isComponentSelected && _focusedComponent.HasSelectedState);
 	}
 
 	private void OnComponentDeselected(JoystickButtons pButton)
 	{
-		if (ComponentIsDestroyed(_focusedComponent) || !(_focusedComponent.Visible as bool?).GetValueOrDefault())
+		if (ComponentIsDestroyed(_focusedComponent) || !_focusedComponent.Visible)
 		{
 			ExitSelectedComponent();
 			FindNewFocus();
@@ -435,13 +434,13 @@ public class SelectableComponentNavigator
 	{
 		// The running minimum is floored at _tieDifference, and the filter then allows another
 		// _tieDifference on top: with a nearest gap of 0.5 and tie 1.5, gaps up to 3 are kept.
-		float minXDif = 3.40282347E+38f;
+		float minXDif = float.MaxValue;
 		foreach (SelectableComponent component in components)
 		{
-			float num = Mathf.Abs(component.Center.x - _focusedComponent.Center.x);
-			if (minXDif >= num)
+			float xDif = Mathf.Abs(component.Center.x - _focusedComponent.Center.x);
+			if (minXDif >= xDif)
 			{
-				minXDif = Mathf.Max(num, _tieDifference);
+				minXDif = Mathf.Max(xDif, _tieDifference);
 			}
 		}
 		return components.FindAll((SelectableComponent comp) => comp != _focusedComponent && Mathf.Abs(comp.Center.x - _focusedComponent.Center.x) <= minXDif + _tieDifference);
@@ -449,13 +448,13 @@ public class SelectableComponentNavigator
 
 	private List<SelectableComponent> ComponentsWithMinimumYDif(List<SelectableComponent> components)
 	{
-		float minYDif = 3.40282347E+38f;
+		float minYDif = float.MaxValue;
 		foreach (SelectableComponent component in components)
 		{
-			float num = Mathf.Abs(component.Center.y - _focusedComponent.Center.y);
-			if (minYDif >= num)
+			float yDif = Mathf.Abs(component.Center.y - _focusedComponent.Center.y);
+			if (minYDif >= yDif)
 			{
-				minYDif = Mathf.Max(num, _tieDifference);
+				minYDif = Mathf.Max(yDif, _tieDifference);
 			}
 		}
 		return components.FindAll((SelectableComponent comp) => comp != _focusedComponent && Mathf.Abs(comp.Center.y - _focusedComponent.Center.y) <= minYDif + _tieDifference);
