@@ -40,7 +40,7 @@ public class GraphicsManager : MonoBehaviour
 			if (!_singleton)
 			{
 				GameObject gameObject = GameObject.FindGameObjectWithTag("GraphicsManager");
-				if ((bool)gameObject && (bool)gameObject.GetComponent<GraphicsManager>())
+				if (gameObject && gameObject.GetComponent<GraphicsManager>())
 				{
 					_singleton = gameObject.GetComponent<GraphicsManager>();
 				}
@@ -53,8 +53,7 @@ public class GraphicsManager : MonoBehaviour
 	{
 		SetUpMaterials();
         string deviceModel = SystemInfo.deviceModel;
-        bool flag = deviceModel == "Amazon KFTT" || deviceModel == "Amazon KFOT" || deviceModel == "Amazon Kindle Fire";
-		if (flag)
+		if (deviceModel == "Amazon KFTT" || deviceModel == "Amazon KFOT" || deviceModel == "Amazon Kindle Fire")
 		{
 			currentQuality = CURRENT_QUALITY.LOW;
 		}
@@ -64,7 +63,7 @@ public class GraphicsManager : MonoBehaviour
 		}
 		AssignShadersAccordingToQuality();
 		CleanUp();
-		if ((bool)ambientManager)
+		if (ambientManager)
 		{
 			ambientManager.SetUp(BaseAssetsManager.Instance.BaseAssetsFactory, currentQuality == CURRENT_QUALITY.HIGH);
 		}
@@ -84,26 +83,26 @@ public class GraphicsManager : MonoBehaviour
 	{
 		if (currentQuality == CURRENT_QUALITY.LOW)
 		{
-			foreach (Material _allMaterial in _allMaterials)
+			foreach (Material material in _allMaterials)
 			{
-				ReplaceShaderForMaterial(_allMaterial, highQualityShaders, lowQualityShaders);
-				ReplaceShaderForMaterial(_allMaterial, mediumQualityShaders, lowQualityShaders);
+				ReplaceShaderForMaterial(material, highQualityShaders, lowQualityShaders);
+				ReplaceShaderForMaterial(material, mediumQualityShaders, lowQualityShaders);
 			}
 		}
 		else if (currentQuality == CURRENT_QUALITY.MEDIUM)
 		{
-			foreach (Material _allMaterial2 in _allMaterials)
+			foreach (Material material in _allMaterials)
 			{
-				ReplaceShaderForMaterial(_allMaterial2, highQualityShaders, mediumQualityShaders);
-				ReplaceShaderForMaterial(_allMaterial2, lowQualityShaders, mediumQualityShaders);
+				ReplaceShaderForMaterial(material, highQualityShaders, mediumQualityShaders);
+				ReplaceShaderForMaterial(material, lowQualityShaders, mediumQualityShaders);
 			}
 		}
 		else if (currentQuality == CURRENT_QUALITY.HIGH)
 		{
-			foreach (Material _allMaterial3 in _allMaterials)
+			foreach (Material material in _allMaterials)
 			{
-				ReplaceShaderForMaterial(_allMaterial3, lowQualityShaders, highQualityShaders);
-				ReplaceShaderForMaterial(_allMaterial3, mediumQualityShaders, highQualityShaders);
+				ReplaceShaderForMaterial(material, lowQualityShaders, highQualityShaders);
+				ReplaceShaderForMaterial(material, mediumQualityShaders, highQualityShaders);
 			}
 		}
 	}
@@ -127,8 +126,7 @@ public class GraphicsManager : MonoBehaviour
 	private void SetUpMaterials()
 	{
 		_allMaterials = FindMaterialsInBaseAssetBundle();
-		Material[] array = materials;
-		foreach (Material item in array)
+		foreach (Material item in materials)
 		{
 			_allMaterials.Add(item);
 		}
@@ -137,12 +135,11 @@ public class GraphicsManager : MonoBehaviour
 	private List<Material> FindMaterialsInBaseAssetBundle()
 	{
 		ResourceFactory baseAssetsFactory = BaseAssetsManager.Instance.BaseAssetsFactory;
-		Object[] array = baseAssetsFactory.LoadAll(typeof(Material));
-		List<Material> list = new List<Material>(array.Length);
-		Object[] array2 = array;
-		foreach (Object @object in array2)
+		Object[] materialAssets = baseAssetsFactory.LoadAll(typeof(Material));
+		List<Material> list = new List<Material>(materialAssets.Length);
+		foreach (Object asset in materialAssets)
 		{
-			list.Add((Material)@object);
+			list.Add((Material)asset);
 		}
 		return list;
 	}
