@@ -407,27 +407,27 @@ public class BELVONIAText : MonoBehaviour
 		if(_font != null)
 		{
 			float width = 0;
-			float height = 0;
+			float lineWidth = 0;
 			int lineCount = 1;
 
-			// Despite its name, height sums advances across a line; width ends as the widest line.
+			// lineWidth sums advances across a line; width ends as the widest line.
 			for (int k = 0; k < text.Length; k++)
 			{
 				char c = text[k];
 				if (c == '\n')
 				{
 					lineCount++;
-					width = Mathf.Max(width, height);
-					height = 0;
+					width = Mathf.Max(width, lineWidth);
+					lineWidth = 0;
 				}
 				else if (_font.chars.ContainsKey(c))
 				{
 					BELVONIAFont.BELVONIAFontChar charInfo = _font.chars[c];
-					height += charInfo.advance;
+					lineWidth += charInfo.advance;
 				}
 			}
 
-			width = Mathf.Max(width, height);
+			width = Mathf.Max(width, lineWidth);
 			float lineHeight = _font.lineHeight;
 			float finalHeight = lineHeight * lineCount;
 
