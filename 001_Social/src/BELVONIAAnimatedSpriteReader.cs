@@ -75,7 +75,7 @@ public sealed class BELVONIAAnimatedSpriteReader
     {
         foreach (KeyValuePair<string, FPLAnimatedObjectTimeline> pair in animatedSprite.Timelines)
         {
-            if (pair.Value.AnimatedObject.transform.position.z == -1.1234567f)
+            if (pair.Value.AnimatedObject.transform.position.z == FPLUIUtils.DEFAULT_OBJECTS_Z)
             {
                 Vector3 position = pair.Value.AnimatedObject.transform.position;
                 position.z = z;
