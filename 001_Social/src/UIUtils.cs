@@ -185,10 +185,10 @@ public class UIUtils
 	/// </summary>
 	public static void RestoreRenderers(GameObject pObj, bool[] savedState)
 	{
-		var pros = pObj.GetComponentsInChildren<Renderer>();
-		for (int i=0; i<pros.Length; i++)
+		var renderers = pObj.GetComponentsInChildren<Renderer>();
+		for (int i=0; i<renderers.Length; i++)
 		{
-			pros[i].enabled = savedState[i];
+			renderers[i].enabled = savedState[i];
 		}
 	}
 	
@@ -197,12 +197,12 @@ public class UIUtils
 	/// </summary>
 	public static bool[] SetRenderers(GameObject pObj, bool enabled)
 	{
-		var pros = pObj.GetComponentsInChildren<Renderer>();
-		var saveState = new bool[pros.Length];
-		for (int i=0; i<pros.Length; i++)
+		var renderers = pObj.GetComponentsInChildren<Renderer>();
+		var saveState = new bool[renderers.Length];
+		for (int i=0; i<renderers.Length; i++)
 		{
-			saveState[i] = pros[i].enabled;
-			pros[i].enabled = enabled;
+			saveState[i] = renderers[i].enabled;
+			renderers[i].enabled = enabled;
 		}
 		return saveState;
 	}
