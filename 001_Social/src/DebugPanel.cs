@@ -117,7 +117,7 @@ public class DebugPanel : MonoBehaviour
 	{
 		// The button is optional; the Unity object bool check skips a button that is unassigned or
 		// destroyed.
-		if ((bool)resetButton) {
+		if (resetButton) {
 			resetButton.OnClick += OnResetPressedDelegate;
 		}
 	}
