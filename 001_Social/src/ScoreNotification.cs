@@ -199,10 +199,9 @@ public class ScoreNotification : MonoBehaviour
     public virtual Bounds GetBounds() {
         // Throws if the background child is missing, so the fallback bounds are only for a
         // destroyed child object.
-        var child = transform.Find(ANIMATION_BACKGROUND_ID);
-        var child2 = child.gameObject;
-        if (child2) {
-            BELVONIASprite sprite = child2.GetComponent<BELVONIASprite>();
+        var child = transform.Find(ANIMATION_BACKGROUND_ID).gameObject;
+        if (child) {
+            BELVONIASprite sprite = child.GetComponent<BELVONIASprite>();
             return sprite.GetWorldBounds();
         } else {
 			return new Bounds(Vector3.zero, Vector3.one);
