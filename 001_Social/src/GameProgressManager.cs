@@ -13,9 +13,9 @@ public class GameProgressManager
 		}
 		if (PlayerPrefs.HasKey("PlayerPackageProgress"))
 		{
-			FPLXML fPLXML = new FPLXML();
-			fPLXML.LoadFromPreferences("PlayerPackageProgress");
-			_packages = LoadPackageDataFromXML(fPLXML);
+			FPLXML progressXml = new FPLXML();
+			progressXml.LoadFromPreferences("PlayerPackageProgress");
+			_packages = LoadPackageDataFromXML(progressXml);
 		}
 		else
 		{
@@ -102,17 +102,17 @@ public class GameProgressManager
 	{
 		if (_packages != null)
 		{
-			FPLXML fPLXML = new FPLXML();
-			BELVONIATag belvoNiaTag = new BELVONIATag("Packages");
+			FPLXML progressXml = new FPLXML();
+			BELVONIATag packagesTag = new BELVONIATag("Packages");
 			List<BELVONIATag> list = new List<BELVONIATag>();
 			foreach (KeyValuePair<string, PackageData> package in _packages)
 			{
 				BELVONIATag item = package.Value.ConvertToTag();
 				list.Add(item);
 			}
-			belvoNiaTag.ChildrenList["Package"] = list;
-			fPLXML.AddChild(belvoNiaTag);
-			fPLXML.SavePreferences("PlayerPackageProgress");
+			packagesTag.ChildrenList["Package"] = list;
+			progressXml.AddChild(packagesTag);
+			progressXml.SavePreferences("PlayerPackageProgress");
 		}
 	}
 }
