@@ -67,15 +67,15 @@ public class ArcadeCratesIngameManager
 		}
 		// A crate touched again during the same shot returns false and is not reported or played
 		// again. The set only empties through ResetCratesCollected.
-		bool flag = this._cratesCollectedOnCurrentShot.Contains(pCrate) == false;
+		bool isNewThisShot = this._cratesCollectedOnCurrentShot.Contains(pCrate) == false;
 		
-		if(flag == true)
+		if(isNewThisShot == true)
 		{
 			this.ReportCrateCollected(pCrate);
 			
 			this.PlayCrateCollectedSpecialEffects(pCrate);			
 		}
-		return flag;
+		return isNewThisShot;
 	}
 
 	public void AddCrateToLevel( GameObject pObject, CollectedCrate pCrate )
