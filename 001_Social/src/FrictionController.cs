@@ -175,26 +175,26 @@ public class FrictionController
 	
 	public void DefineTerrainOver()
 	{
-		Color difColor = _averageColor - _alphaColor;
-		Color difColor2 = _averageColor - _blueColor;
-		Color difColor3 = _averageColor - _greenColor;
-		Color difColor4 = _averageColor - _rotateColor;
+		Color alphaDifference = _averageColor - _alphaColor;
+		Color blueDifference = _averageColor - _blueColor;
+		Color greenDifference = _averageColor - _greenColor;
+		Color rotateDifference = _averageColor - _rotateColor;
 		
 		// The order sets priority: rock, then snow, then cracked, then ice. When nothing matches,
 		// the previous terrain is kept.
-		if (difColor.magnitude < _rotateErrorMargin)
+		if (alphaDifference.magnitude < _rotateErrorMargin)
 		{
 			_currentTerrain = TERRAINS.ROCKS;
 		}
-		else if(difColor2.magnitude < _rotateErrorMargin)
+		else if(blueDifference.magnitude < _rotateErrorMargin)
 		{
 			_currentTerrain = TERRAINS.SNOW;
 		}
-		else if(difColor3.magnitude < _rotateErrorMargin)
+		else if(greenDifference.magnitude < _rotateErrorMargin)
 		{
 			_currentTerrain = TERRAINS.CRACKED;
 		}
-		else if(difColor4.magnitude < _rotateErrorMargin)
+		else if(rotateDifference.magnitude < _rotateErrorMargin)
 		{
 			_currentTerrain = TERRAINS.ICE;
 		}
@@ -204,10 +204,10 @@ public class FrictionController
 	{
 		// The pref keys allow friction to be tuned at runtime; values are read only once for the
 		// singleton's lifetime.
-		RED_FRICTION =   PlayerPrefs.GetFloat( DebugPanel.PREF_KEY.RED_FRICTION_KEY.ToString(), 0.09f);
-		BLUE_FRICTION =  PlayerPrefs.GetFloat( DebugPanel.PREF_KEY.BLUE_FRICTION_KEY.ToString(), 0.3f);
-		GREEN_FRICTION = PlayerPrefs.GetFloat( DebugPanel.PREF_KEY.GREEN_FRICTION_KEY.ToString(), 0.1f);
-		ALPHA_FRICTION = PlayerPrefs.GetFloat( DebugPanel.PREF_KEY.ALPHA_FRICTION_KEY.ToString(), 2.0f);
+		RED_FRICTION =   PlayerPrefs.GetFloat( DebugPanel.PREF_KEY.RED_FRICTION_KEY.ToString(), Definitions.RED_FRICTION_DEFAULT_VALUE);
+		BLUE_FRICTION =  PlayerPrefs.GetFloat( DebugPanel.PREF_KEY.BLUE_FRICTION_KEY.ToString(), Definitions.BLUE_FRICTION_DEFAULT_VALUE);
+		GREEN_FRICTION = PlayerPrefs.GetFloat( DebugPanel.PREF_KEY.GREEN_FRICTION_KEY.ToString(), Definitions.GREEN_FRICTION_DEFAULT_VALUE);
+		ALPHA_FRICTION = PlayerPrefs.GetFloat( DebugPanel.PREF_KEY.ALPHA_FRICTION_KEY.ToString(), Definitions.ALPHA_FRICTION_DEFAULT_VALUE);
 		
 		_frictionValuesHaveBeenSet = true;
 	}
