@@ -43,20 +43,20 @@ public class TubeMaterialsManager : MonoBehaviour
 	/// </summary>
 	public void RemoveTextureFromMaterial( string pName )
 	{
-		Material target = FindMaterialInArray( _bearMaterials, pName );
-		Material targetP = FindMaterialInArray( _penguinMaterials, pName );
-		Material target2 = FindMaterialInArray( _tubeMaterials, pName );
-		if( target != null )
+		Material bearMaterial = FindMaterialInArray( _bearMaterials, pName );
+		Material penguinMaterial = FindMaterialInArray( _penguinMaterials, pName );
+		Material tubeMaterial = FindMaterialInArray( _tubeMaterials, pName );
+		if( bearMaterial != null )
 		{
-			target.mainTexture = null;
+			bearMaterial.mainTexture = null;
 		}
-		if( targetP != null )
+		if( penguinMaterial != null )
 		{
-			targetP.mainTexture = null;
+			penguinMaterial.mainTexture = null;
 		}
-		if( target2 != null )
+		if( tubeMaterial != null )
 		{
-			target2.mainTexture = null;
+			tubeMaterial.mainTexture = null;
 		}
 	}
 	
