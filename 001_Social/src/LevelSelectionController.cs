@@ -283,14 +283,14 @@ public class LevelSelectionController : MonoBehaviour {
 			layoutBounds = background.GetWorldBounds();
 		}
 		
-		LevelSelectionLayout ls = new LevelSelectionLayout(layoutBounds, 0.01f, 0.01f, REGULAR_ROWS, REGULAR_COLUMNS);
-		LevelSelectionLayout ly = new LevelSelectionLayout(layoutBounds, 0.01f, 0.01f, TUTORIAL_ROWS, TUTORIAL_COLUMNS);
+		LevelSelectionLayout tutorialLayout = new LevelSelectionLayout(layoutBounds, 0.01f, 0.01f, REGULAR_ROWS, REGULAR_COLUMNS);
+		LevelSelectionLayout levelsLayout = new LevelSelectionLayout(layoutBounds, 0.01f, 0.01f, TUTORIAL_ROWS, TUTORIAL_COLUMNS);
 		
-		// Regular and DLC levels use ly and tutorials use ls; both get the same 5 by 3 limits now,
-		// so this only matters if those constants diverge.
-		List<LevelSelectionLayout.LevelsPage> listPages = ly.CalculatePositions(backgroundSprite.GetWorldBounds(), levelList.Count);
-		List<LevelSelectionLayout.LevelsPage> listDlcPages = ly.CalculatePositions(backgroundSprite.GetWorldBounds(), dlcList.Count);
-		List<LevelSelectionLayout.LevelsPage> tutorialPages = ls.CalculatePositions(backgroundSprite.GetWorldBounds(), tutorialList.Count);
+		// tutorialLayout is built from the REGULAR_* limits and levelsLayout from the TUTORIAL_* ones;
+		// both get the same 5 by 3 limits now, so this only matters if those constants diverge.
+		List<LevelSelectionLayout.LevelsPage> listPages = levelsLayout.CalculatePositions(backgroundSprite.GetWorldBounds(), levelList.Count);
+		List<LevelSelectionLayout.LevelsPage> listDlcPages = levelsLayout.CalculatePositions(backgroundSprite.GetWorldBounds(), dlcList.Count);
+		List<LevelSelectionLayout.LevelsPage> tutorialPages = tutorialLayout.CalculatePositions(backgroundSprite.GetWorldBounds(), tutorialList.Count);
 
 		// The target page is worked out from the same page lists used to build the pages, in order
 		// tutorial, regular, DLC.
@@ -321,9 +321,9 @@ public class LevelSelectionController : MonoBehaviour {
 		}
 		
 		//Store page properties
-		LevelSelectPageGroup tutorialGroup = new LevelSelectPageGroup(tutorialPages, tutorialScrollPages, tutorialList, ls);
-		LevelSelectPageGroup mainGroup = new LevelSelectPageGroup(listPages, scrollPages, levelList, ly);
-		LevelSelectPageGroup dlcGroup = new LevelSelectPageGroup(listDlcPages, dlcScrollPages, dlcList, ly);
+		LevelSelectPageGroup tutorialGroup = new LevelSelectPageGroup(tutorialPages, tutorialScrollPages, tutorialList, tutorialLayout);
+		LevelSelectPageGroup mainGroup = new LevelSelectPageGroup(listPages, scrollPages, levelList, levelsLayout);
+		LevelSelectPageGroup dlcGroup = new LevelSelectPageGroup(listDlcPages, dlcScrollPages, dlcList, levelsLayout);
 
 		
 		//Populate all pages
