@@ -253,7 +253,7 @@ public class LevelEditor : MonoBehaviour
 		
 		_browser = browsersParent.GetComponent("Browser") as Browser;
 	
-		FPLUICheckBox ctb = null;
+		FPLUICheckBox selectToolCheckBox = null;
 		// Folders are created, and default groups copied into them, before LoadEditorItems reads
 		// the group folders.
 		CreateFolders();
@@ -331,7 +331,7 @@ public class LevelEditor : MonoBehaviour
 					chk.customTag = _selectTool;
 					// Remember the select checkbox so it can become the active tool once the whole
 					// toolbar is wired.
-					ctb = chk;
+					selectToolCheckBox = chk;
 					break;
 					
 				case "zoom_button":
@@ -377,7 +377,7 @@ public class LevelEditor : MonoBehaviour
 		
 		// This is set only after every checkbox has its customTag, because the change callback
 		// casts customTag to a Tool.
-		toolBar.SelectedCheckBox = ctb;
+		toolBar.SelectedCheckBox = selectToolCheckBox;
 		
 		// Command Controller init
 		commandControler.SetLevelControllers(itemsController, this, paintController, splineRootController);
@@ -415,13 +415,13 @@ public class LevelEditor : MonoBehaviour
 	private void SetFrictionsInPlayerPrefs()
 	{
 		if(!PlayerPrefs.HasKey(DebugPanel.GetKeyString(DebugPanel.PREF_KEY.RED_FRICTION_KEY)))
-			PlayerPrefs.SetFloat(DebugPanel.GetKeyString(DebugPanel.PREF_KEY.RED_FRICTION_KEY), 0.09f);
+			PlayerPrefs.SetFloat(DebugPanel.GetKeyString(DebugPanel.PREF_KEY.RED_FRICTION_KEY), Definitions.RED_FRICTION_DEFAULT_VALUE);
 		if(!PlayerPrefs.HasKey(DebugPanel.GetKeyString(DebugPanel.PREF_KEY.GREEN_FRICTION_KEY)))
-			PlayerPrefs.SetFloat(DebugPanel.GetKeyString(DebugPanel.PREF_KEY.GREEN_FRICTION_KEY), 0.1f);
+			PlayerPrefs.SetFloat(DebugPanel.GetKeyString(DebugPanel.PREF_KEY.GREEN_FRICTION_KEY), Definitions.GREEN_FRICTION_DEFAULT_VALUE);
 		if(!PlayerPrefs.HasKey(DebugPanel.GetKeyString(DebugPanel.PREF_KEY.BLUE_FRICTION_KEY)))
-			PlayerPrefs.SetFloat(DebugPanel.GetKeyString(DebugPanel.PREF_KEY.BLUE_FRICTION_KEY), 0.3f);
+			PlayerPrefs.SetFloat(DebugPanel.GetKeyString(DebugPanel.PREF_KEY.BLUE_FRICTION_KEY), Definitions.BLUE_FRICTION_DEFAULT_VALUE);
 		if(!PlayerPrefs.HasKey(DebugPanel.GetKeyString(DebugPanel.PREF_KEY.ALPHA_FRICTION_KEY)))
-			PlayerPrefs.SetFloat(DebugPanel.GetKeyString(DebugPanel.PREF_KEY.ALPHA_FRICTION_KEY), 2.0f);
+			PlayerPrefs.SetFloat(DebugPanel.GetKeyString(DebugPanel.PREF_KEY.ALPHA_FRICTION_KEY), Definitions.ALPHA_FRICTION_DEFAULT_VALUE);
 	}
 
     private void LoadEditorItems(String eviroment)
@@ -581,7 +581,7 @@ public class LevelEditor : MonoBehaviour
 			{
 				// Layer 19 is the only layer the UI camera draws. A culling mask of 0 hides the
 				// whole UI.
-				_cameraUI.cullingMask = (1<<19);
+				_cameraUI.cullingMask = 1 << Definitions.UI_LAYER_NUMBER;
 				_hideUI = false;
 			}
 		}
@@ -610,7 +610,7 @@ public class LevelEditor : MonoBehaviour
 		}
 		else
 		{
-			_cameraUI.cullingMask = (1<<19);
+			_cameraUI.cullingMask = 1 << Definitions.UI_LAYER_NUMBER;
 			_hideUI = false;
 		}	
 	}
