@@ -238,19 +238,19 @@ public class LevelPropertiesController : MonoBehaviour {
     /// </summary>
     public void SetFrictions() {
         if (PlayerPrefs.HasKey(DebugPanel.GetKeyString(DebugPanel.PREF_KEY.RED_FRICTION_KEY))) {
-            FrictionController.Instance.RedFriction = PlayerPrefs.GetFloat(DebugPanel.GetKeyString(DebugPanel.PREF_KEY.RED_FRICTION_KEY), 0.09f);
+            FrictionController.Instance.RedFriction = PlayerPrefs.GetFloat(DebugPanel.GetKeyString(DebugPanel.PREF_KEY.RED_FRICTION_KEY), Definitions.RED_FRICTION_DEFAULT_VALUE);
         }
 					
         if (PlayerPrefs.HasKey(DebugPanel.GetKeyString(DebugPanel.PREF_KEY.GREEN_FRICTION_KEY))) {
-            FrictionController.Instance.GreenFriction = PlayerPrefs.GetFloat(DebugPanel.GetKeyString(DebugPanel.PREF_KEY.GREEN_FRICTION_KEY), 0.1f);
+            FrictionController.Instance.GreenFriction = PlayerPrefs.GetFloat(DebugPanel.GetKeyString(DebugPanel.PREF_KEY.GREEN_FRICTION_KEY), Definitions.GREEN_FRICTION_DEFAULT_VALUE);
         }
 					
         if (PlayerPrefs.HasKey(DebugPanel.GetKeyString(DebugPanel.PREF_KEY.BLUE_FRICTION_KEY))) {
-            FrictionController.Instance.BlueFriction = PlayerPrefs.GetFloat(DebugPanel.GetKeyString(DebugPanel.PREF_KEY.BLUE_FRICTION_KEY), 0.3f);
+            FrictionController.Instance.BlueFriction = PlayerPrefs.GetFloat(DebugPanel.GetKeyString(DebugPanel.PREF_KEY.BLUE_FRICTION_KEY), Definitions.BLUE_FRICTION_DEFAULT_VALUE);
         }
         if (PlayerPrefs.HasKey(DebugPanel.GetKeyString(DebugPanel.PREF_KEY.ALPHA_FRICTION_KEY)))
         {
-            FrictionController.Instance.AlphaFriction = PlayerPrefs.GetFloat(DebugPanel.GetKeyString(DebugPanel.PREF_KEY.ALPHA_FRICTION_KEY), 2f);
+            FrictionController.Instance.AlphaFriction = PlayerPrefs.GetFloat(DebugPanel.GetKeyString(DebugPanel.PREF_KEY.ALPHA_FRICTION_KEY), Definitions.ALPHA_FRICTION_DEFAULT_VALUE);
         }
     }
 
