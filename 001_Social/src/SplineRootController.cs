@@ -274,9 +274,9 @@ public class SplineRootController : MonoBehaviour {
             {
                 foreach (Transform child in parent.transform)
                 {
-                    LookPointElement dnc = child.gameObject.GetComponent<LookPointElement>();
-                    if (dnc != null)
-                        dnc.ManageColors(color);
+                    LookPointElement lookPoint = child.gameObject.GetComponent<LookPointElement>();
+                    if (lookPoint != null)
+                        lookPoint.ManageColors(color);
                 }
             }
         }
