@@ -110,7 +110,7 @@ public class RealArcadeAnalyticsTracking : EmptyArcadeAnalyticsTracking
     {
         // This is a read-modify-write followed by an immediate save. A level's first play stores
         // 1, and Track then reads that same 1 back as playcounter.
-        var count = (double) playCounters.value.ReadOrDefault(levelId, 0d);
+        var count = playCounters.value.ReadOrDefault(levelId, 0d);
         playCounters.value[levelId] = count + 1;
         playCounters.Save();
     }
@@ -119,7 +119,7 @@ public class RealArcadeAnalyticsTracking : EmptyArcadeAnalyticsTracking
     {
         // This fallback is reported when the player is not authenticated, or is authenticated but
         // has a null alias.
-        string tretVal = "not_logged_in";
+        string gameCenterId = "not_logged_in";
         GameCenterWrapper gcWrapper = GameCenterWrapperFactory.GetInstanceForCurrentDevice();
 
         if(gcWrapper.IsPlayerAuthenticated())
@@ -127,13 +127,13 @@ public class RealArcadeAnalyticsTracking : EmptyArcadeAnalyticsTracking
             string playerAlias = gcWrapper.GetPlayerAlias();
             if(playerAlias != null)
             {
-                tretVal = playerAlias;
+                gameCenterId = playerAlias;
             }
             if(LogManager.AllowsLog())
                 Debug.Log("gamecenteralias, player authenticated");
         }
         
-        return tretVal;
+        return gameCenterId;
     }
 
     public override string GetUDID()
