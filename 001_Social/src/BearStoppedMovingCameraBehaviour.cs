@@ -10,7 +10,7 @@ public class BearStoppedMovingCameraBehaviour : CameraBehaviour
 	protected const float TRANSPARENCY_SPHERE_RADIUS = 17.5f;
 	protected const float LERP_SPEED_AFTER_TARGET = 3f;
 	protected const float INITIAL_TARGET_Y = 10f;
-	protected const float Y_OFFSET_TO_TARGET = 7f;
+	protected const float TARGET_HEIGHT = 7f;
 	protected const float X_Z_PLANE_DISTANCE_TO_TARGET = 10f;
 	protected const float X_Z_CAMERA_LOOK_AT_DISTANCE_FROM_BEAR = 17.5f;
 	protected const float SECONDS_BEFORE_EXITING_BEHAVIOUR = 2f;
@@ -189,17 +189,17 @@ public class BearStoppedMovingCameraBehaviour : CameraBehaviour
 			Vector2 bearElement = new Vector2(_arcadeCharacter.transform.position.x, _arcadeCharacter.transform.position.z);
 			// This runs from the event toward the bear on the XZ plane. If they share XZ it
 			// normalizes to zero, and the camera then sits on the bear.
-			Vector2 ofyDirection = (bearElement-sphereElement).normalized;
-			Vector2 offset = bearElement+ofyDirection*X_Z_PLANE_DISTANCE_TO_TARGET;
+			Vector2 eventToBearDirection = (bearElement-sphereElement).normalized;
+			Vector2 offset = bearElement+eventToBearDirection*X_Z_PLANE_DISTANCE_TO_TARGET;
 			// The height is absolute (y = 7), not relative to the bear. Example: bear at (0,0),
 			// event at (0,-5) gives a camera position of (0,7,10).
-			_currentTargetPosition = new Vector3(offset.x, Y_OFFSET_TO_TARGET, offset.y);
+			_currentTargetPosition = new Vector3(offset.x, TARGET_HEIGHT, offset.y);
 			
 			if(_shouldBeginFocusingBear)
 			{
 				// This is 17.5 units past the bear on the far side from the camera, so the camera
 				// keeps looking over the bear.
-				Vector2 lerpBack = bearElement+(-1f*ofyDirection*X_Z_CAMERA_LOOK_AT_DISTANCE_FROM_BEAR);
+				Vector2 lerpBack = bearElement+(-1f*eventToBearDirection*X_Z_CAMERA_LOOK_AT_DISTANCE_FROM_BEAR);
 				_currentTargetCenter = Vector3.Lerp(_currentTargetCenter, new Vector3(lerpBack.x, _arcadeCharacter.transform.position.y, lerpBack.y), FOCUS_BEAR_LERP_SPEED*Time.fixedDeltaTime);
 			}
 		}
