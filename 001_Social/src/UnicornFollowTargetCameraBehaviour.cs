@@ -9,9 +9,9 @@ public class UnicornFollowTargetCameraBehaviour : BaseBoostFinishHimCameraBehavi
 {
     private const float EXPLOSION_MINIMUM_X_Z_DISTANCE = 35;
     /// <summary>
-    /// This is an absolute world height, not an offset added to the explosion's own Y.
+    /// The camera's absolute world height while it frames an explosion.
     /// </summary>
-    private const float Y_OFFSET_TO_EXPLOSION_POSITION = 9;
+    private const float CAMERA_HEIGHT = 9;
 
     private GameObject _targetGameObjectBeforeHorn;
     private GameObject _tempGameObject;
@@ -113,7 +113,7 @@ public class UnicornFollowTargetCameraBehaviour : BaseBoostFinishHimCameraBehavi
         // camera, which keeps the camera's move short.
         var newCameraPositionXZ = GeometryHelper.NearestPointInCircunference(explosionPosition, EXPLOSION_MINIMUM_X_Z_DISTANCE, characterPosition);
 
-        _targetPosition = new Vector3(newCameraPositionXZ.x, Y_OFFSET_TO_EXPLOSION_POSITION, newCameraPositionXZ.y);
+        _targetPosition = new Vector3(newCameraPositionXZ.x, CAMERA_HEIGHT, newCameraPositionXZ.y);
 
         _tempGameObject.transform.position = _targetPosition;
         // LookAt aims at the full 3D explosion position, so the camera tilts down from its height
