@@ -100,10 +100,7 @@ using UnityEngine;
         private set;
 		}
 
-    /// <summary>
-    /// Returns the stats object itself. Despite the name, no copy is made here.
-    /// </summary>
-    public PlayerStats CurrentPlayerStatsCopy 
+    public PlayerStats CurrentPlayerStats 
 		{
         get 
         {

@@ -552,7 +552,7 @@ public class ArcadeScoreManager
 		{
 			//First perfect shot
 			if (!ArcadeTutorialManager.IsOnTutorialMode &&
-				ArcadeBowlingLevelController.GetInstance().CurrentPlayerStatsCopy.NumberOfShotsMade == 0)
+				ArcadeBowlingLevelController.GetInstance().CurrentPlayerStats.NumberOfShotsMade == 0)
 			{
 				AchievementManager.Instance.RegisterAchievementProgress("Perfect_Shot",100);
 			}

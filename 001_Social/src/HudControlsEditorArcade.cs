@@ -677,13 +677,13 @@ public class HudControlsEditorArcade : HudControlsScreen
     protected void UpdateCurrentShotsText() {
         // NumberOfShotsMade counts finished shots, so one is added to show the shot in progress;
         // with 2 made the label reads 3.
-        shootsCounterLabel.Text = "" + ( ArcadeBowlingLevelController.GetInstance().CurrentPlayerStatsCopy.NumberOfShotsMade + 1 );
+        shootsCounterLabel.Text = "" + ( ArcadeBowlingLevelController.GetInstance().CurrentPlayerStats.NumberOfShotsMade + 1 );
     }
 
     protected void UpdateTotalShotsText() {
         // Total shots is never less than the shot currently being taken, so the HUD never reads
         // something like 4 of 3 once the player passes numberShoots.
-        int numberOfShotsToShow = Mathf.Max( numberShoots, ArcadeBowlingLevelController.GetInstance().CurrentPlayerStatsCopy.NumberOfShotsMade + 1 );
+        int numberOfShotsToShow = Mathf.Max( numberShoots, ArcadeBowlingLevelController.GetInstance().CurrentPlayerStats.NumberOfShotsMade + 1 );
 			
         if( totalShotsLabel ) {
             totalShotsLabel.Text = "" + numberOfShotsToShow;

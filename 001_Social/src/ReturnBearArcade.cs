@@ -77,7 +77,7 @@ public class ReturnBearArcade : MonoBehaviour {
 			this.DestroyOldModels();
 			// This call only builds the coroutine and never runs it, so nothing is destroyed here;
 			// only the stats copy is taken.
-			_currentPlayerStats = ArcadeBowlingLevelController.GetInstance().CurrentPlayerStatsCopy;
+			_currentPlayerStats = ArcadeBowlingLevelController.GetInstance().CurrentPlayerStats;
 		} else if (pEventId == GameEventObservable.GAME_EVENTS.NEW_PLAYER_SHOOT_WILL_START ||
 					pEventId == GameEventObservable.GAME_EVENTS.FIRST_PLAYER_SHOOT_WILL_START) {
 			// Runs after a 0.3 second delay; the coroutine's StopAllCoroutines also ends any

@@ -159,7 +159,7 @@ public class TopViewCameraScreen : PolarBowlerMenuScreen, ITopViewControlsObserv
         {
             // Shots made counts completed shots, so the label shows the shot about to be taken: 0
             // made shows "1".
-            int shotNumber = ArcadeBowlingLevelController.GetInstance ().CurrentPlayerStatsCopy.NumberOfShotsMade + 1;
+            int shotNumber = ArcadeBowlingLevelController.GetInstance ().CurrentPlayerStats.NumberOfShotsMade + 1;
             _currentShotLabel.Text = "" + shotNumber;
         }
 
@@ -167,7 +167,7 @@ public class TopViewCameraScreen : PolarBowlerMenuScreen, ITopViewControlsObserv
         {
             // Total is the largest of MIN_SHOTS, the current shot and the level's count. Example:
             // 3 made on a 5-shot level gives max(2, 4, 5) = 5. With 6 made it gives 7.
-            int totalShotsForLevel = Mathf.Max(MIN_SHOTS, ArcadeBowlingLevelController.GetInstance().CurrentPlayerStatsCopy.NumberOfShotsMade + 1);
+            int totalShotsForLevel = Mathf.Max(MIN_SHOTS, ArcadeBowlingLevelController.GetInstance().CurrentPlayerStats.NumberOfShotsMade + 1);
 
             if (_levelController != null)
             {
