@@ -345,15 +345,15 @@ public class MoveTool : Tool
         }
     }
     /// <summary>
-    /// The parameter is passed straight on as the selected state despite its name.
+    /// The selected state goes to the element itself or, failing that, to its direct children only.
     /// </summary>
-    private void SetSelected(GameObject parent, bool invalid)
+    private void SetSelected(GameObject parent, bool selected)
     {
         if (parent != null)
         {
             if (parent.GetComponent<MapElement>() != null)
             {
-                parent.GetComponent<MapElement>().SetSelected(invalid);
+                parent.GetComponent<MapElement>().SetSelected(selected);
             }
             else
             {
@@ -362,7 +362,7 @@ public class MoveTool : Tool
                     MapElement mapElement = child.gameObject.GetComponent<MapElement>();
                     if (mapElement != null)
                     {
-                        mapElement.SetSelected(invalid);
+                        mapElement.SetSelected(selected);
                     }
                 }
             }
