@@ -105,9 +105,8 @@ public class ArcadeScoreCardMenuScreen : PolarBowlerMenuScreen
 		}
 		else 
 		{
-			// This holds the number of accomplished goals (stars earned), not a pin count.
-			int minimumPinsForNextStar = CurrentPlayerStats.AccomplishedGoals.Count;
-			if (minimumPinsForNextStar < 1)
+			int starsEarned = CurrentPlayerStats.AccomplishedGoals.Count;
+			if (starsEarned < 1)
 			{
 				nextChallengeText.Text = BELVONIALocalizer.LocalizeText("Txt_207");
 				nextChallengeText2.Text = BELVONIALocalizer.LocalizeText("Txt_208");
