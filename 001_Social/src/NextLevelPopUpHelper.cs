@@ -69,9 +69,8 @@ public class NextLevelPopUpHelper
         }
         else
         {
-            // This is the next level's own star cost, not the stars still missing.
-            int missingStars = this._nextLevel.StarsToUnlock;
-            popUp = new NeedMoreStarsPopUp(BELVONIALocalizer.LocalizeText("Txt_146"), string.Format(BELVONIALocalizer.LocalizeText("Txt_147"), missingStars));
+            int starsToUnlock = this._nextLevel.StarsToUnlock;
+            popUp = new NeedMoreStarsPopUp(BELVONIALocalizer.LocalizeText("Txt_146"), string.Format(BELVONIALocalizer.LocalizeText("Txt_147"), starsToUnlock));
             displayPopUpOnIfClause = true;
             this._responseType = RESPONSE_TYPE.MISSING_STARS;
             displayedPopUp = true;
