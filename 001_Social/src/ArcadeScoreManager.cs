@@ -450,7 +450,7 @@ public class ArcadeScoreManager
                 ArcadeScoreObservable.Instance.NotifyObserversThatScoreIncrementedToValue(_currentScore, _totalScore);
 
                 //add score for bowling final pin 
-                int fpScore = (int)(_perShotValues[shotIndex].LastPinVelocity * 10) * _nextPinBonusMultiplier;
+                int fpScore = (int)(_perShotValues[shotIndex].LastPinVelocity * FINAL_PIN_POINTS) * _nextPinBonusMultiplier;
                 string fpScoreStr = GetPointsStringWithCurrentMultiplier(FINAL_PIN_POINTS);
                 CreateScoreNotification(fpScoreStr, OnNotificationEnteredScoreBox, fpScore, UserFriendlyStringForBonus(ScoreBonusType.ScoreBonusTypeFinalPin), 7,_nextPinBonusMultiplier > 1, true);
                 _nextPinBonusMultiplier = 1;
@@ -513,8 +513,8 @@ public class ArcadeScoreManager
 		
 				// Boost points grow with each affected pin: the 1st adds 100, the 2nd 200, the 3rd
 				// 300, for a total of 600. These are added to the total score right away.
-				_perShotValues[shotIndex].BoostScore += (_perShotValues[shotIndex].AffectedPinsCount * 100);
-				_totalScore += (_perShotValues[shotIndex].AffectedPinsCount * 100);
+				_perShotValues[shotIndex].BoostScore += (_perShotValues[shotIndex].AffectedPinsCount * BOOST_POINTS);
+				_totalScore += (_perShotValues[shotIndex].AffectedPinsCount * BOOST_POINTS);
 				
 				if (_currentBoostScoreNotification == null && RegisteredBoost != null && RegisteredBoost.displayOptions != null && RegisteredBoost.displayOptions.ShowAfterFirstPin)
 				{
