@@ -35,13 +35,13 @@ public class ArcadeScoreCardStarBehaviour : MonoBehaviour {
 			animatedSprite.GotoAndStop(_amountOfStarsLabels[currentStar]);
 			
 			if (!AnimationEnded) {
-				if(currentStar == 3){
+				if(currentStar == MAX_STARS){
 					BELVONIASoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_star_all3");	
 				}else{
 					BELVONIASoundManager.Instance.PlaySFX("sounds/arcade/sfx/sound_arcade_star_awarded");
 				}
 				
-				if (currentStar == 3) {
+				if (currentStar == MAX_STARS) {
 					if (BeforeThirdStar != null) {
 						BeforeThirdStar();
 						BeforeThirdStar = null;
