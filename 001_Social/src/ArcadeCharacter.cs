@@ -25,7 +25,7 @@ public class ArcadeCharacter : Character
     private const float BALL_JOINT_OFFSET_AT_MINIMUM_Z = -0.6f;
     private const float BALL_JOINT_NORMAL_OFFSET = -0.95f;
     private const float MAXIMUM_SPEED_WHILE_ROTATING_ON_ICE = 30.0f;
-    private Function _forwardChangeWhileRotatingOnIce = new MinMaxLinearFunction(new Vector2(0.0f, 1.0f), new Vector2(30.0f, 5.0f));
+    private Function _forwardChangeWhileRotatingOnIce = new MinMaxLinearFunction(new Vector2(0.0f, MINIMUM_FORWARD_CHANGE_BOOST), new Vector2(MAXIMUM_SPEED_WHILE_ROTATING_ON_ICE, MAXIMUM_FORWARD_CHANGE_BOOST));
     private const float MAXIMUM_FORWARD_CHANGE_BOOST = 5f;
     private const float MINIMUM_FORWARD_CHANGE_BOOST = 1f;
     private const float MINIMUM_VELOCITY_MAGNITUDE_TO_ENTER_LOOP = 17f;
@@ -149,7 +149,7 @@ public class ArcadeCharacter : Character
     private bool _cameraEndAnimationFinished;
     private bool _didSetGravity;
     private bool _boostGravity;
-    private MinMaxLinearFunction _levitateFunction = new MinMaxLinearFunction(new Vector2(0, 20), new Vector2(0.5f, 5f));
+    private MinMaxLinearFunction _levitateFunction = new MinMaxLinearFunction(new Vector2(0, MAXIMUM_UPWARDS_BOOST), new Vector2(MOVE_UPWARDS_TIME, MINIMUM_UPWARDS_BOOST));
     private bool _startLevitating;
     private float _expectedHeight;
     private bool _movePlayerUpwards;
@@ -1072,11 +1072,11 @@ public class ArcadeCharacter : Character
                     // In the air with wings, gravity keeps growing every step. It grows by 0.6 per
                     // second normally, and by 10 per second after a flap or when the countdown
                     // ends.
-                    Gravity += 0.6f * Time.fixedDeltaTime;
+                    Gravity += WingsPowerUp.WINGS_GRAVITY_SLOW_INCREMENT_RATE * Time.fixedDeltaTime;
                 }
                 else
                 {
-                    Gravity += 10f * Time.fixedDeltaTime;
+                    Gravity += WingsPowerUp.WINGS_GRAVITY_INCREMENT_RATE * Time.fixedDeltaTime;
                 }
             }
 
@@ -1089,7 +1089,7 @@ public class ArcadeCharacter : Character
                 {
                     base.transform.position += Vector3.up * (increment * Time.fixedDeltaTime);
                 }
-                _movePlayerUpwards = Time.time < _movePlayerUpwardsStartTime + 0.5f;
+                _movePlayerUpwards = Time.time < _movePlayerUpwardsStartTime + MOVE_UPWARDS_TIME;
             }
 
             base.transform.position = new Vector3(base.transform.position.x, Mathf.Min(MAXIMUM_Y_ALLOWED, base.transform.position.y), base.transform.position.z);
@@ -1098,7 +1098,7 @@ public class ArcadeCharacter : Character
             // Landing with wings brings back normal gravity of 9.8 and clears every wings flag.
             if (IsGrounded)
             {
-                Gravity = 9.8f;
+                Gravity = Definitions.DEFAULT_GRAVITY;
                 _boostGravity = false;
                 _didSetGravity = false;
                 _launchingOffRamp = false;
@@ -1182,7 +1182,7 @@ public class ArcadeCharacter : Character
             _rotateTime += Time.deltaTime;
             // Spinning on ice starts only after 0.4 seconds of time in a row on rotating terrain.
             // Leaving that terrain resets the timer.
-            if (_rotateTime > 0.4f)
+            if (_rotateTime > ROTATION_START_DELAY)
                 rotationNeeded = true;
         }
 
@@ -1214,14 +1214,14 @@ public class ArcadeCharacter : Character
                 }
                 else
                 {
-                    _motor.friction = 0.01f;
+                    _motor.friction = Definitions.AIR_FRICTION;
                 }
             }
             else
             {
                 FrictionController.Instance.CurrentTerrain = FrictionController.TERRAINS.SNOW;
                 rotationNeeded = false;
-                _motor.friction = 0.3f;
+                _motor.friction = Definitions.WALL_SURFACE_FRICTION;
                 OnTopOfWall = true;
             }
         }
@@ -1609,10 +1609,10 @@ public class ArcadeCharacter : Character
             foreach (Transform rayCastSource in rayCastSources)
             {
                 
-                RaycastHit[] allHits = Physics.RaycastAll(rayCastSource.position, visualBear.transform.forward, 5f, 1 << LayerMask.NameToLayer("Pins"));
+                RaycastHit[] allHits = Physics.RaycastAll(rayCastSource.position, visualBear.transform.forward, TEST_PIN_DISTANCE, 1 << LayerMask.NameToLayer("Pins"));
                 foreach (RaycastHit hit in allHits)
                 {
-                    if (contPins < 5 && !_affectedObjects.ContainsKey(hit.transform.gameObject.GetInstanceID()))
+                    if (contPins < MAX_AFFECTED_PINS_PER_FRAME && !_affectedObjects.ContainsKey(hit.transform.gameObject.GetInstanceID()))
                     {
                         _affectedObjects.Add(hit.transform.gameObject.GetInstanceID(), hit.transform.gameObject);
                         _allHits.Add(hit);
@@ -1827,7 +1827,7 @@ public class ArcadeCharacter : Character
         _cameraEndAnimationFinished = false;
         _shouldApplyBreaksToPlayer = false;
 
-        _motor.movement.gravity = 9.8f;
+        _motor.movement.gravity = Definitions.DEFAULT_GRAVITY;
         _didSetGravity = false;
         _boostGravity = false;
         _startLevitating = false;
@@ -2528,7 +2528,7 @@ public class ArcadeCharacter : Character
 
     public void PlayerFlappedWings(float pImpulse)
     {
-        Gravity = 0.1f;
+        Gravity = WingsPowerUp.INITIAL_WINGS_GRAVITY;
         _boostGravity = true;
         _movePlayerUpwards = true;
         _movePlayerUpwardsStartTime = Time.time;
@@ -2540,11 +2540,11 @@ public class ArcadeCharacter : Character
         if(pGoDownImmediately)
         {
             // Going down at once uses four times normal gravity.
-            Gravity = 9.8f * 4;
+            Gravity = WingsPowerUp.WINGS_GRAVITY_AFTER_DOWN_BUTTON_PRESS;
         }
         else
         {
-            Gravity = Mathf.Max(Gravity, 0.1f);
+            Gravity = Mathf.Max(Gravity, WingsPowerUp.INITIAL_WINGS_GRAVITY);
         }
     }
 
