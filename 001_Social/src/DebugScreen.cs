@@ -53,9 +53,9 @@ public class DebugScreen : PolarBowlerMenuScreen
     /// strings, which matches ToString in the current culture.
     /// </summary>
     private void SetCameraParameters() {
-        cameraDistanceTextInput.Text = "" + PlayerPrefs.GetFloat( PlayerPrefsKeys.PINS_CAMERA_DISTANCE, 1.25f );
+        cameraDistanceTextInput.Text = "" + PlayerPrefs.GetFloat( PlayerPrefsKeys.PINS_CAMERA_DISTANCE, Definitions.PINS_CAMERA_DISTANCE_DEFAULT_VALUE );
         cameraPinsForMaximumEffectTextInput.Text = "" + PlayerPrefs.GetFloat( PlayerPrefsKeys.PINS_CAMERA_PINS_FOR_MAXIMUM_EFFECT, 10f );
-        cameraMovementSpeedTextInput.Text = "" + PlayerPrefs.GetFloat( PlayerPrefsKeys.PINS_CAMERA_MOVEMENT_SPEED, 0.14f );
+        cameraMovementSpeedTextInput.Text = "" + PlayerPrefs.GetFloat( PlayerPrefsKeys.PINS_CAMERA_MOVEMENT_SPEED, Definitions.PINS_CAMERA_MOVEMENT_SPEED_DEFAULT_VALUE );
     }
 
     /// <summary>
@@ -67,28 +67,28 @@ public class DebugScreen : PolarBowlerMenuScreen
         if (PlayerPrefs.HasKey( PlayerPrefsKeys.ICE_CUBE_ANGULAR_DRAG_KEY )) {
             angulaDragTextInput.Text = PlayerPrefs.GetFloat( PlayerPrefsKeys.ICE_CUBE_ANGULAR_DRAG_KEY ).ToString();
         } else {
-            PlayerPrefs.SetFloat( PlayerPrefsKeys.ICE_CUBE_ANGULAR_DRAG_KEY , 0f );
+            PlayerPrefs.SetFloat( PlayerPrefsKeys.ICE_CUBE_ANGULAR_DRAG_KEY , Definitions.DEFAULT_ICE_CUBE_ANGULAR_DRAG );
             angulaDragTextInput.Text = PlayerPrefs.GetFloat( PlayerPrefsKeys.ICE_CUBE_ANGULAR_DRAG_KEY ).ToString();
         }
 
         if (PlayerPrefs.HasKey( PlayerPrefsKeys.ICE_CUBE_DRAG_KEY )) {
             dragTextInput.Text = PlayerPrefs.GetFloat( PlayerPrefsKeys.ICE_CUBE_DRAG_KEY ).ToString();
         } else {
-            PlayerPrefs.SetFloat( PlayerPrefsKeys.ICE_CUBE_DRAG_KEY , 0.05f );
+            PlayerPrefs.SetFloat( PlayerPrefsKeys.ICE_CUBE_DRAG_KEY , Definitions.DEFAULT_ICE_CUBE_DRAG );
             dragTextInput.Text = PlayerPrefs.GetFloat( PlayerPrefsKeys.ICE_CUBE_DRAG_KEY ).ToString();
         }
 
         if (PlayerPrefs.HasKey( PlayerPrefsKeys.ICE_CUBE_MASS_KEY )) {
             massTextInput.Text = PlayerPrefs.GetFloat( PlayerPrefsKeys.ICE_CUBE_MASS_KEY ).ToString();
         } else {
-            PlayerPrefs.SetFloat( PlayerPrefsKeys.ICE_CUBE_MASS_KEY , 150f );
+            PlayerPrefs.SetFloat( PlayerPrefsKeys.ICE_CUBE_MASS_KEY , Definitions.DEFAULT_ICE_CUBE_MASS );
             massTextInput.Text = PlayerPrefs.GetFloat( PlayerPrefsKeys.ICE_CUBE_MASS_KEY ).ToString();
         }
 
         if (PlayerPrefs.HasKey( PlayerPrefsKeys.ICE_CUBE_COLLITION_BOOST_KEY )) {
             collitionBoostTextInput.Text = PlayerPrefs.GetFloat( PlayerPrefsKeys.ICE_CUBE_COLLITION_BOOST_KEY ).ToString();
         } else {
-            PlayerPrefs.SetFloat( PlayerPrefsKeys.ICE_CUBE_COLLITION_BOOST_KEY , 0f );
+            PlayerPrefs.SetFloat( PlayerPrefsKeys.ICE_CUBE_COLLITION_BOOST_KEY , Definitions.DEFAULT_ICE_CUBE_COLLITION_BOOST );
             collitionBoostTextInput.Text = PlayerPrefs.GetFloat( PlayerPrefsKeys.ICE_CUBE_COLLITION_BOOST_KEY ).ToString();
         }
 
@@ -103,7 +103,7 @@ public class DebugScreen : PolarBowlerMenuScreen
         if (PlayerPrefs.HasKey( PlayerPrefsKeys.SLINGSHOT_MULTIPLIER )) {
             slingShotMultiplierTextInput.Text = PlayerPrefs.GetFloat( PlayerPrefsKeys.SLINGSHOT_MULTIPLIER ).ToString();
         } else {
-            PlayerPrefs.SetFloat( PlayerPrefsKeys.SLINGSHOT_MULTIPLIER , 11f );
+            PlayerPrefs.SetFloat( PlayerPrefsKeys.SLINGSHOT_MULTIPLIER , Definitions.SLINGSHOT_MULTIPLIER_DEFAULT_VALUE );
             slingShotMultiplierTextInput.Text = PlayerPrefs.GetFloat( PlayerPrefsKeys.SLINGSHOT_MULTIPLIER ).ToString();
         }
 
@@ -117,7 +117,7 @@ public class DebugScreen : PolarBowlerMenuScreen
         if (PlayerPrefs.HasKey( PlayerPrefsKeys.SLIDE_SENSIBILITY )) {
             slideSensibilityTextInput.Text = PlayerPrefs.GetFloat( PlayerPrefsKeys.SLIDE_SENSIBILITY ).ToString();
         } else {
-            PlayerPrefs.SetFloat( PlayerPrefsKeys.SLIDE_SENSIBILITY , 0.5f );
+            PlayerPrefs.SetFloat( PlayerPrefsKeys.SLIDE_SENSIBILITY , Definitions.SLIDE_SENSIBILITY_DEFAULT_VALUE );
             slideSensibilityTextInput.Text = PlayerPrefs.GetFloat( PlayerPrefsKeys.SLIDE_SENSIBILITY ).ToString();
         }
     }
@@ -127,7 +127,7 @@ public class DebugScreen : PolarBowlerMenuScreen
         if (PlayerPrefs.HasKey( PlayerPrefsKeys.TAP_SENSIBILITY )) {
             tapSensibilityTextInput.Text = PlayerPrefs.GetFloat( PlayerPrefsKeys.TAP_SENSIBILITY ).ToString();
         } else {
-            PlayerPrefs.SetFloat( PlayerPrefsKeys.TAP_SENSIBILITY , 0.5f );
+            PlayerPrefs.SetFloat( PlayerPrefsKeys.TAP_SENSIBILITY , Definitions.TAP_SENSIBILITY_DEFAULT_VALUE );
             tapSensibilityTextInput.Text = PlayerPrefs.GetFloat( PlayerPrefsKeys.TAP_SENSIBILITY ).ToString();
         }
     }
@@ -141,7 +141,7 @@ public class DebugScreen : PolarBowlerMenuScreen
         if (PlayerPrefs.HasKey( DebugPanel.GetKeyString( DebugPanel.PREF_KEY.RED_FRICTION_KEY ) )) {
             redFrictionTextInput.Text = PlayerPrefs.GetFloat( DebugPanel.GetKeyString( DebugPanel.PREF_KEY.RED_FRICTION_KEY ) ).ToString();
         } else {
-            PlayerPrefs.SetFloat( DebugPanel.GetKeyString( DebugPanel.PREF_KEY.RED_FRICTION_KEY ) , 0.09f );
+            PlayerPrefs.SetFloat( DebugPanel.GetKeyString( DebugPanel.PREF_KEY.RED_FRICTION_KEY ) , Definitions.RED_FRICTION_DEFAULT_VALUE );
             redFrictionTextInput.Text = PlayerPrefs.GetFloat( DebugPanel.GetKeyString( DebugPanel.PREF_KEY.RED_FRICTION_KEY ) ).ToString();
 
         }
@@ -149,21 +149,21 @@ public class DebugScreen : PolarBowlerMenuScreen
         if (PlayerPrefs.HasKey( DebugPanel.GetKeyString( DebugPanel.PREF_KEY.GREEN_FRICTION_KEY ) )) {
             greeFrictionTextInput.Text = PlayerPrefs.GetFloat( DebugPanel.GetKeyString( DebugPanel.PREF_KEY.GREEN_FRICTION_KEY ) ).ToString();
         } else {
-            PlayerPrefs.SetFloat( DebugPanel.GetKeyString( DebugPanel.PREF_KEY.GREEN_FRICTION_KEY ) , 0.1f );
+            PlayerPrefs.SetFloat( DebugPanel.GetKeyString( DebugPanel.PREF_KEY.GREEN_FRICTION_KEY ) , Definitions.GREEN_FRICTION_DEFAULT_VALUE );
             greeFrictionTextInput.Text = PlayerPrefs.GetFloat( DebugPanel.GetKeyString( DebugPanel.PREF_KEY.GREEN_FRICTION_KEY ) ).ToString();
         }
 
         if (PlayerPrefs.HasKey( DebugPanel.GetKeyString( DebugPanel.PREF_KEY.BLUE_FRICTION_KEY ) )) {
             blueFrictionTextInput.Text = PlayerPrefs.GetFloat( DebugPanel.GetKeyString( DebugPanel.PREF_KEY.BLUE_FRICTION_KEY ) ).ToString();
         } else {
-            PlayerPrefs.SetFloat( DebugPanel.GetKeyString( DebugPanel.PREF_KEY.BLUE_FRICTION_KEY ) , 0.3f );
+            PlayerPrefs.SetFloat( DebugPanel.GetKeyString( DebugPanel.PREF_KEY.BLUE_FRICTION_KEY ) , Definitions.BLUE_FRICTION_DEFAULT_VALUE );
             blueFrictionTextInput.Text = PlayerPrefs.GetFloat( DebugPanel.GetKeyString( DebugPanel.PREF_KEY.BLUE_FRICTION_KEY ) ).ToString();
         }
 
         if (PlayerPrefs.HasKey( DebugPanel.GetKeyString( DebugPanel.PREF_KEY.ALPHA_FRICTION_KEY ) )) {
             alphaFrictionTextInput.Text = PlayerPrefs.GetFloat( DebugPanel.GetKeyString( DebugPanel.PREF_KEY.ALPHA_FRICTION_KEY ) ).ToString();
         } else {
-            PlayerPrefs.SetFloat( DebugPanel.GetKeyString( DebugPanel.PREF_KEY.ALPHA_FRICTION_KEY ) , 2f );
+            PlayerPrefs.SetFloat( DebugPanel.GetKeyString( DebugPanel.PREF_KEY.ALPHA_FRICTION_KEY ) , Definitions.ALPHA_FRICTION_DEFAULT_VALUE );
             alphaFrictionTextInput.Text = PlayerPrefs.GetFloat( DebugPanel.GetKeyString( DebugPanel.PREF_KEY.ALPHA_FRICTION_KEY ) ).ToString();
         }
     }
@@ -182,7 +182,7 @@ public class DebugScreen : PolarBowlerMenuScreen
                 Debug.LogWarning( "Ivalid value for camera distance" );
             }
 
-            PlayerPrefs.SetFloat( PlayerPrefsKeys.PINS_CAMERA_DISTANCE , 1.25f );
+            PlayerPrefs.SetFloat( PlayerPrefsKeys.PINS_CAMERA_DISTANCE , Definitions.PINS_CAMERA_DISTANCE_DEFAULT_VALUE );
         }
 
         try {
@@ -192,7 +192,7 @@ public class DebugScreen : PolarBowlerMenuScreen
                 Debug.LogWarning( "Ivalid value for camera boost factor" );
             }
 
-            PlayerPrefs.SetFloat( PlayerPrefsKeys.PINS_CAMERA_MOVEMENT_SPEED , 0.14f );
+            PlayerPrefs.SetFloat( PlayerPrefsKeys.PINS_CAMERA_MOVEMENT_SPEED , Definitions.PINS_CAMERA_MOVEMENT_SPEED_DEFAULT_VALUE );
         }
 
         try {
@@ -212,7 +212,7 @@ public class DebugScreen : PolarBowlerMenuScreen
                 Debug.LogWarning( "Ivalid value for red friction" );
             }
 
-            PlayerPrefs.SetFloat( DebugPanel.GetKeyString( DebugPanel.PREF_KEY.RED_FRICTION_KEY ) , 0.09f );
+            PlayerPrefs.SetFloat( DebugPanel.GetKeyString( DebugPanel.PREF_KEY.RED_FRICTION_KEY ) , Definitions.RED_FRICTION_DEFAULT_VALUE );
         }
 
         try {
@@ -222,7 +222,7 @@ public class DebugScreen : PolarBowlerMenuScreen
                 Debug.LogWarning( "Ivalid value for green friction" );
             }
 
-            PlayerPrefs.SetFloat( DebugPanel.GetKeyString( DebugPanel.PREF_KEY.GREEN_FRICTION_KEY ) , 0.1f );
+            PlayerPrefs.SetFloat( DebugPanel.GetKeyString( DebugPanel.PREF_KEY.GREEN_FRICTION_KEY ) , Definitions.GREEN_FRICTION_DEFAULT_VALUE );
         }
 
         try {
@@ -232,7 +232,7 @@ public class DebugScreen : PolarBowlerMenuScreen
                 Debug.LogWarning( "Ivalid value for blue friction" );
             }
 
-            PlayerPrefs.SetFloat( DebugPanel.GetKeyString( DebugPanel.PREF_KEY.BLUE_FRICTION_KEY ) , 0.3f );
+            PlayerPrefs.SetFloat( DebugPanel.GetKeyString( DebugPanel.PREF_KEY.BLUE_FRICTION_KEY ) , Definitions.BLUE_FRICTION_DEFAULT_VALUE );
         }
 
         try {
@@ -242,7 +242,7 @@ public class DebugScreen : PolarBowlerMenuScreen
                 Debug.LogWarning( "Ivalid value for alpha friction" );
             }
 
-            PlayerPrefs.SetFloat( DebugPanel.GetKeyString( DebugPanel.PREF_KEY.ALPHA_FRICTION_KEY ) , 2f );
+            PlayerPrefs.SetFloat( DebugPanel.GetKeyString( DebugPanel.PREF_KEY.ALPHA_FRICTION_KEY ) , Definitions.ALPHA_FRICTION_DEFAULT_VALUE );
         }
 
         try {
@@ -253,7 +253,7 @@ public class DebugScreen : PolarBowlerMenuScreen
                 Debug.LogWarning( "Ivalid slingShot multiplier" );
             }
 
-            PlayerPrefs.SetFloat( PlayerPrefsKeys.SLINGSHOT_MULTIPLIER , 11f );
+            PlayerPrefs.SetFloat( PlayerPrefsKeys.SLINGSHOT_MULTIPLIER , Definitions.SLINGSHOT_MULTIPLIER_DEFAULT_VALUE );
         }
 
         try {
@@ -263,7 +263,7 @@ public class DebugScreen : PolarBowlerMenuScreen
                 Debug.LogWarning( "Ivalid slide sensibility" );
             }
 
-            PlayerPrefs.SetFloat( PlayerPrefsKeys.SLIDE_SENSIBILITY , 0.5f );
+            PlayerPrefs.SetFloat( PlayerPrefsKeys.SLIDE_SENSIBILITY , Definitions.SLIDE_SENSIBILITY_DEFAULT_VALUE );
         }
 
         try {
@@ -273,7 +273,7 @@ public class DebugScreen : PolarBowlerMenuScreen
                 Debug.LogWarning( "Ivalid tap sensibility" );
             }
 
-            PlayerPrefs.SetFloat( PlayerPrefsKeys.TAP_SENSIBILITY , 0.5f );
+            PlayerPrefs.SetFloat( PlayerPrefsKeys.TAP_SENSIBILITY , Definitions.TAP_SENSIBILITY_DEFAULT_VALUE );
         }
 
         try {
@@ -283,7 +283,7 @@ public class DebugScreen : PolarBowlerMenuScreen
                 Debug.LogWarning( "Ivalid angula drag" );
             }
 
-            PlayerPrefs.SetFloat( PlayerPrefsKeys.ICE_CUBE_ANGULAR_DRAG_KEY , 0f );
+            PlayerPrefs.SetFloat( PlayerPrefsKeys.ICE_CUBE_ANGULAR_DRAG_KEY , Definitions.DEFAULT_ICE_CUBE_ANGULAR_DRAG );
         }
 
         try {
@@ -293,7 +293,7 @@ public class DebugScreen : PolarBowlerMenuScreen
                 Debug.LogWarning( "Ivalid ice cube drag" );
             }
 
-            PlayerPrefs.SetFloat( PlayerPrefsKeys.ICE_CUBE_DRAG_KEY , 0.05f );
+            PlayerPrefs.SetFloat( PlayerPrefsKeys.ICE_CUBE_DRAG_KEY , Definitions.DEFAULT_ICE_CUBE_DRAG );
         }
 
         try {
@@ -303,7 +303,7 @@ public class DebugScreen : PolarBowlerMenuScreen
                 Debug.LogWarning( "Ivalid ice cube mass" );
             }
 
-            PlayerPrefs.SetFloat( PlayerPrefsKeys.ICE_CUBE_MASS_KEY , 150f );
+            PlayerPrefs.SetFloat( PlayerPrefsKeys.ICE_CUBE_MASS_KEY , Definitions.DEFAULT_ICE_CUBE_MASS );
         }
 
         try {
@@ -313,7 +313,7 @@ public class DebugScreen : PolarBowlerMenuScreen
                 Debug.LogWarning( "Ivalid collition boost" );
             }
 
-            PlayerPrefs.SetFloat( PlayerPrefsKeys.ICE_CUBE_COLLITION_BOOST_KEY , 0f );
+            PlayerPrefs.SetFloat( PlayerPrefsKeys.ICE_CUBE_COLLITION_BOOST_KEY , Definitions.DEFAULT_ICE_CUBE_COLLITION_BOOST );
         }
     }
 
@@ -341,22 +341,22 @@ public class DebugScreen : PolarBowlerMenuScreen
 	/// and in SaveConfiguration.
 	/// </summary>
 	private void OnResetButtonPressedDelegate( FPLUIButton sender ) {
-        PlayerPrefs.SetFloat(DebugPanel.GetKeyString( DebugPanel.PREF_KEY.RED_FRICTION_KEY ), 0.09f);
-        PlayerPrefs.SetFloat(DebugPanel.GetKeyString( DebugPanel.PREF_KEY.GREEN_FRICTION_KEY ), 0.1f);
-        PlayerPrefs.SetFloat(DebugPanel.GetKeyString( DebugPanel.PREF_KEY.BLUE_FRICTION_KEY ), 0.3f);
-        PlayerPrefs.SetFloat(DebugPanel.GetKeyString( DebugPanel.PREF_KEY.ALPHA_FRICTION_KEY ), 2f);
+        PlayerPrefs.SetFloat(DebugPanel.GetKeyString( DebugPanel.PREF_KEY.RED_FRICTION_KEY ), Definitions.RED_FRICTION_DEFAULT_VALUE);
+        PlayerPrefs.SetFloat(DebugPanel.GetKeyString( DebugPanel.PREF_KEY.GREEN_FRICTION_KEY ), Definitions.GREEN_FRICTION_DEFAULT_VALUE);
+        PlayerPrefs.SetFloat(DebugPanel.GetKeyString( DebugPanel.PREF_KEY.BLUE_FRICTION_KEY ), Definitions.BLUE_FRICTION_DEFAULT_VALUE);
+        PlayerPrefs.SetFloat(DebugPanel.GetKeyString( DebugPanel.PREF_KEY.ALPHA_FRICTION_KEY ), Definitions.ALPHA_FRICTION_DEFAULT_VALUE);
 
-        PlayerPrefs.SetFloat(PlayerPrefsKeys.SLINGSHOT_MULTIPLIER, 11f);
-        PlayerPrefs.SetFloat(PlayerPrefsKeys.SLIDE_SENSIBILITY, 0.5f);
-        PlayerPrefs.SetFloat(PlayerPrefsKeys.TAP_SENSIBILITY, 0.5f);
+        PlayerPrefs.SetFloat(PlayerPrefsKeys.SLINGSHOT_MULTIPLIER, Definitions.SLINGSHOT_MULTIPLIER_DEFAULT_VALUE);
+        PlayerPrefs.SetFloat(PlayerPrefsKeys.SLIDE_SENSIBILITY, Definitions.SLIDE_SENSIBILITY_DEFAULT_VALUE);
+        PlayerPrefs.SetFloat(PlayerPrefsKeys.TAP_SENSIBILITY, Definitions.TAP_SENSIBILITY_DEFAULT_VALUE);
 
-        PlayerPrefs.SetFloat( PlayerPrefsKeys.ICE_CUBE_ANGULAR_DRAG_KEY , 0f );
-        PlayerPrefs.SetFloat( PlayerPrefsKeys.ICE_CUBE_DRAG_KEY , 0.05f );
-        PlayerPrefs.SetFloat( PlayerPrefsKeys.ICE_CUBE_MASS_KEY , 150f );
-        PlayerPrefs.SetFloat( PlayerPrefsKeys.ICE_CUBE_COLLITION_BOOST_KEY , 0f );
+        PlayerPrefs.SetFloat( PlayerPrefsKeys.ICE_CUBE_ANGULAR_DRAG_KEY , Definitions.DEFAULT_ICE_CUBE_ANGULAR_DRAG );
+        PlayerPrefs.SetFloat( PlayerPrefsKeys.ICE_CUBE_DRAG_KEY , Definitions.DEFAULT_ICE_CUBE_DRAG );
+        PlayerPrefs.SetFloat( PlayerPrefsKeys.ICE_CUBE_MASS_KEY , Definitions.DEFAULT_ICE_CUBE_MASS );
+        PlayerPrefs.SetFloat( PlayerPrefsKeys.ICE_CUBE_COLLITION_BOOST_KEY , Definitions.DEFAULT_ICE_CUBE_COLLITION_BOOST );
 
-        PlayerPrefs.SetFloat( PlayerPrefsKeys.PINS_CAMERA_DISTANCE, 1.25f);
-        PlayerPrefs.SetFloat( PlayerPrefsKeys.PINS_CAMERA_MOVEMENT_SPEED, 0.14f );
+        PlayerPrefs.SetFloat( PlayerPrefsKeys.PINS_CAMERA_DISTANCE, Definitions.PINS_CAMERA_DISTANCE_DEFAULT_VALUE);
+        PlayerPrefs.SetFloat( PlayerPrefsKeys.PINS_CAMERA_MOVEMENT_SPEED, Definitions.PINS_CAMERA_MOVEMENT_SPEED_DEFAULT_VALUE );
         PlayerPrefs.SetFloat( PlayerPrefsKeys.PINS_CAMERA_PINS_FOR_MAXIMUM_EFFECT, 10f );
 
         SetTerraiFrictions();
