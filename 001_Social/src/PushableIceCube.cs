@@ -32,8 +32,8 @@ public class PushableIceCube : MonoBehaviour, ActionEvent
             if (WasDestroyed) return 0f;
 
             // Above 10 scores 3, above 6 scores 0.05, anything else scores nothing.
-            if (rigidbody.velocity.magnitude > MINIMUM_SPEED_TO_BE_CONSIDERED_EXCITING) return 3f;
-            if (rigidbody.velocity.magnitude > MINIMUM_SPEED_TO_GIVE_POINTS) return 0.05f;
+            if (rigidbody.velocity.magnitude > MINIMUM_SPEED_TO_BE_CONSIDERED_EXCITING) return ActionEventDefinitions.ICE_CUBE_MOVING_FAST_POINTS;
+            if (rigidbody.velocity.magnitude > MINIMUM_SPEED_TO_GIVE_POINTS) return ActionEventDefinitions.ICE_CUBE_MOVING_SLOW_POINTS;
             return 0f;
         }
     }
@@ -49,9 +49,9 @@ public class PushableIceCube : MonoBehaviour, ActionEvent
         {
             // Physics values come from debug panel preferences, with drag 0.05, angular drag 0 and
             // mass 150 as defaults.
-            rigidbody.drag = PlayerPrefs.GetFloat("" + DebugPanel.PREF_KEY.ICE_CUBE_DRAG_KEY, 0.05f);
-            rigidbody.angularDrag = PlayerPrefs.GetFloat("" + DebugPanel.PREF_KEY.ICE_CUBE_ANGULAR_DRAG_KEY, 0f);
-            rigidbody.mass = PlayerPrefs.GetFloat("" + DebugPanel.PREF_KEY.ICE_CUBE_MASS_KEY, 150f);
+            rigidbody.drag = PlayerPrefs.GetFloat("" + DebugPanel.PREF_KEY.ICE_CUBE_DRAG_KEY, Definitions.DEFAULT_ICE_CUBE_DRAG);
+            rigidbody.angularDrag = PlayerPrefs.GetFloat("" + DebugPanel.PREF_KEY.ICE_CUBE_ANGULAR_DRAG_KEY, Definitions.DEFAULT_ICE_CUBE_ANGULAR_DRAG);
+            rigidbody.mass = PlayerPrefs.GetFloat("" + DebugPanel.PREF_KEY.ICE_CUBE_MASS_KEY, Definitions.DEFAULT_ICE_CUBE_MASS);
         }
 
         ActionEventManager.AddActionObject(gameObject, this);
