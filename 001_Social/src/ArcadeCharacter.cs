@@ -305,7 +305,7 @@ public class ArcadeCharacter : Character
         base.Start();
         _readyToPullSlingshot = false;
         powerupState = POWERUP_STATE.UNAVAILABLE;
-        _maximumSlingshotAcceleration = PlayerPrefs.GetFloat(string.Empty + DebugPanel.PREF_KEY.SLINGSHOT_MULTIPLIER, 11) + _minimumSlingshotAcceleration;
+        _maximumSlingshotAcceleration = PlayerPrefs.GetFloat(string.Empty + DebugPanel.PREF_KEY.SLINGSHOT_MULTIPLIER, Definitions.SLINGSHOT_MULTIPLIER_DEFAULT_VALUE) + _minimumSlingshotAcceleration;
         // Launch acceleration rises linearly from the minimum, at 2.1 units of pull, to the
         // maximum, at 6 units. The maximum is the minimum of 7 plus a multiplier that defaults to
         // 11, so it comes to 18.
