@@ -10,14 +10,14 @@ public class SmoothCurveCameraBehaviourModel
     get {
       // Height and distance share one scale key, so both change together; with the default 1.25
       // the height is about 5.34.
-      return 4.274f * PlayerPrefs.GetFloat(string.Empty + DebugPanel.PREF_KEY.PINS_CAMERA_DISTANCE_KEY, 1.25f);
+      return Definitions.PINS_CAMERA_HEIGHT_FACTOR * PlayerPrefs.GetFloat(string.Empty + DebugPanel.PREF_KEY.PINS_CAMERA_DISTANCE_KEY, Definitions.PINS_CAMERA_DISTANCE_DEFAULT_VALUE);
     }
   }
 
   public static float PinsCameraDistance
   {
     get {
-      return -8.13f * PlayerPrefs.GetFloat(string.Empty + DebugPanel.PREF_KEY.PINS_CAMERA_DISTANCE_KEY, 1.25f);
+      return Definitions.PINS_CAMERA_DISTANCE_FACTOR * PlayerPrefs.GetFloat(string.Empty + DebugPanel.PREF_KEY.PINS_CAMERA_DISTANCE_KEY, Definitions.PINS_CAMERA_DISTANCE_DEFAULT_VALUE);
     }
   }
   
@@ -25,14 +25,14 @@ public class SmoothCurveCameraBehaviourModel
   {
     get
     {
-      return (PlayerPrefs.GetFloat(string.Empty + DebugPanel.PREF_KEY.PINS_CAMERA_MOVEMENT_SPEED_KEY, 0.14f));
+      return (PlayerPrefs.GetFloat(string.Empty + DebugPanel.PREF_KEY.PINS_CAMERA_MOVEMENT_SPEED_KEY, Definitions.PINS_CAMERA_MOVEMENT_SPEED_DEFAULT_VALUE));
     }
   }
 
   public static int PinsNeccesaryToReachMaximumDistance
   {
     get {
-      return PlayerPrefs.GetInt(string.Empty + DebugPanel.PREF_KEY.PINS_CAMERA_MAXIMUM_PINS_FOR_MAXIMUM_EFFECT_KEY, 10);
+      return PlayerPrefs.GetInt(string.Empty + DebugPanel.PREF_KEY.PINS_CAMERA_MAXIMUM_PINS_FOR_MAXIMUM_EFFECT_KEY, Definitions.PINS_CAMERA_PINS_FOR_MAXIMUM_EFFECT_DEFAULT_VALUE);
     }
   }
 
