@@ -38,19 +38,19 @@ public class ArcadePin : MonoBehaviour, ActionEvent
                 
                 if (AffectedByPower)
                 {
-                    result = 20;
+                    result = ActionEventDefinitions.PIN_AFFECTED_BY_POWER_POINTS;
                 }
                 else if (_shooted)
                 {  
-                    result = 20;
+                    result = ActionEventDefinitions.PIN_SHOOTED_POINTS;
                 }
                 else if (IsDown)
                 {
-                    result = 4;
+                    result = ActionEventDefinitions.PIN_DOWN_POINTS;
                 }
                 else
                 {
-                    result = 0.05f;
+                    result = ActionEventDefinitions.PIN_REGULAR_STATE_POINTS;
                 }
             }
             	
@@ -786,7 +786,7 @@ public class ArcadePin : MonoBehaviour, ActionEvent
                             if (generatedRays < TeslaBoost.MAX_RAYS_TO_CREATE && !pin.AffectedByPower && pin.gameObject != gameObject)
                             {
                                 GameObject ray = (GameObject)GameObject.Instantiate(teslaRay, _transform.position, Quaternion.identity);
-                                TeslaRay script = (TeslaRay)ray.GetComponent<TeslaRay>();
+                                TeslaRay script = ray.GetComponent<TeslaRay>();
 
                                 script.SetTrayectory(this.gameObject, pin, pRange, pinsToAffect, pLifeRemaining);
                                 pin.AffectedByPower = true;
