@@ -23,7 +23,7 @@ public class BoostManager : MonoBehaviour
 				// The singleton is the component on the loaded prefab asset itself, not an
 				// instance in the scene; Initialize runs once on that asset.
 				GameObject prefab = Resources.Load("prefabs/commons/boost_manager_pf") as GameObject;
-				_boostManager = (BoostManager) prefab.GetComponent<BoostManager>();
+				_boostManager = prefab.GetComponent<BoostManager>();
 				_boostManager.Initialize();
 			}				
 			
