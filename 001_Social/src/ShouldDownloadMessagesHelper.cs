@@ -31,8 +31,7 @@ public class ShouldDownloadMessagesHelper
 				}
 				float differenceInSeconds = (float)difference.TotalSeconds;
 				
-				// 86400 seconds, one day.
-				if (differenceInSeconds >= 60 * 60 * 24f) {  // if between today and the last date, lastTime is greatert than 24 hours then proceed to execute the code to look for messages
+				if (differenceInSeconds >= Definitions.TIME_INTERVAL_FOR_CHECKING_MESSAGES) {  // if between today and the last date, lastTime is greatert than 24 hours then proceed to execute the code to look for messages
 					hasPassedTimeInterval = true;
 					if (Debug.isDebugBuild) {
 						if(LogManager.AllowsLog()) Debug.Log ("Enough time has passed since we checked the server. Messages will be retrieved.");
