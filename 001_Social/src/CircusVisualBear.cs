@@ -14,9 +14,9 @@ public class CircusVisualBear : BearProperties
         if (rangeVisualCue)
         {
             rangeVisualCue.SetActive(false);
-            // Fixed range scale of 11 on every axis, unlike the other helpers, whose ranges come
-            // from their boost constants.
-            rangeVisualCue.transform.localScale = new Vector3(11, 11, 11);
+            // The range cue is scaled to the bomb range on every axis, like the other helpers,
+            // whose ranges come from their boost constants.
+            rangeVisualCue.transform.localScale = new Vector3(CircusPowerUp.CIRCUS_BOMB_RANGE, CircusPowerUp.CIRCUS_BOMB_RANGE, CircusPowerUp.CIRCUS_BOMB_RANGE);
         }
 
         if (balloonExplosionEffect)
