@@ -116,12 +116,12 @@ public class StoreTests
     }
 
     [Fact]
-    public void ADescriptionWithAWordWiderThanTheLineIsSplitAcrossLines()
+    public async System.Threading.Tasks.Task ADescriptionWithAWordWiderThanTheLineIsSplitAcrossLines()
     {
         GameRun.Fresh();
         string description = "Fires a " + new string('x', 60) + " far away";
         System.Threading.Tasks.Task<string> format = System.Threading.Tasks.Task.Run(() => TextFormatter.FormatDescriptionText(description));
-        Assert.True(format.Wait(5000));
-        Assert.Equal(description.Replace(" ", ""), format.Result.Replace(" ", "").Replace("\n", ""));
+        Assert.Same(format, await System.Threading.Tasks.Task.WhenAny(format, System.Threading.Tasks.Task.Delay(5000)));
+        Assert.Equal(description.Replace(" ", ""), (await format).Replace(" ", "").Replace("\n", ""));
     }
 }
