@@ -65,23 +65,13 @@ public class MessagesTests
     [Fact]
     public void AStartMessagesShopOpensTheTubeStoreOnItsTubeAndBackReturnsToTheMenu()
     {
-        string file = System.IO.Path.Combine(System.AppContext.BaseDirectory, "GameBoostService", "messages.txt");
-        string shipped = System.IO.File.ReadAllText(file);
-        System.IO.File.WriteAllText(file, shipped.Replace("GIFT|{\"type\":\"coins\",\"amount\":\"100\"}", "SHOP|{\"type\":\"tubes\",\"id\":\"MAGNET\"}"));
-        GameServer server = Boot();
-        try
+        WithStartMessage("SHOP|{\"type\":\"tubes\",\"id\":\"MAGNET\"}", () =>
         {
-            TapTheStartMessage();
             Run(() => GameObject.Find("polar_cave_popup_animation(Clone)") != null, 5f);
             EngineHost.Run(0.5f);
             Assert.Equal("Magnet", GameObject.Find("polar_cave_popup_animation(Clone)/boostNameLabel").GetComponent<BELVONIAText>().Text);
             GameRun.Tap("polar_cave_popup_animation(Clone)/backButton", 0.5f);
-        }
-        finally
-        {
-            System.IO.File.WriteAllText(file, shipped);
-            server.Stop();
-        }
+        });
         Assert.Null(GameObject.Find("polar_cave_popup_animation(Clone)"));
         Assert.Equal(0f, GameObject.FindWithTag("MainCamera").transform.position.x);
         Assert.True(GameObject.Find("pb_arcade_main_menu_animation(Clone)/_sprite").GetComponent<Renderer>().enabled);
@@ -91,24 +81,14 @@ public class MessagesTests
     [Fact]
     public void AStartMessagesShopForAnUnknownTubeLeavesTheMenuAsItWas()
     {
-        string file = System.IO.Path.Combine(System.AppContext.BaseDirectory, "GameBoostService", "messages.txt");
-        string shipped = System.IO.File.ReadAllText(file);
-        System.IO.File.WriteAllText(file, shipped.Replace("GIFT|{\"type\":\"coins\",\"amount\":\"100\"}", "SHOP|{\"type\":\"tubes\",\"id\":\"HAT\"}"));
-        GameServer server = Boot();
-        try
+        WithStartMessage("SHOP|{\"type\":\"tubes\",\"id\":\"HAT\"}", () =>
         {
-            TapTheStartMessage();
             Run(() => false, 1f);
             if (GameObject.Find("polar_cave_popup_animation(Clone)") != null)
             {
                 GameRun.Tap("polar_cave_popup_animation(Clone)/backButton", 0.5f);
             }
-        }
-        finally
-        {
-            System.IO.File.WriteAllText(file, shipped);
-            server.Stop();
-        }
+        });
         Assert.Contains(GameRun.Log, line => line.Contains("Bad data in SHOP message"));
         Assert.Equal(0f, GameObject.FindWithTag("MainCamera").transform.position.x);
         Assert.True(GameObject.Find("pb_arcade_main_menu_animation(Clone)/_sprite").GetComponent<Renderer>().enabled);
@@ -122,6 +102,26 @@ public class MessagesTests
         bool finished = Run(() => MessageSystem.Instance.DownloadFinished, 10f);
         server.Stop();
         Assert.True(finished);
+    }
+
+    // Boots with the service's start message's gift action replaced by pAction, taps that message and runs pAfterTap;
+    // the shipped messages come back after.
+    private static void WithStartMessage(string pAction, System.Action pAfterTap)
+    {
+        string file = System.IO.Path.Combine(System.AppContext.BaseDirectory, "GameBoostService", "messages.txt");
+        string shipped = System.IO.File.ReadAllText(file);
+        System.IO.File.WriteAllText(file, shipped.Replace("GIFT|{\"type\":\"coins\",\"amount\":\"100\"}", pAction));
+        GameServer server = Boot();
+        try
+        {
+            TapTheStartMessage();
+            pAfterTap();
+        }
+        finally
+        {
+            System.IO.File.WriteAllText(file, shipped);
+            server.Stop();
+        }
     }
 
     private static void TapTheStartMessage()
