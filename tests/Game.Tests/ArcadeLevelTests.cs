@@ -23,6 +23,16 @@ public class ArcadeLevelTests
         EngineHost.Run(1f);
     }
 
+    // Boots to level select and enters Arctic 1, up to its fly-over; the tube grant on leaving the tutorial is taken as given.
+    internal static GameServer EnterArctic1()
+    {
+        GameServer server = BootToLevelSelect();
+        PlayerPrefs.SetString(PlayerPrefsKeys.ONE_OF_EACH_TUBE_AWARDED, "true");
+        TapLevel("Arctic 1");
+        GameRun.RunUntil(() => MenuManager.ScreenBeingDisplayed == MenuManager.Screens.FLY_OVER_SCREEN, 20f);
+        return server;
+    }
+
     internal static void TapLevel(string pName)
     {
         foreach (LevelSelectButton button in Object.FindObjectsOfType(typeof(LevelSelectButton)))
@@ -88,10 +98,7 @@ public class ArcadeLevelTests
     [Fact]
     public void AStraightShotKnocksAllSixPinsAndTheScoreCardSavesThreeStars()
     {
-        GameServer server = BootToLevelSelect();
-        PlayerPrefs.SetString(PlayerPrefsKeys.ONE_OF_EACH_TUBE_AWARDED, "true");
-        TapLevel("Arctic 1");
-        GameRun.RunUntil(() => MenuManager.ScreenBeingDisplayed == MenuManager.Screens.FLY_OVER_SCREEN, 20f);
+        GameServer server = EnterArctic1();
         ArcadeBowlingLevelController level = ArcadeBowlingLevelController.GetInstance();
         Shoot(level.character);
         // All pins down ends the level on the first of its two shots.
@@ -120,10 +127,7 @@ public class ArcadeLevelTests
     [Fact]
     public void AfterAFailureTooFewPinsOfferTheExtraShotThatCoinsBuy()
     {
-        GameServer server = BootToLevelSelect();
-        PlayerPrefs.SetString(PlayerPrefsKeys.ONE_OF_EACH_TUBE_AWARDED, "true");
-        TapLevel("Arctic 1");
-        GameRun.RunUntil(() => MenuManager.ScreenBeingDisplayed == MenuManager.Screens.FLY_OVER_SCREEN, 20f);
+        GameServer server = EnterArctic1();
         ArcadeBowlingLevelController level = ArcadeBowlingLevelController.GetInstance();
         // The service's configuration asks for one failed game before the offer.
         ExtraShotGameStateChecker.Instance.Failures = 1;
@@ -184,10 +188,7 @@ public class ArcadeLevelTests
     [Fact]
     public void TheGameSuspendedDuringALevelOpensThePauseScreen()
     {
-        GameServer server = BootToLevelSelect();
-        PlayerPrefs.SetString(PlayerPrefsKeys.ONE_OF_EACH_TUBE_AWARDED, "true");
-        TapLevel("Arctic 1");
-        GameRun.RunUntil(() => MenuManager.ScreenBeingDisplayed == MenuManager.Screens.FLY_OVER_SCREEN, 20f);
+        GameServer server = EnterArctic1();
         TapButton("skipButton");
         EngineHost.Run(2f);
         TapButton("playButton");

@@ -15,10 +15,7 @@ public class BoostTests
     // Boots, enters Arctic 1 (pins 30 ahead of the bear) and skips the fly-over to the boost screen.
     private static GameServer EnterLevel()
     {
-        GameServer server = ArcadeLevelTests.BootToLevelSelect();
-        PlayerPrefs.SetString(PlayerPrefsKeys.ONE_OF_EACH_TUBE_AWARDED, "true");
-        ArcadeLevelTests.TapLevel("Arctic 1");
-        GameRun.RunUntil(() => MenuManager.ScreenBeingDisplayed == MenuManager.Screens.FLY_OVER_SCREEN, 20f);
+        GameServer server = ArcadeLevelTests.EnterArctic1();
         EngineHost.Run(1f);
         Tap(GameObject.Find("skipButton").transform);
         GameRun.RunUntil(() => MenuManager.ScreenBeingDisplayed == MenuManager.Screens.CHOOSE_BOOST_ARCADE_SCREEN, 10f);
