@@ -488,11 +488,13 @@ public class ArcadeScoreManager
 
     public void CharacterEventOcurred(string pCharacterActionIdentifier)
     {
-		// Each shot gets a fresh stats entry, and the counter advances so that shot-1 indexes it.
+		// Each shot gets a fresh stats entry and score, and the counter advances so that shot-1
+		// indexes it.
 		if (pCharacterActionIdentifier == "characterWillShootEvent")
         {
 			_perShotValues.Add(new PlayerShotStats());
 			_currentShot++;
+			_currentScore = 0;
 		}
 	}
 
