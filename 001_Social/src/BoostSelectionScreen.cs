@@ -91,11 +91,11 @@ public class BoostSelectionScreen : PolarBowlerMenuScreen
 				{
 					boost = MyBoostManager.GetBoostByIndex(i);
 					// Only selects when the boost is missing or NONE, or when returning in game.
-					// If boost is null here, the next line still looks it up by the same index.
+					// A missing boost selects no boost.
 					if (boost == null || boost.boostID == Character.POWERUPS_TYPE.NONE || MenuManager.PreviousScreenId == MenuManager.Screens.INGAME)
 					{
 						result = i;
-						MyBoostManager.SetSelectedBoost(MyBoostManager.GetBoostByIndex(result).boostID, false);	
+						MyBoostManager.SetSelectedBoost(boost == null ? Character.POWERUPS_TYPE.NONE : boost.boostID, false);	
 						
 						showBoost = true;
 						
