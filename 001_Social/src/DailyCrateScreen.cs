@@ -80,9 +80,10 @@ public class DailyCrateScreen : PolarBowlerMenuScreen
 		
 		anyPlaceTap.enabled = false;
 		
-		// The crate is marked as given and the claim time stored as soon as the screen starts,
-		// before the crate is opened.
+		// The crate is marked as given, its coins added and the claim time stored as soon as the
+		// screen starts, before the crate is opened.
 		DailyCrateStateModifier.DailyCrateWillBeGivenToPlayer();
+		InventoryManager.Singleton.AddCoins(DailyCrateState.CoinPrizeForPlayer);
 		
 		PlayerPrefs.SetString("LAST_DAILY_CRATE_CLAIMED", DateTime.Now.ToString());
     }
@@ -125,9 +126,6 @@ public class DailyCrateScreen : PolarBowlerMenuScreen
 		
 		numberOfCoinsText.Text = BELVONIALocalizer.LocalizeText("Txt_17") + " " + DailyCrateState.CoinPrizeForPlayer + " " + 
 			BELVONIALocalizer.LocalizeText("Txt_18");
-		
-		// The coin prize is added to the inventory at the same time the amount is displayed.
-		InventoryManager.Singleton.AddCoins(DailyCrateState.CoinPrizeForPlayer);
 		
 		dailySprite.gameObject.SetActive(false);
 		freeCrateSprite.gameObject.SetActive(false);

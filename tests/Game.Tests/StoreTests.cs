@@ -86,6 +86,8 @@ public class StoreTests
         DailyCrateState.GoToDailyCrateScreen(GameObject.FindWithTag("MenuController").GetComponent<MenuManager>());
         GameRun.RunUntil(() => MenuManager.ScreenBeingDisplayed == MenuManager.Screens.DAILY_CRATE_SCREEN, 5f);
         EngineHost.Run(0.5f);
+        // The crate is given as its screen opens, and so are its coins: a player who leaves now keeps them.
+        Assert.Equal(coins + 300, PlayerPrefs.GetInt("persistence_coin-balance"));
         for (int i = 0; i < 3; i++) { EngineHost.Tap(640, 360); EngineHost.Run(0.3f); }
         EngineHost.Run(1.5f);
         Tap("anyPlaceTap");
