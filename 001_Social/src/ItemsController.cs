@@ -78,13 +78,12 @@ public class ItemsController : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Whichever box matches by name, this takes the group's current selection rather than that
-	/// box, so _selected stays null when nothing is selected.
+	/// Selects the box of the bear item, by name.
 	/// </summary>
 	private void MakeDefaultItem(){
 		foreach (FPLUICheckBox box in itemsCheckboxes._checkBoxes){
 				if(box.gameObject.name.Equals("arctic_bear_editor_pf"))
-					_selected = itemsCheckboxes.SelectedCheckBox;
+					_selected = box;
 				
 			}
 	}
@@ -387,7 +386,7 @@ public class ItemsController : MonoBehaviour
 		 	item = (_selected.customTag as EditorItem);
 		else
 		{
-			// Falls back to the current group selection; still throws if that is null too.
+			// Falls back to the bear item.
 			MakeDefaultItem();
 			item = (_selected.customTag as EditorItem);
 		}
