@@ -436,7 +436,7 @@ public class MenuManager : MonoBehaviour
     }
 
     /*****************************************************************************************/
-    private void HandleSpecialTransition(Screens pGotoScreen)
+    private void HandleSpecialTransition(ref Screens pGotoScreen)
     {
         bool special = IsSpecialTransition(_lastScreen, pGotoScreen);
         if (special)
@@ -463,7 +463,7 @@ public class MenuManager : MonoBehaviour
         PushLastScreen();
         _lastScreen = pGotoScreen;
         
-        HandleSpecialTransition(pGotoScreen);
+        HandleSpecialTransition(ref pGotoScreen);
 
          
         // The loading screen is never recorded as PreviousScreenId, so the screen before it is
