@@ -73,20 +73,20 @@ public class CurrentPackageInformation
                 PlayerPackageStatusManager.Instance.PlayerPackageStatusForPackageWithId(selectedPackage.Id);
             received = playerPackageStatus.AmountOfEarnedStarsInPackage();
         }
-        // Sums the requirements of the blocks before this one and of this block itself is
-        // excluded, e.g. requirements 0, 10, 12 give 10 for the third block.
+        // Sums the requirements of the blocks up to and including this one, e.g. requirements
+        // 0, 10, 12 give 22 for the third block.
         int total = 0;
         
         foreach(LevelBlock b in _blocksInPackage)
         {
+            // The package star count is compared against this running sum, not against the stars
+            // of the previous block alone.
+            total += b.RequiredStarsOnPreviousBlock;
+            
             if(pBlock == b)
             {
                 break;
             }
-            
-            // The package star count is compared against this running sum, not against the stars
-            // of the previous block alone.
-            total += b.RequiredStarsOnPreviousBlock;
         }
         
         LevelBlock previousBlock = this.BlockPreviousToBlock(pBlock);
