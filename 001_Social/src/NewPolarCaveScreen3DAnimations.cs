@@ -105,18 +105,17 @@ public class NewPolarCaveScreen3DAnimations : MonoBehaviour
 	{
 		_selectedBoost = pBoostId;
 		
-		// Subscribes once per load; the handler unsubscribes itself on the first callback.
+		// Subscribes once per load; the handler unsubscribes itself on the newest boost's callback.
 		TubeTexturesManager.Instance.OnTexturesLoaded += OnTexturesLoaded;
 		TubeTexturesManager.Instance.LoadTexturesOfType(pBoostId);		
 	}
 	
 	private void OnTexturesLoaded(TubeTexturesManager pSender, Character.POWERUPS_TYPE pPower) 
 	{
-		TubeTexturesManager.Instance.OnTexturesLoaded -= OnTexturesLoaded;
-		
 		// A late callback for a boost the player has already paged past is dropped, so only the
 		// newest choice builds models.
 		if (pPower == _selectedBoost) {
+			TubeTexturesManager.Instance.OnTexturesLoaded -= OnTexturesLoaded;
 			if (_currentModel != null) {
 				Destroy(_currentModel.bearModel);
 				Destroy(_currentModel.penguinModel);
