@@ -207,6 +207,11 @@ public class PackageSelectController : PolarBowlerMenuScreen
 			if(_selectedPackage.UpdateRequired == true)
 			{
 			}
+			else if(_selectedPackage.StoredLocally == false)
+			{
+				_activityIndicator.StartActivityIndicator();
+				DownloadablePackagesManager.Instance.DownloadBundleWithURL(_selectedPackage.LevelsBundleURL, _selectedPackage.LevelsVersion, OnLevelsDownloadComplete, OnDownloadProgressChanged);
+			}
 			else
 			{
 				LevelSelectProcessUtils.SelectPackage(_selectedPackage);
