@@ -158,12 +158,12 @@ public class ParameterItem
 				FPLUITextInput inputValue = _parameterControl.transform.FindChild("input_value").gameObject.GetComponent<FPLUITextInput>();
 
 				// A non-bool value fails the cast and lands in the catch, which writes it into the
-				// input. A bool value leaves the input untouched.
+				// input. A bool value sets the check box and leaves the input untouched.
 				if(_parameterValue != null)
 				{
 					try{
-						if(!(bool)_parameterValue && !(bool)_parameterValue){
-						}
+						bool isChecked = (bool)_parameterValue;
+						_parameterControl.transform.FindChild("check_box").gameObject.GetComponent<FPLUICheckBox>().IsChecked = isChecked;
 					}
 					catch{
 						inputValue.Text = (string)_parameterValue;
