@@ -48,8 +48,8 @@ public class ParametersParser
 				defaultParameterValue = parameterElement.GetStringAttribute("value");
 			}
 			
-			// Options are attached after construction, so assigning them resets a multi-option
-			// item to its first option and the XML default is not applied.
+			// Options are attached after construction; assigning them resets a multi-option item
+			// to its first option, so the XML default is applied after them.
 			ParameterItem newParamItem = ParameterItem.CreateParameterItem(localParameterType , parameterName , defaultParameterValue);
 			
 			switch(localParameterType)
@@ -67,6 +67,7 @@ public class ParametersParser
 				}
 				MultiOptionItem multiOption = newParamItem as MultiOptionItem;
 				multiOption.Options = options;
+				multiOption.GoToOption(defaultParameterValue);
 
 				break;
 			case ParameterItemType.TextFieldItem:
