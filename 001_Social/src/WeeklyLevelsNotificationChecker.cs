@@ -17,8 +17,7 @@ public class WeeklyLevelsNotificationChecker : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// The server time string only gates whether the count runs: the count itself uses the local
-	/// clock.
+	/// The count uses the server time; no count runs without it.
 	/// </summary>
 	IEnumerator UpdateNotificationTextHelper()
 	{
@@ -37,7 +36,7 @@ public class WeeklyLevelsNotificationChecker : MonoBehaviour
 		}
 		
 		// An empty string means the time request failed, so no notification is shown.
-		if(!_serverTimeString.Equals(string.Empty))
+		if(DateTime.TryParse(_serverTimeString, out serverTime))
 		{
 			int newLevels = WeeklyLevelsUnlocker.GetAmountOfNewLevelsAvailable(serverTime);
 			
