@@ -78,9 +78,8 @@ public class ShowAdsBeforeFramesGameStateModifierMessage : PBGameStateModifierMe
                 int i = 0;
                 foreach (object o in _framesForAds)
                 {
-                    // The set already holds zero-based values, so this subtracts 1 a second time:
-                    // payload frame 3 is stored as 1 in the set and saved here as 1.
-                    framesForAdsArray[i] = (int.Parse(o.ToString()) - 1);
+                    // The set already holds zero-based values: payload frame 3 is saved as 2.
+                    framesForAdsArray[i] = int.Parse(o.ToString());
                     i++;
                 }
             }
