@@ -105,7 +105,9 @@ public class NewPolarCaveScreen3DAnimations : MonoBehaviour
 	{
 		_selectedBoost = pBoostId;
 		
-		// Subscribes once per load; the handler unsubscribes itself on the newest boost's callback.
+		// One subscription however many loads are pending, so the newest boost's models are built
+		// once; the handler unsubscribes itself on that boost's callback.
+		TubeTexturesManager.Instance.OnTexturesLoaded -= OnTexturesLoaded;
 		TubeTexturesManager.Instance.OnTexturesLoaded += OnTexturesLoaded;
 		TubeTexturesManager.Instance.LoadTexturesOfType(pBoostId);		
 	}

@@ -21,7 +21,7 @@ public class WeeklyLevelsNotificationChecker : MonoBehaviour
 	/// </summary>
 	IEnumerator UpdateNotificationTextHelper()
 	{
-		DateTime serverTime = DateTime.Now;
+		DateTime serverTime;
 		
 		if(string.IsNullOrEmpty(_serverTimeString))
 		{
@@ -35,7 +35,8 @@ public class WeeklyLevelsNotificationChecker : MonoBehaviour
 			}
 		}
 		
-		// An empty string means the time request failed, so no notification is shown.
+		// An empty string means the time request failed; with it, or a time that does not parse,
+		// no notification is shown.
 		if(DateTime.TryParse(_serverTimeString, out serverTime))
 		{
 			int newLevels = WeeklyLevelsUnlocker.GetAmountOfNewLevelsAvailable(serverTime);
